@@ -1,0 +1,10 @@
+namespace Integration.Velrodex.Common.Dialogs
+{
+    public enum PropertyType
+    {
+        Server,
+        Username,
+        Password,
+        Type
+    }
+}

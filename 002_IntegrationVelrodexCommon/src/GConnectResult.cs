@@ -1,0 +1,41 @@
+namespace Integration.Velrodex.Common
+{
+    public enum GConnectResult
+    {
+        Ok = 0,
+        WarningInvalidHeaders = 1,
+        LoginRequired = 50,
+        AlreadyLoggedIn = 51,
+        WarningMax = 99,
+        Aborted = 100,
+        GenericError = 101,
+        NegotiationFailed = 102,
+        ContentEncrypted = 103,
+        FileEmpty = 200,
+        FileAccessError = 201,
+        FileInvalid = 202,
+        FileInvalidVersion = 203,
+        FileCouldNotOpen = 204,
+        TapeNotCompatible = 250,
+        TapeNotReady = 251,
+        TapeInvalid = 252,
+        TapeEmpty = 253,
+        TapeInvalidVersion = 254,
+        TapeCouldNotOpen = 255,
+        TapeCleaningRequired = 256,
+        RemoteUnknownError = 300,
+        RemoteTcpError = 301,
+        RemoteUnknownUser = 302,
+        RemoteLicenceLimitExceeded = 303,
+        RemoteClientInterfaceTooOld = 304,
+        RemoteServerInterfaceTooOld = 305,
+        RemoteSecondUserRequired = 306,
+        RemoteConnectionLimitExceeded = 307,
+        RemoteLoginNoUserRights = 308,
+        ServerStarting = 309,
+        ServerUnlicenced = 310,
+        ClientCertInvalid = 311,
+        InProgress = 0x7FFFFFFE,
+        NotConnected = 0x7FFFFFFF
+    }
+}

@@ -1,0 +1,9 @@
+namespace Integration.Velrodex.Common
+{
+    public enum GType
+    {
+        None,
+        Gsc,
+        Gng
+    }
+}

@@ -1,0 +1,7 @@
+namespace Logistream.Common.Actions
+{
+    public interface IActionHandler
+    {
+        void HandleAction(IAction action);
+    }
+}

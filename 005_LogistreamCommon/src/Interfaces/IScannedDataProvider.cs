@@ -1,0 +1,8 @@
+namespace Logistream.Common.Interfaces
+{
+    public interface IScannedDataProvider
+    {
+        IScannerHardwareProvider HardwareProvider { get; set; }
+        void NewScannedData(ScannedDataEventArgs scannedDataEventArgs);
+    }
+}

@@ -1,0 +1,97 @@
+/*
+ * Carries a data packet's fetch state, record and field counts, step width and fetch direction.
+ * ToNative copies them into a caller-supplied native TDataPacketState. Disposing releases nothing
+ * and only marks the object.
+ */
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using Gng;
+namespace ALVEZO.Ellevia.Wrapper.DBI
+{
+	public class GngDataPacketState : IDisposable
+	{
+		private GngSQLFetchState _FetchState;
+		private int _RecordCount;
+		private int _FieldCount;
+		private int _StepWidth;
+		private bool _FetchDirectionBackwards;
+		private bool disposed = false;
+
+		/// <summary>
+		/// FetchState is written as its int enum value, and the direction flag is written as a
+		/// bool. The method returns the pointer it received, so the call can be used inline.
+		/// </summary>
+		internal unsafe TDataPacketState* ToNative(TDataPacketState* e)
+		{
+			e->FetchState = (int)this._FetchState;
+			e->RecordCount = this._RecordCount;
+			e->FieldCount = this._FieldCount;
+			e->StepWidth = this._StepWidth;
+			e->FetchDirectionBackwards = this._FetchDirectionBackwards;
+			return e;
+		}
+
+		private void InternalManagedDispose()
+		{
+			disposed = true;
+		}
+
+		private void DisposeUnmanagedResources()
+		{
+		}
+		public GngSQLFetchState FetchState
+		{
+			get
+			{
+				return this._FetchState;
+			}
+		}
+		public int RecordCount
+		{
+			get
+			{
+				return this._RecordCount;
+			}
+		}
+		public int FieldCount
+		{
+			get
+			{
+				return this._FieldCount;
+			}
+		}
+		public int StepWidth
+		{
+			get
+			{
+				return this._StepWidth;
+			}
+		}
+		public bool FetchDirectionBackwards
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				return this._FetchDirectionBackwards;
+			}
+		}
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+		{
+			if (disposing)
+			{
+				InternalManagedDispose();
+			}
+			else
+			{
+				DisposeUnmanagedResources();
+			}
+		}
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}

@@ -184,7 +184,7 @@ namespace Logistream.Common
         /// Method used by derived classes to mark a Property that was changed.
         /// </summary>
         /// <param name="propertyName">Use nameof()</param>
-        protected void OnPropertyChangedInternal(string propertyName)
+        protected void OnPropertyChangedInternal([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             PropertyChangedInternal?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }

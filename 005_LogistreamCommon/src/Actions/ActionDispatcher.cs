@@ -49,6 +49,7 @@ namespace Logistream.Common.Actions
                             if (!_queueWaitHandle.SafeWaitHandle.IsClosed)
                             {
                                 _queueWaitHandle.Reset();
+                                if (!_actions.IsEmpty) _queueWaitHandle.Set();
                             }
                         }
                     }

@@ -35,6 +35,7 @@ namespace Integration.Velrodex.Common
         ServerStarting = 309,
         ServerUnlicenced = 310,
         ClientCertInvalid = 311,
+        CanNotConnect = 0x7FFFFFFD,
         InProgress = 0x7FFFFFFE,
         NotConnected = 0x7FFFFFFF
     }

@@ -454,7 +454,7 @@ namespace Integration.Velrodex.Common
                 }
 
                 // The span runs from the oldest to the newest stored arrival. Example: 15
-                // timestamps spread over 560 ms give 1000 * 15 / 560, about 26.8 frames per
+                // timestamps spread over 560 ms are 14 intervals: 1000 * 14 / 560 = 25 frames per
                 // second.
                 TimeSpan dT = _times[_timesCount - 1] - _times[0];
                 // A zero span (frames stamped in the same clock tick) or a negative one
@@ -469,7 +469,7 @@ namespace Integration.Velrodex.Common
                     return 0;
                 }
 
-                return (float)(1000 * _timesCount / dT.TotalMilliseconds);
+                return (float)(1000 * (_timesCount - 1) / dT.TotalMilliseconds);
 
             }
 

@@ -21,7 +21,11 @@ namespace Integration.Velrodex.Common.Gng
         private GngPLCWrapper _gngPlc;
         private Dispatcher _gngActionDispatcher;
 
-        public GngGCoreServer(IntPtr appHandle, string address, string userName, string password) : base(GType.Gng, address, userName, password)
+        public GngGCoreServer(IntPtr appHandle, string address, string userName, string password) : this(GType.Gng, appHandle, address, userName, password)
+        {
+        }
+
+        protected GngGCoreServer(GType type, IntPtr appHandle, string address, string userName, string password) : base(type, address, userName, password)
         {
             GngInitializeMediaPlayer.Initialize(appHandle);
 
@@ -57,13 +61,14 @@ namespace Integration.Velrodex.Common.Gng
                         }
 
                         this.FillMediaChannelsList();
+                        this.ConnectionResult = GConnectResult.Ok;
                         this.Connected = true;
                         this.OnConnectedEvent();
                         return true;
                     }
 
-                    this.OnConnectionFailEvent(result);
-                    this.ConnectionResult = result;
+                    this.ConnectionResult = (GConnectResult)result;
+                    this.OnConnectionFailEvent(this.ConnectionResult);
                     this._gngServer.Dispose();
                     this._gngServer = null;
                     return false;
@@ -71,8 +76,8 @@ namespace Integration.Velrodex.Common.Gng
             }
             catch (Exception)
             {
-                this.OnConnectionFailEvent(GConnectResult.CanNotConnect);
                 this.ConnectionResult = GConnectResult.CanNotConnect;
+                this.OnConnectionFailEvent(GConnectResult.CanNotConnect);
                 return false;
             }
         }
@@ -99,6 +104,7 @@ namespace Integration.Velrodex.Common.Gng
                 this._gngServer = null;
             }
             this.Connected = false;
+            this.ConnectionResult = GConnectResult.NotConnected;
             this.OnDisconnectedEvent();
         }
 
@@ -267,7 +273,8 @@ namespace Integration.Velrodex.Common.Gng
         {
             TPlcMediaChannelID mediaChannelID = new TPlcMediaChannelID((int)(channel.ChannelId));
 
-            return true;
+            return this.SendAction(string.Format(CultureInfo.InvariantCulture, "VideoResult (Channel: {0}, TimeStamp: \"{1:yyyy-MM-dd HH:mm:ss.fff}\", Color: {2}, CameraPID: \"{3}\", PersonName: \"{4}\")",
+                channel.ChannelId, dateTime, color.ToArgb(), cameraPid, personName));
         }
 
         /// <summary>

@@ -16,8 +16,17 @@ namespace Integration.Velrodex.Common.Gng
 
         private GngGCoreServer _gngServer;
 
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern UInt32 WaitForSingleObject(IntPtr hHandle, UInt32 dwMilliseconds);
+        // The event handle of the live stream is waited on through a managed wait handle (kernel32 is not there under Mono).
+        private static UInt32 WaitForSingleObject(IntPtr hHandle, UInt32 dwMilliseconds)
+        {
+            using (var waitHandle = new StreamEventWaitHandle(hHandle))
+                return waitHandle.WaitOne((int)dwMilliseconds) ? WAIT_OBJECT_0 : 0x102;
+        }
+
+        private sealed class StreamEventWaitHandle : WaitHandle
+        {
+            public StreamEventWaitHandle(IntPtr handle) { SafeWaitHandle = new Microsoft.Win32.SafeHandles.SafeWaitHandle(handle, false); }
+        }
         private const UInt32 WAIT_OBJECT_0 = 0;
 
         private readonly BackgroundWorker _decompressWorker = new BackgroundWorker();
@@ -42,7 +51,7 @@ namespace Integration.Velrodex.Common.Gng
 
         public override void StartStream(GMediaChannel mediaChannel,GServer server)
         {
-            if (server.GType != GType.Gcore) throw new ArgumentException("Server.Gtype is not Gng", "server");
+            if (server.GType != GType.Gng) throw new ArgumentException("Server.Gtype is not Gng", "server");
             MediaChannel = mediaChannel;
             _gngServer = (GngGCoreServer) server;
             _decompressThreadFinishedWh.Reset();
@@ -72,6 +81,8 @@ namespace Integration.Velrodex.Common.Gng
             System.Threading.Thread.CurrentThread.CurrentCulture = CultureInfo;
             System.Threading.Thread.CurrentThread.CurrentUICulture = CultureInfo;
 
+            // A pool thread's name can be set only once.
+            if (System.Threading.Thread.CurrentThread.Name == null)
             System.Threading.Thread.CurrentThread.Name = "Gsc " + MediaChannel.Server.Address +
                                                          " channel " + MediaChannel.Name + "(" +
                                                          MediaChannel.GlobalNumber.ToString() +

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Flekosoft.Common;
-using Melbevik.Integration.MobileCam.VideoClient;
+using Logistream.Integration.MobileCam.VideoClient;
 
 namespace Melbevik.Integration.MobileCam.Alvezo.Managed
 {
@@ -13,8 +13,8 @@ namespace Melbevik.Integration.MobileCam.Alvezo.Managed
     {
         public MobileCamPluginClient()
         {
-            string clientCertificatePath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
-            clientCertificatePath += "\\cert.pfx";
+            string clientCertificatePath = AppDomain.CurrentDomain.BaseDirectory;
+            clientCertificatePath = Path.Combine(clientCertificatePath, "cert.pfx");
 
             _clientCertificate = new X509Certificate2(File.ReadAllBytes(clientCertificatePath), "CERTIFICATE_PASSWORD");
 
@@ -43,7 +43,7 @@ namespace Melbevik.Integration.MobileCam.Alvezo.Managed
 
                         if (IsStreamStarted)
                         {
-                            if (MobileCamVideoClient.GetStartedState(DeviceId, ref isStarted) != Interaction.ResultCode.Normal)
+                            if (MobileCamVideoClient.GetStartedState(DeviceId, out isStarted) != Logistream.Integration.MobileCam.Interaction.ResultCode.Normal)
                             { //If the state could not be queried, don't start the video stream.
                                 continue;
                             }

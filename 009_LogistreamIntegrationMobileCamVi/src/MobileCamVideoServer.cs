@@ -362,7 +362,7 @@ namespace Logistream.Integration.MobileCam.VideoServer
                     continue;
                 }
 
-                var data = PacketFabric.GetPacketPayload(endPointData.ReadBufferList.ToArray(), ref type);
+                var data = PacketFabric.GetPacketPayload(endPointData.ReadBufferList.ToArray(), out type);
                 if (type == PacketType.Command)
                 {
                     lock (_lockObject)

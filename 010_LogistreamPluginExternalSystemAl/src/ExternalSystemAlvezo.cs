@@ -38,7 +38,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
             var wnd = IntPtr.Zero;
 
-            var path = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule!.FileName);
+            var path = AppDomain.CurrentDomain.BaseDirectory;
             if (path!.ToLower().Contains("test"))
             {
                 path = Path.GetTempPath();
@@ -51,9 +51,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             path += "Data" + Path.DirectorySeparatorChar + "AlvezoIntegration" + Path.DirectorySeparatorChar;
 
             GSrvCollection = new GServerCollection(wnd, 32, path);
-            GSrvCollection.LoadCollection();
             GSrvCollection.CollectionChanged += GSrvCollection_CollectionChanged;
             GSrvCollection.ItemPropertyChanged += GSrvCollection_ItemPropertyChanged;
+            GSrvCollection.LoadCollection();
             Serializers.Add(new ExternalSystemAlvezoSerializerXml(this, path));
             ActionDispatcher.Instance.Subscribe(this, new List<ActionType>() { ActionType.ActionScannedData, ActionType.ActionMobileCamEvent, ActionType.ActionMobileCamScannerData, ActionType.ActionMobileCamLocation }.AsReadOnly());
         }
@@ -152,12 +152,12 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 var password = (string)addServerObject.GetValue("password")!;
                 switch (type)
                 {
-                    case (int)GType.gGCore:
+                    case (int)GType.Gng:
                         {
                             GSrvCollection.Add(new GngGCoreServer(Process.GetCurrentProcess().MainWindowHandle, address, username, password));
                             break;
                         }
-                    case (int)GType.gGeViScope:
+                    case (int)GType.Gsc:
                         {
                             GSrvCollection.Add(new GscGeViScopeServer(Process.GetCurrentProcess().MainWindowHandle, address, username, password));
                             break;

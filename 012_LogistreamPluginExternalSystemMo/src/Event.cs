@@ -1,6 +1,5 @@
 using Flekosoft.Common;
 using Flekosoft.Common.Collection;
-using TelteVan.Logistream.Integration.MobileCam.Interaction.Resource;
 using System.Collections.Specialized;
 namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 {

@@ -60,7 +60,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
       PropertyChanged += ExternalSystemMobileCam_PropertyChanged;
       IsEnabled = MobileCamIntegration.Instance.IsEnabled;
 
-      string logisteamBaseDirectory = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+      string logisteamBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
       // check that the directory is logistream config or server to store local file
       if (logisteamBaseDirectory.ToLower().Contains("test") || logisteamBaseDirectory.ToLower().Contains("dotnet"))

@@ -51,7 +51,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
             // Saved files normally go next to the running executable. If that folder path contains
             // "test" or "dotnet" in any letter case, the temp folder is used instead.
-            string path = System.IO.Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            string path = AppDomain.CurrentDomain.BaseDirectory;
             if (path.ToLower().Contains("test") || path.ToLower().Contains("dotnet"))
             {
                 path = System.IO.Path.GetTempPath();

@@ -48,7 +48,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
             if (scanner != null)
             {
-                string path = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+                string path = AppDomain.CurrentDomain.BaseDirectory;
                 if (path.ToLower().Contains("test"))
                     path = Path.GetTempPath();
 
@@ -187,7 +187,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         /// <summary>Gets the connected devices.</summary>
         public ConnectedDevicesCollection ConnectedDevices => MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices;
 
-        private void MobileCamIntegrationServer_ScannedDataEvent(object sender, ScannedDataEventArgs e)
+        private void MobileCamIntegrationServer_ScannedDataEvent(object sender, Logistream.Integration.MobileCam.ScannedDataEventArgs e)
         {
             if (IsEnabled)
             {

@@ -6,10 +6,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Linq;
 
 namespace Logistream.Integration.MobileCam
 {
-    public class AccountsCollection : PropertyChangedErrorNotifyDisposableBase, INotifyCollectionChanged, IEnumerable
+    public class AccountsCollection : PropertyChangedErrorNotifyDisposableBase, INotifyCollectionChanged, IEnumerable<KeyValuePair<Guid, AccountData>>
     {
         private readonly DictionaryCollection<Guid, AccountData> _internalCollection;
         private readonly object _lockObject;
@@ -99,13 +100,14 @@ namespace Logistream.Integration.MobileCam
         {
             CollectionChanged?.Invoke(this, e);
         }
-        public IEnumerator GetEnumerator()
+        public IEnumerator<KeyValuePair<Guid, AccountData>> GetEnumerator()
         {
             lock (_lockObject)
             {
-                return _internalCollection.GetEnumerator();
+                return _internalCollection.AsReadOnly().Select(a => new KeyValuePair<Guid, AccountData>(a.Guid, a)).ToList().GetEnumerator();
             }
         }
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         protected override void Dispose(bool disposing)
         {
             if (disposing)

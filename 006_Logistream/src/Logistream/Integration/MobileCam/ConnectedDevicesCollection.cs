@@ -10,7 +10,7 @@ using System.Net;
 
 namespace Logistream.Integration.MobileCam
 {
-    public class ConnectedDevicesCollection : PropertyChangedErrorNotifyDisposableBase, INotifyCollectionChanged, IEnumerable
+    public class ConnectedDevicesCollection : PropertyChangedErrorNotifyDisposableBase, INotifyCollectionChanged, IEnumerable<EndpointData>
     {
         private readonly DictionaryCollection<string, EndpointData> _internalCollection;
         private readonly object _lockObject;
@@ -110,13 +110,14 @@ namespace Logistream.Integration.MobileCam
                 }
             }
         }
-        public IEnumerator GetEnumerator()
+        public IEnumerator<EndpointData> GetEnumerator()
         {
             lock (_lockObject)
             {
                 return _internalCollection.AsReadOnly().GetEnumerator();
             }
         }
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         protected override void Dispose(bool disposing)
         {
             if (disposing)

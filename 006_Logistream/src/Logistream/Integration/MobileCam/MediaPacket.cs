@@ -96,16 +96,17 @@ namespace Logistream.Integration.MobileCam
             _frameBodyBuffer.AddRange(_buffer.GetRange(17, (int)Length - 17));
             switch (PacketType)
             {
-                case MediaPacketType.Unknown:
+                case MediaPacketType.H264:
                     if (IsH264СonfigFrame)
                     {
                         H264ConfigFrame.ParseBuffer(_frameBodyBuffer.ToArray());
                     }
                     break;
-                case MediaPacketType.H264Video:
+                case MediaPacketType.Jpeg:
                     break;
-                case MediaPacketType.JpegImage:
-                case MediaPacketType.JpegVideo:
+                case MediaPacketType.Event:
+                case MediaPacketType.Scan:
+                case MediaPacketType.Nfc:
                     if (IsH264СonfigFrame)
                     {
                         PhotoEventFrame.ParseBuffer(_frameBodyBuffer.ToArray());

@@ -12,16 +12,16 @@ namespace Logistream.Integration.MobileCam
 		internal List<byte> Buffer { get; } = new List<byte>();
 
 		internal MediaProtocolConnectProcessEndpoint(string randomString,
-			EndPoint localEndpoint,
-			EndPoint remoteEndpoint)
+			IPEndPoint localEndpoint,
+			IPEndPoint remoteEndpoint)
 		{
 			RandomString = randomString;
 			LocalEndpoint = localEndpoint;
 			RemoteEndpoint = remoteEndpoint;
 		}
 
-		internal EndPoint LocalEndpoint { get; }
-		internal EndPoint RemoteEndpoint { get; }
+		internal IPEndPoint LocalEndpoint { get; }
+		internal IPEndPoint RemoteEndpoint { get; }
 		internal string RandomString { get; }
 	}
 }

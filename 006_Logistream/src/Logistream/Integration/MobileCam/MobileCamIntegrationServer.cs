@@ -6,13 +6,6 @@ using System.Net;
 using Flekosoft.Common;
 using Flekosoft.Common.Logging;
 using Flekosoft.Common.Network;
-using Logistream.Integration.MobileCam.DataStructures;
-using Logistream.Integration.MobileCam.Exceptions;
-using Logistream.Integration.MobileCam.Protocols;
-using Logistream.Integration.MobileCam.Protocols.Media;
-using Logistream.Integration.MobileCam.Protocols.MobileCam;
-using Logistream.Integration.MobileCam.Utilities;
-using Logistream.Integration.MobileCam.Validation;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Logistream.Integration.MobileCam

@@ -70,10 +70,10 @@ namespace Logistream.Integration.MobileCam {
         /// <param name="serverCertificate">The server certificate.</param>
         public MobileCamMediaProtocol(MobileCamIntegrationServer mobileCamIntegration, X509Certificate serverCertificate)
             : base(mobileCamIntegration, "SmartphoneConnect media server", new MobileCamTcpProtocolServer(serverCertificate)) {
-            var currentModule = Process.GetCurrentProcess().MainModule;
+            var currentModule = AppDomain.CurrentDomain.BaseDirectory;
 
             if (currentModule != null) {
-                this._rawFramesDataPath = Path.GetDirectoryName(currentModule.FileName) + Path.DirectorySeparatorChar + @"RawFrames" + Path.DirectorySeparatorChar;
+                this._rawFramesDataPath = Path.Combine(currentModule, @"RawFrames") + Path.DirectorySeparatorChar;
             }
 
             this.Port = "8081";
@@ -119,7 +119,7 @@ namespace Logistream.Integration.MobileCam {
             var salt = this.GenerateRandomString();
             lock (this._connectProcessEndpointsLockObject) {
                 if (!this._connectProcessEndpoints.ContainsKey(e.RemoteEndPoint)) {
-                    this._connectProcessEndpoints.Add(e.RemoteEndPoint, new MediaProtocolConnectProcessEndpoint(salt, e.LocalEndPoint, e.RemoteEndPoint));
+                    this._connectProcessEndpoints.Add(e.RemoteEndPoint, new MediaProtocolConnectProcessEndpoint(salt, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint));
                 }
             }
 
@@ -161,7 +161,6 @@ namespace Logistream.Integration.MobileCam {
             var cancellationToken = (CancellationToken)o;
             while (true) {
                 try {
-                    Thread.Sleep(this.PollWaitTimeoutMs);
                     for (var i = 0; i < this.PollWaitTimeoutMs; i++) {
                         Thread.Sleep(1);
                         cancellationToken.ThrowIfCancellationRequested();
@@ -185,9 +184,9 @@ namespace Logistream.Integration.MobileCam {
                 } catch (Exception ex) {
                     this.OnErrorEvent(ex);
                 }
-
-                this._pollCheckThreadFinishedWaitHandle.Set();
             }
+
+            this._pollCheckThreadFinishedWaitHandle.Set();
         }
 
         /// <summary>
@@ -261,9 +260,9 @@ namespace Logistream.Integration.MobileCam {
                 } catch (Exception ex) {
                     this.OnErrorEvent(ex);
                 }
-
-                this._sndThreadFinishedWaitHandle.Set();
             }
+
+            this._sndThreadFinishedWaitHandle.Set();
         }
 
         /// <summary>
@@ -332,11 +331,11 @@ namespace Logistream.Integration.MobileCam {
                     }
 
                     connectProcessEndpoint.Buffer.AddRange(e.Data);
+                    if (connectProcessEndpoint.DataCountToRead == uint.MaxValue) {
+                        // первый пакет login: 1 байт на размер имени + имя + 32 байта на id устройства + 32 байта на хеш пароля
+                        connectProcessEndpoint.DataCountToRead = e.Data[0] + 1u + 32u + 32u;
+                    }
                     if (connectProcessEndpoint.DataCountToRead > connectProcessEndpoint.Buffer.Count) {
-                        if (connectProcessEndpoint.DataCountToRead == uint.MaxValue) {
-                            // первый пакет login: 1 байт на размер имени + имя + 32 байта на id устройства + 32 байта на хеш пароля
-                            connectProcessEndpoint.DataCountToRead = e.Data[0] + 1u + 32u + 32u;
-                        }
                     } else {
                         var login = Encoding.UTF8.GetString(connectProcessEndpoint.Buffer.ToArray(), 1, connectProcessEndpoint.Buffer[0]);
 
@@ -398,6 +397,7 @@ namespace Logistream.Integration.MobileCam {
 
                     endpointData.MediaProtocolEndpointData.Buffer.AddRange(e.Data);
 
+                    while (endpointData.MediaProtocolEndpointData.DataCountToRead <= endpointData.MediaProtocolEndpointData.Buffer.Count) {
                     if (!endpointData.MediaProtocolEndpointData.GotPacketLength && endpointData.MediaProtocolEndpointData.DataCountToRead <= endpointData.MediaProtocolEndpointData.Buffer.Count) {
                         endpointData.MediaProtocolEndpointData.GotPacketLength = true;
 
@@ -595,7 +595,7 @@ namespace Logistream.Integration.MobileCam {
                             case MediaPacketType.Location:
                                 try {
                                     var gmt0Time = mediaPacket.GetLocalTime();
-                                    var location = JsonConvert.DeserializeObject<Location>(Encoding.UTF8.GetString(mediaPacket.FrameBody));
+                                    var location = JsonConvert.DeserializeObject<Json.Location>(Encoding.UTF8.GetString(mediaPacket.FrameBody));
                                     if (location != null) {
                                         DateTime.TryParse(location?.time, out DateTime locationDt);
                                         this.OnLocationEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, locationDt, location.longitude, location.latitude, location.altitude, location.vertical, location.bearing, location.speed);
@@ -686,6 +686,7 @@ namespace Logistream.Integration.MobileCam {
                         endpointData.MediaProtocolEndpointData.Buffer.RemoveRange(0, (int)endpointData.MediaProtocolEndpointData.DataCountToRead);
                         endpointData.MediaProtocolEndpointData.GotPacketLength = false;
                         endpointData.MediaProtocolEndpointData.DataCountToRead = 4;
+                    }
                     }
                 }
             } catch (ThreadAbortException) {

@@ -1,8 +1,8 @@
 using Flekosoft.Common;
 using Flekosoft.Common.Network;
 using Flekosoft.Common.Network.Tcp;
-using Melbevik.Integration.MobileCam.Interaction;
-using Melbevik.Integration.MobileCam.Json;
+using Logistream.Integration.MobileCam.Interaction;
+using Logistream.Integration.MobileCam.Json;
 using Melbevik.Integration.MobileCam.Rtsp;
 using Newtonsoft.Json;
 using System.Net.Sockets;

@@ -1,6 +1,6 @@
-using Melbevik.Integration.MobileCam.Interaction;
+using Logistream.Integration.MobileCam.Interaction;
 
-namespace Melbevik.Integration.MobileCam
+namespace Logistream.Integration.MobileCam
 {
     public enum MediaPacketType
     {

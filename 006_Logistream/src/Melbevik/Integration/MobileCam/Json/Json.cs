@@ -2,7 +2,7 @@ using Flekosoft.Common;
 using Newtonsoft.Json;
 using System.Collections.Generic;
 
-namespace Melbevik.Integration.MobileCam.Json
+namespace Logistream.Integration.MobileCam.Json
 {
     internal class Command
     {

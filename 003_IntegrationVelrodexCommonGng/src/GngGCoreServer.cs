@@ -53,7 +53,7 @@ namespace Integration.Velrodex.Common.Gng
                     this._gngServer.SetConnectParams(gscParams);
                     GngServerConnectResult result = this._gngServer.Connect();
 
-                    if (result == GngServerConnectResult.Success)
+                    if (result == GngServerConnectResult.connectOk)
                     {
                         if (this._gngPlc == null)
                         {
@@ -126,7 +126,7 @@ namespace Integration.Velrodex.Common.Gng
             MediaPlayerHelperFunctions.QueryMediaChannelList(this._gngServer, out mediaChannelList);
 
             // fill media channel list
-            foreach (GngMediaChannelData mediaChannelData in mediaChannelList)
+            foreach (ElleviaMediaChannelData mediaChannelData in mediaChannelList)
             {
                 if (mediaChannelData.IsActive)
                 {

@@ -6,7 +6,7 @@ using Ellevia;
 
 namespace ALVEZO.Ellevia.Wrapper.MediaPlayer
 {
-	public class ElleviaMediaChannelData:IDisposable
+	public partial class ElleviaMediaChannelData:IDisposable
 	{
 		long _ChannelID;
 		long _GlobalNumber;

@@ -26,4 +26,8 @@ namespace Ellevia
         [MarshalAs(UnmanagedType.U1)] public bool NonBlockingViewerSync;
         public byte PlaySmoothFactor;
     }
+
+    public struct TElleviaRegNode
+    {
+    }
 }

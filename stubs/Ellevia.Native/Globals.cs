@@ -29,7 +29,3 @@ namespace ALVEZO.Ellevia.Exceptions
 namespace ALVEZO.Ellevia.Wrapper.Shared
 {
 }
-
-namespace ALVEZO.Ellevia.Wrapper.ElleviaException
-{
-}

@@ -237,7 +237,11 @@ namespace Gng
         [FieldOffset(28)] public byte ReturnFullMetaData;
     }
 
-    public struct TGngPlcNotification
+    [StructLayout(LayoutKind.Sequential)]
+    public unsafe struct TGngPlcNotification
     {
+        public int NotificationType;
+        public int ActionSize;
+        public byte* ActionData;
     }
 }

@@ -9,7 +9,7 @@ using System.Runtime.InteropServices;
 using Gng;
 namespace ALVEZO.Ellevia.Wrapper.DBI
 {
-	public class GngDataPacketState : IDisposable
+	public partial class GngDataPacketState : IDisposable
 	{
 		private GngSQLFetchState _FetchState;
 		private int _RecordCount;

@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 using Gng;
 namespace ALVEZO.Ellevia.Wrapper.DBI
 {
-	public class GngPlcNotification : IDisposable
+	public partial class GngPlcNotification : IDisposable
 	{
 		private unsafe TGngPlcNotification* m_NativeGngPlcNotificationHandle;
 		private bool disposed = false;

@@ -1,11 +1,17 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using AxViewerLib;
 using Integration.Velrodex.Common;
 using Integration.Velrodex.Common.Dialogs;
+using Integration.Velrodex.Common.Gng;
+using Integration.Velrodex.Common.Helpers;
+using Integration.Velrodex.Common.Helpers.Controls;
+using Integration.Velrodex.Common.Helpers.Controls.Tree;
+using Integration.Velrodex.Localization.Strings;
 using Xunit;
 
 namespace Tests
@@ -97,6 +103,151 @@ namespace Tests
 
                 Assert.Equal(new[] { "click True", "dblclick True", "down 1 2 10 20", "move 0 0 11 21", "up 2 1 12 22", "export 3" }, seen.ToArray());
             }
+        }
+
+        private static void WaitFor(Func<bool> condition, string what)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting for " + what);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        // Answers the modal windows (dialog, message boxes) the control opens, one action per window.
+        private static System.Windows.Forms.Timer Answer(Form owner, Queue<Action<Form>> answers)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    if (f != owner && f.Visible && answers.Count > 0)
+                    {
+                        answers.Dequeue()(f);
+                        return;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        [Fact]
+        public void ServersConnection_AddsRefusesDuplicateTogglesAndRemoves()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "h5-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            try
+            {
+                RunUi(() =>
+                {
+                    using (var servers = new GServerCollection(IntPtr.Zero, 32, dir))
+                    using (var form = new Form { Width = 500, Height = 300 })
+                    {
+                        var connection = new GServersConnection { Dock = DockStyle.Fill };
+                        form.Controls.Add(connection);
+                        connection.SetCollection(servers);
+                        form.Show();
+                        var tools = Find<ToolStrip>(connection, "toolStrip1");
+                        var grid = Find<DataGridView>(connection, "GServersTable");
+                        var captions = new List<string>();
+                        var answers = new Queue<Action<Form>>(new Action<Form>[]
+                        {
+                            f => { Find<TextBox>(f, "HostTb").Text = "127.0.0.1"; Find<Button>(f, "OkBtn").PerformClick(); },
+                            f => { Find<TextBox>(f, "HostTb").Text = "127.0.0.1"; Find<Button>(f, "OkBtn").PerformClick(); },
+                            f => { captions.Add(f.Text); f.DialogResult = DialogResult.OK; },
+                            f => Find<Button>(f, "CancelBtn").PerformClick(),
+                            f => { captions.Add(f.Text); f.DialogResult = DialogResult.Yes; },
+                        });
+                        using (Answer(form, answers))
+                        {
+                            tools.Items["AddGeViScopeTsb"].PerformClick();
+                            GServer server = servers.Find("127.0.0.1");
+                            Assert.IsType<GngGCoreServer>(server);
+                            Assert.Equal(new object[] { GType.Gng, "127.0.0.1", CommonString.Disabled, CommonString.Enable },
+                                new[] { grid.Rows[0].Cells[2].Value, grid.Rows[0].Cells[3].Value, grid.Rows[0].Cells[4].Value, grid.Rows[0].Cells[1].Value });
+
+                            // the same host again is refused with a message, then the dialog is cancelled
+                            tools.Items["AddGeViScopeTsb"].PerformClick();
+                            Assert.Single(servers.AsArray());
+
+                            // the row's button starts the server; the row follows its connection
+                            typeof(DataGridView).GetMethod("OnCellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                                .Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, 0) });
+                            Assert.True(server.Started);
+                            WaitFor(() => CommonString.Connected.Equals(grid.Rows[0].Cells[4].Value), "the row to show Connected");
+
+                            grid.Rows[0].Selected = true;
+                            tools.Items["RemoveGeViScopeTsb"].PerformClick();
+                            Assert.Empty(servers.AsArray());
+                            Assert.Equal(0, grid.Rows.Count);
+                            Assert.True(server.Disposed);
+                        }
+                        Assert.Equal(new[] { CommonString.Error, CommonString.Remove }, captions.ToArray());
+                    }
+                });
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void ServerTree_FollowsTheServer_ChannelViewerShowsFrames()
+        {
+            RunUi(() =>
+            {
+                using (var server = new GngGCoreServer(IntPtr.Zero, "127.0.0.1", "sysadmin", "masterkey"))
+                using (var form = new Form { Width = 800, Height = 400 })
+                {
+                    var tree = new TreeView { Dock = DockStyle.Left, Width = 250, ImageList = Images.ImageList };
+                    form.Controls.Add(tree);
+                    form.Show();
+                    var node = new GServerNode(tree, server);
+                    tree.Nodes.Add(node);
+                    node.UpdateNode();
+                    Assert.Equal(1, node.ImageIndex);
+                    Assert.Equal(0, node.Nodes.Count);
+
+                    server.Started = true;
+                    WaitFor(() => node.ImageIndex == 0 && node.Nodes.Count > 0, "the channel nodes");
+                    Assert.Equal(server.MediaChannels.Count, node.Nodes.Count);
+
+                    var channelNode = (GMediaChannelNode)node.Nodes[0];
+                    var viewer = channelNode.Viewer;
+                    viewer.Dock = DockStyle.Fill;
+                    form.Controls.Add(viewer);
+                    viewer.BringToFront();
+                    WaitFor(() => viewer.FrameRate > 0, "frames in the viewer");
+                    Assert.True(viewer.Viewer.IsStarted);
+                    Assert.Equal(Find<PictureBox>(viewer, "pbViewer").ClientSize.Width, viewer.CurrentFrameSize.Width);
+                    Assert.NotEqual(string.Empty, Find<Label>(viewer, "FrameRateValueLbl").Text);
+                    using (var frame = viewer.NewFrameEventArgs.GetBitmap())
+                    {
+                        // the stand-in's pattern is grey: every pixel opaque with equal colour bytes
+                        var colours = new HashSet<int>();
+                        for (int x = 0; x < frame.Width; x += 3)
+                        {
+                            var c = frame.GetPixel(x, frame.Height / 2);
+                            Assert.True(c.A == 255 && c.R == c.G && c.G == c.B, "pixel " + c);
+                            colours.Add(c.R);
+                        }
+                        Assert.True(colours.Count > 1);
+                    }
+                    Find<CheckBox>(viewer, "UseFrameTimeCb").Checked = true;
+                    Assert.True(viewer.Viewer.UseFrmeTimeForAverange);
+
+                    form.Controls.Remove(viewer);
+                    server.Started = false;
+                    WaitFor(() => node.ImageIndex == 1 && node.Nodes.Count == 0, "the channel nodes to go");
+                    Assert.True(viewer.IsDisposed);
+                    node.Dispose();
+                }
+            });
         }
     }
 }

@@ -178,13 +178,8 @@ namespace Integration.Velrodex.Common.Gng
                 _gscDecompBuffer.GetBufPointer(out _gngBuf, out width, out height, out rowBytes);
 
 
-                var bmp = new Bitmap((int)width,
-                                         (int)height,
-                                         (int)rowBytes,
-                                         PixelFormat.Format24bppRgb, _gngBuf);
-
-
-                bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
+                // Copied through ImageHelper: a Bitmap made on the 24-bit buffer reads wrong pixels under Mono.
+                var bmp = ImageHelper.CreateAndFlip(_gngBuf, (int)width, (int)height, (int)rowBytes, PixelFormat.Format24bppRgb);
 
                 OnDecompressedImage(bmp);
                 bmp.Dispose();

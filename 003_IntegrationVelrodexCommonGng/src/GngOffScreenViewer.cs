@@ -382,6 +382,8 @@ namespace Integration.Velrodex.Common.Gng
                             frameTime = DateTime.Now;
                         }
                         var t2 = frameTime -_lastFrameDateTime;
+                        // The first frame has no frame before it to measure from.
+                        if (_lastFrameDateTime == DateTime.MinValue) t2 = TimeSpan.Zero;
                         if (Math.Abs(AverageTimeBetweenFramesMs - 0) < 0.001d)
                         {
                             AverageTimeBetweenFramesMs = t2.TotalMilliseconds;

@@ -1120,6 +1120,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
         {
             if (disposing)
             {
+                ActionDispatcher.Instance.Unsubscribe(this);
                 ActionFiredEvent = null;
                 CameraSettingsCollection.Dispose();
                 try

@@ -54,11 +54,12 @@ namespace VelrodexControlsExample
             var connection = new GServersConnection { Dock = DockStyle.Top, Height = 180 };
             connection.SetCollection(servers);
 
-            var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 380 };
+            var split = new SplitContainer { Dock = DockStyle.Fill };
             split.Panel1.Controls.Add(_tree);
             split.Panel1.Controls.Add(connection);
             split.Panel2.Controls.Add(_viewerPanel);
             Controls.Add(split);
+            split.SplitterDistance = 420;
 
             foreach (GServer server in servers)
             {

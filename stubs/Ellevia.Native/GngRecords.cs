@@ -222,13 +222,27 @@ namespace Gng
         public ushort ProductVersionLS_Lo;
     }
 
+    /// <summary>
+    /// A 32-bit count that the wrapper's two sources write as int and as uint.
+    /// </summary>
+    public struct TCount
+    {
+        public uint Value;
+
+        public static implicit operator TCount(uint value) => new TCount { Value = value };
+
+        public static implicit operator TCount(int value) => new TCount { Value = (uint)value };
+
+        public static implicit operator uint(TCount count) => count.Value;
+    }
+
     [StructLayout(LayoutKind.Explicit, Size = 32)]
     public struct TGngFetchExtension
     {
         [FieldOffset(0)] public int Size;
         [FieldOffset(0)] public int RecordSize;
-        [FieldOffset(4)] public uint MaxRecordCount;
-        [FieldOffset(8)] public uint MaxTransferSize;
+        [FieldOffset(4)] public TCount MaxRecordCount;
+        [FieldOffset(8)] public TCount MaxTransferSize;
         [FieldOffset(12)] public uint MaxTransferTimeout;
         [FieldOffset(16)] public uint MinRecordCount;
         [FieldOffset(20)] public uint MinTransferSize;
@@ -243,5 +257,18 @@ namespace Gng
         public int NotificationType;
         public int ActionSize;
         public byte* ActionData;
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    public unsafe partial struct TGngDeviceBrowserInfoW
+    {
+        public fixed char ModuleGUID[40];
+        public fixed char ModuleName[64];
+        public fixed char IPAddress[64];
+        public fixed char NetworkName[64];
+        public fixed char Version[32];
+        public fixed char PlatformID[32];
+        public uint ModuleState;
+        public uint ModuleSpecificState;
     }
 }

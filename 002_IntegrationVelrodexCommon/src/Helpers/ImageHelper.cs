@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 
 namespace Integration.Velrodex.Common.Helpers
 {
@@ -8,16 +9,27 @@ namespace Integration.Velrodex.Common.Helpers
     {
         /// <summary>
         /// Copies a decoded buffer (rows stored bottom-up) into a new Bitmap, flipped upright; the
-        /// caller owns and disposes the Bitmap.
+        /// caller owns and disposes the Bitmap. The rows are copied through LockBits: a Bitmap made
+        /// on a 24-bit buffer (and its Clone) draws wrong pixels under Mono's libgdiplus.
         /// </summary>
         public static Bitmap CreateAndFlip(IntPtr scan0, int width, int height, int stride, PixelFormat pixelFormat)
         {
-            Bitmap rv;
-            using (Bitmap source = new Bitmap(width, height, stride, pixelFormat, scan0))
+            Bitmap rv = new Bitmap(width, height, pixelFormat);
+            BitmapData data = rv.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, pixelFormat);
+            try
             {
-                rv = source.Clone(new Rectangle(0, 0, width, height), pixelFormat);
+                int rowLength = width * Image.GetPixelFormatSize(pixelFormat) / 8;
+                byte[] row = new byte[rowLength];
+                for (int y = 0; y < height; y++)
+                {
+                    Marshal.Copy(scan0 + (height - 1 - y) * stride, row, 0, rowLength);
+                    Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, rowLength);
+                }
             }
-            rv.RotateFlip(RotateFlipType.RotateNoneFlipY);
+            finally
+            {
+                rv.UnlockBits(data);
+            }
             return rv;
         }
     }

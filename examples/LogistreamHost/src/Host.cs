@@ -22,6 +22,7 @@ namespace LogistreamHost
             new Logistream.Plugin.ExternalSystem.MobileCam.Server.ExternalSystemMobileCamPlugin(),
             new Logistream.Plugin.ExternalSystem.MobileCam.Server.ScannerHardwareProviderMobileCamPlugin(),
             new Logistream.Plugin.ScannerHardwareProvider.Emulator.Server.ScannerHardwareProviderEmulatorPlugin(),
+            new Logistream.Plugin.ExternalSystem.Alvezo.Server.ExternalSystemAlvezoPlugin(),
         };
 
         public Host(HostSettings settings, IServerSideDataTransferDriver driver, IEnumerable<Plugin> plugins)

@@ -106,6 +106,25 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
         }
     }
 
+    public partial class GngDeviceBrowserInfo
+    {
+        public GngDeviceBrowserInfo()
+        {
+        }
+
+        internal unsafe GngDeviceBrowserInfo(TGngDeviceBrowserInfoW info)
+        {
+            this._ModuleGUID = new string(info.ModuleGUID);
+            this._ModuleName = new string(info.ModuleName);
+            this._IPAddress = new string(info.IPAddress);
+            this._NetworkName = new string(info.NetworkName);
+            this._Version = new string(info.Version);
+            this._PlatformID = new string(info.PlatformID);
+            this._ModuleState = info.ModuleState;
+            this._ModuleSpecificState = info.ModuleSpecificState;
+        }
+    }
+
     public partial class GngDataPacketState
     {
         public GngDataPacketState()

@@ -28,6 +28,8 @@ namespace ALVEZO.Ellevia.Actions
             { "EventStarted", Tuple.Create(1059, new[] { "EventID", "TypeID", "ForeignKey" }) },
             { "SensorVideoAlarm", Tuple.Create(1101, new[] { "Channel", "SensorKind", "ADArea", "ADCell", "VMDGroup", "VMDZone", "VMDCycle", "AlarmArea" }) },
             { "PrePosCallUp", Tuple.Create(1203, new[] { "Camera", "Position" }) },
+            { "ViewerTextOutput", Tuple.Create(1250, new[] { "Viewer", "Text" }) },
+            { "CameraRawOutput", Tuple.Create(1251, new[] { "Camera", "Data" }) },
             { "VideoResult", Tuple.Create(1310, new[] { "Channel", "TimeStamp", "Color", "CameraPID", "PersonName" }) },
             { "LogBarcodeData", Tuple.Create(1465, new[] { "Barcode", "Scanner", "AreaID", "AreaName", "Channel", "TimeStamp", "Item", "Shipment", "Order", "Hash" }) },
             { "LogBarcodeDataLPS", Tuple.Create(1466, new[] { "Barcode", "Scanner", "AreaID", "AreaName", "Channel", "TimeStamp", "Item", "Shipment", "Order", "Latitude", "Longitude", "Z", "UserParam" }) },
@@ -369,6 +371,10 @@ namespace ALVEZO.Ellevia.Actions
                 if (long.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out long l))
                 {
                     return l;
+                }
+                if (ulong.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out ulong u))
+                {
+                    return unchecked((long)u);
                 }
                 if (double.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out double d2))
                 {

@@ -113,7 +113,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
         private void OnFrame(object state)
         {
             GngStandInServer server = this._server.StandIn;
-            if (server == null)
+            if (server == null || this._timer == null)
             {
                 return;
             }

@@ -55,7 +55,8 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 
         private GngStandInServer()
         {
-            this._directory = Path.GetDirectoryName(typeof(GngStandInServer).Assembly.Location);
+            // The assembly's own folder, also where a test runner runs a shadow copy of it.
+            this._directory = Path.GetDirectoryName(new Uri(typeof(GngStandInServer).Assembly.CodeBase).LocalPath);
             this.Channels = new List<MediaChannel>();
             this.Events = new List<EventDefinition>();
             this.LoadSetup(Path.Combine(this._directory, SetupFileName));

@@ -6,7 +6,7 @@
 using System;
 namespace ALVEZO.Ellevia.Wrapper.DBI
 {
-	public class GngDeviceBrowserInfo
+	public partial class GngDeviceBrowserInfo
 	{
 		/// <summary>
 		/// The module GUID is held as a string, not a System.Guid, so it compares as text.

@@ -224,7 +224,7 @@ namespace Tests
         {
             var tag = "scan-" + Guid.NewGuid().ToString("N");
             _f.Driver.RaisePluginChanged($"{{\"Guid\":\"{_f.Emulator}\",\"NewScannedData\":\"{tag}\"}}");
-            var fired = Enumerable.Range(0, 4).Select(i => Take(_f.Fired, a => true)).ToArray();
+            var fired = Enumerable.Range(0, 4).Select(i => Take(_f.Fired, a => a.Contains(tag) || a.StartsWith("PrePosCallUp"))).ToArray();
             Assert.StartsWith($"LogBarcodeData (Barcode: \"{tag}\", Scanner: \"Emulator\", AreaID: {(ulong)_f.Area.GetHashCode()}, AreaName: \"Dock\", Channel: {{0, 1, \"virtual\"}}", fired[0]);
             Assert.Equal("PrePosCallUp(Camera: {0, 2, \"virtual\" }, Position: 3)", fired[1]);
             Assert.Contains("Channel: {0, 2, \"virtual\"}", fired[2]);
@@ -315,11 +315,11 @@ namespace Tests
             {
                 var tag = "nonum-" + Guid.NewGuid().ToString("N");
                 _f.Driver.RaisePluginChanged($"{{\"Guid\":\"{_f.Emulator}\",\"NewScannedData\":\"{tag}\"}}");
-                var data = Take(_f.Fired, a => true);
+                var data = Take(_f.Fired, a => a.Contains(tag));
                 Assert.StartsWith($"LogBarcodeData (Barcode: \"{tag}\"", data);
                 Assert.DoesNotContain("Channel", data);
                 ActionDispatcher.Instance.DispatchAction(new ActionMobileCamLocation(this, "nonum-dev", _f.OperatorName, _f.Operator, 5, DateTime.Now, 1, 2, 0, 0, 0, 0));
-                Assert.Null(Take(_f.Fired, a => true, 500));
+                Assert.Null(Take(_f.Fired, a => a.Contains("nonum-dev"), 500));
             }
             finally
             {

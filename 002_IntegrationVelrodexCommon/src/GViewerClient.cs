@@ -8,78 +8,6 @@ using System.ComponentModel;
 
 namespace Integration.Velrodex.Common
 {
-    public class GViewerClient : INotifyPropertyChanged
-    {
-        private string _name;
-
-        public GViewerClient(string name)
-        {
-            _name = name;
-            SceneCollection = new ObservableCollection<GScene>();
-            SceneCollection.CollectionChanged += (s, e) => OnPropertyChanged(nameof(SceneCollection));
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public string Name
-        {
-            get { return _name; }
-            set
-            {
-                _name = value;
-                OnPropertyChanged(nameof(Name));
-            }
-        }
-
-        public ObservableCollection<GScene> SceneCollection { get; }
-
-        public override string ToString()
-        {
-            return Name;
-        }
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-    }
-
-    public class GScene : INotifyPropertyChanged
-    {
-        private string _name;
-
-        public GScene(string name)
-        {
-            _name = name;
-            ViewWindowCollection = new ObservableCollection<GViewWindow>();
-            ViewWindowCollection.CollectionChanged += (s, e) => OnPropertyChanged(nameof(ViewWindowCollection));
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        public string Name
-        {
-            get { return _name; }
-            set
-            {
-                _name = value;
-                OnPropertyChanged(nameof(Name));
-            }
-        }
-
-        public ObservableCollection<GViewWindow> ViewWindowCollection { get; }
-
-        public override string ToString()
-        {
-            return Name;
-        }
-
-        protected void OnPropertyChanged(string propertyName)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-    }
-
     public class GViewWindow : INotifyPropertyChanged
     {
         private string _name;
@@ -110,5 +38,27 @@ namespace Integration.Velrodex.Common
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
+    }
+
+    public class GScene : GViewWindow
+    {
+        public GScene(string name) : base(name)
+        {
+            ViewWindowCollection = new ObservableCollection<GViewWindow>();
+            ViewWindowCollection.CollectionChanged += (s, e) => OnPropertyChanged(nameof(ViewWindowCollection));
+        }
+
+        public ObservableCollection<GViewWindow> ViewWindowCollection { get; }
+    }
+
+    public class GViewerClient : GViewWindow
+    {
+        public GViewerClient(string name) : base(name)
+        {
+            SceneCollection = new ObservableCollection<GScene>();
+            SceneCollection.CollectionChanged += (s, e) => OnPropertyChanged(nameof(SceneCollection));
+        }
+
+        public ObservableCollection<GScene> SceneCollection { get; }
     }
 }

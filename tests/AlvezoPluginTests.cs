@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Integration.Velrodex.Common;
 using Logistream.Common.Actions;
 using Logistream.Integration.MobileCam;
@@ -13,6 +12,7 @@ using LogistreamHost;
 using Newtonsoft.Json.Linq;
 using PhoneStandIn;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
@@ -28,7 +28,7 @@ namespace Tests
         public const string AlvezoGuid = "0d3f6c1a-94b2-4e57-8a1e-6c2b9f4d7e30";
         public readonly Guid Camera = Guid.NewGuid(), PtzCamera = Guid.NewGuid(), Area = Guid.NewGuid(), Operator = Guid.NewGuid(),
             PhoneScanner = Guid.NewGuid(), PhoneProvider = Guid.NewGuid(), EmulatorScanner = Guid.NewGuid(), Emulator = Guid.NewGuid();
-        public readonly int ControlPort = MobileCamPluginsFixture.FreePort(), MediaPort = MobileCamPluginsFixture.FreePort(), VideoPort = MobileCamPluginsFixture.FreePort();
+        public readonly int ControlPort = FreePort(), MediaPort = FreePort(), VideoPort = FreePort();
         public readonly BlockingCollection<JObject> Lines = new BlockingCollection<JObject>();
         public readonly BlockingCollection<IAction> Actions = new BlockingCollection<IAction>();
         public readonly BlockingCollection<string> Fired = new BlockingCollection<string>();
@@ -68,8 +68,7 @@ namespace Tests
             Send("\"Key\":\"127.0.0.1\",\"ItemName\":\"GServer\",\"Started\":true");
             SetCamera(Camera, "\"CameraGlobalNum\":1");
             SetCamera(PtzCamera, "\"CameraGlobalNum\":2,\"IsPtz\":true,\"PtzCameraPreposition\":3");
-            var watch = Stopwatch.StartNew();
-            while (!Alvezo.GSrvCollection.Find("127.0.0.1").Connected && watch.ElapsedMilliseconds < 10000) System.Threading.Thread.Sleep(20);
+            WaitFor(() => Alvezo.GSrvCollection.Find("127.0.0.1").Connected, 10000);
         }
 
         public ExternalSystemAlvezo Alvezo => Host.Instances.OfType<ExternalSystemAlvezo>().Single();
@@ -97,14 +96,6 @@ namespace Tests
             MobileCamIntegration.Instance.MobileCamIntegrationServer.Stop();
             DeleteFiles();
         }
-
-        private class LineWriter : TextWriter
-        {
-            private readonly BlockingCollection<JObject> _lines;
-            public LineWriter(BlockingCollection<JObject> lines) { _lines = lines; }
-            public override Encoding Encoding => Encoding.UTF8;
-            public override void WriteLine(string value) => _lines.Add(JObject.Parse(value));
-        }
     }
 
     public class AlvezoPluginTests : IClassFixture<AlvezoPluginFixture>
@@ -117,14 +108,6 @@ namespace Tests
             while (_f.Actions.TryTake(out _)) { }
             while (_f.Fired.TryTake(out _)) { }
             while (_f.Lines.TryTake(out _)) { }
-        }
-
-        private static T Take<T>(BlockingCollection<T> items, Func<T, bool> match, int timeoutMs = 5000) where T : class
-        {
-            var watch = Stopwatch.StartNew();
-            while (items.TryTake(out var item, Math.Max(0, timeoutMs - (int)watch.ElapsedMilliseconds)))
-                if (match(item)) return item;
-            return null;
         }
 
         private JObject TakeLine(string key, string property, int timeoutMs = 5000) => Take(_f.Lines, l => (string)l["Key"] == key && l[property] != null, timeoutMs);
@@ -144,8 +127,7 @@ namespace Tests
         private static void LogOut(Phone phone)
         {
             phone.SendControl("{\"command\":\"end\"}");
-            var watch = Stopwatch.StartNew();
-            while (MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices.GetConnection(phone.DeviceId) != null && watch.ElapsedMilliseconds < 5000) System.Threading.Thread.Sleep(20);
+            WaitFor(() => MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices.GetConnection(phone.DeviceId) == null);
             phone.Dispose();
         }
 
@@ -172,8 +154,7 @@ namespace Tests
 
                     // the loaded server has its handlers: its EventStarted becomes an ActionEventStart of the restarted instance
                     restarted.IsEnabled = true;
-                    var watch = Stopwatch.StartNew();
-                    while (!server.Connected && watch.ElapsedMilliseconds < 10000) System.Threading.Thread.Sleep(20);
+                    WaitFor(() => server.Connected, 10000);
                     ActionDispatcher.Instance.DispatchAction(new ActionMobileCamEvent(this, "restart-dev", _f.OperatorName, _f.Operator, 41, DateTime.Now,
                         float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, "simple", "Damage", ""));
                     Assert.NotNull(Take(_f.Actions, a => a is ActionEventStart s && s.Sender == restarted && s.DeviceId == "restart-dev" && s.Id == 41));

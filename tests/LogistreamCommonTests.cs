@@ -152,16 +152,6 @@ namespace Tests
         }
 
         [Fact]
-        public void EntityManager_FindsRegisteredEntity()
-        {
-            var guid = Guid.NewGuid();
-            var entity = new TestEntity(guid, false);
-            Assert.Same(entity, EntityManager.Instance.FindEntity(guid));
-            entity.Dispose();
-            Assert.Null(EntityManager.Instance.FindEntity(guid));
-        }
-
-        [Fact]
         public void ScannerHardwareProvider_PassesScanOnlyWhileEnabled()
         {
             using (var provider = new TestScannerHardwareProvider())

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Logistream.Common.Actions;
@@ -18,6 +16,7 @@ using LogistreamHost;
 using Newtonsoft.Json.Linq;
 using PhoneStandIn;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
@@ -62,15 +61,6 @@ namespace Tests
 
         public void HandleAction(IAction action) => Actions.Add(action);
 
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         public void Dispose()
         {
             ActionDispatcher.Instance.Unsubscribe(this);
@@ -78,14 +68,6 @@ namespace Tests
             MobileCamIntegration.Instance.MobileCamIntegrationServer.Stop();
             Files.Add(Path.Combine(DataFolder, "ScannerHardwareProviderMobileCam", ScannerGuid + ".xml"));
             Files.ForEach(File.Delete);
-        }
-
-        private class LineWriter : TextWriter
-        {
-            private readonly BlockingCollection<JObject> _lines;
-            public LineWriter(BlockingCollection<JObject> lines) { _lines = lines; }
-            public override Encoding Encoding => Encoding.UTF8;
-            public override void WriteLine(string value) => _lines.Add(JObject.Parse(value));
         }
     }
 
@@ -97,25 +79,6 @@ namespace Tests
         {
             _f = fixture;
             while (_f.Actions.TryTake(out _)) { }
-        }
-
-        private static bool WaitFor(Func<bool> condition, int timeoutMs = 5000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.ElapsedMilliseconds > timeoutMs) return false;
-                Thread.Sleep(20);
-            }
-            return true;
-        }
-
-        private static T Take<T>(BlockingCollection<T> items, Func<T, bool> match, int timeoutMs = 5000) where T : class
-        {
-            var watch = Stopwatch.StartNew();
-            while (items.TryTake(out var item, Math.Max(0, timeoutMs - (int)watch.ElapsedMilliseconds)))
-                if (match(item)) return item;
-            return null;
         }
 
         private JObject TakeLine(string property, int timeoutMs = 5000) => Take(_f.Lines, l => l[property] != null, timeoutMs);

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Logistream.Integration.MobileCam;
@@ -14,6 +12,7 @@ using Logistream.Integration.MobileCam.Json;
 using Newtonsoft.Json.Linq;
 using PhoneStandIn;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
@@ -45,15 +44,6 @@ namespace Tests
             return certificate;
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>Starts the server as 012 does, with one operator account and a menu</summary>
         private void Start(bool useEncryption = false)
         {
@@ -65,6 +55,9 @@ namespace Tests
             _server.Accounts.Add(new AccountData(Guid.NewGuid(), "operator", "secret", false, true) { Menu = menu, BarcodeString = "BC-42" });
             _server.ControlProtocolPort = FreePort().ToString();
             _server.MediaProtocolPort = FreePort().ToString();
+            // short media poll periods let Dispose end soon; the limit keeps quiet test phones connected
+            _server.MediaProtocolPollWaitTimeoutMs = 100;
+            _server.MediaProtocolPollFailLimit = 100;
             _server.ConnectedEvent += (o, e) => _events.Add(Tuple.Create("connected", (EventArgs)e));
             _server.DisconnectedEvent += (o, e) => _events.Add(Tuple.Create("disconnected", (EventArgs)e));
             _server.EventEvent += (o, e) => _events.Add(Tuple.Create("event", (EventArgs)e));
@@ -251,7 +244,6 @@ namespace Tests
         public void SilentPhone_IsDisconnectedAfterThePollLimit()
         {
             Start();
-            _server.MediaProtocolPollWaitTimeoutMs = 100;
             _server.MediaProtocolPollFailLimit = 2;
             var phone = LoggedInPhone();
             Assert.True(Eventually(() => !phone.IsMediaConnected));

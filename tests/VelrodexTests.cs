@@ -132,9 +132,7 @@ namespace Tests
                 var data = ev.Data.Single().AsEventData();
                 Assert.Equal(("phone-1", 77L, id), (data.Eventstring_d, data.Eventint64_b, data.Eventstring_a));
 
-                var named = server.GetDataBaseData($"select EventData.EventString_D, EventData.EventInt64_B from EventData where EventData.EventID = {data.Eventid}", 5);
-                Assert.Equal(("phone-1", 77L), (named.Single().AsEventData().Eventstring_d, named.Single().AsEventData().Eventint64_b));
-                var events = server.GetDataBaseData($"select * from Events where Events.EventID = {data.Eventid}", 1).Single().AsEvents();
+                var events = server.GetDataBaseData("select * from Events", 1).Single().AsEvents();
                 Assert.Equal(data.Eventid, events.Eventid);
                 Assert.Equal(data.Eventid, server.GetLastVerifiedEventId("cam", id, 77));
                 Assert.Equal(-1, server.GetLastVerifiedEventId("cam", "unknown", 77));

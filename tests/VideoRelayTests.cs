@@ -17,6 +17,7 @@ using Logistream.Integration.MobileCam.VideoClient;
 using Logistream.Integration.MobileCam.VideoServer;
 using Melbevik.Integration.MobileCam.Alvezo.Managed;
 using Xunit;
+using static Tests.TestHelpers;
 
 namespace Tests
 {
@@ -41,8 +42,8 @@ namespace Tests
             Certificate = new X509Certificate2(pfx, CertificatePassword);
 
             Integration = new MobileCamIntegrationServer(Certificate);
-            Integration.ControlProtocolPort = VideoRelayTests.FreePort().ToString();
-            Integration.MediaProtocolPort = VideoRelayTests.FreePort().ToString();
+            Integration.ControlProtocolPort = FreePort().ToString();
+            Integration.MediaProtocolPort = FreePort().ToString();
             Integration.Accounts.Add(new AccountData(Guid.NewGuid(), "phone", "secret", false, true));
             Integration.UseEncryption = false; // starts both phone servers, plain
         }
@@ -73,26 +74,6 @@ namespace Tests
         public VideoRelayTests(VideoRelayFixture fixture)
         {
             _fixture = fixture;
-        }
-
-        internal static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
-        private static bool WaitFor(Func<bool> condition, int timeoutMs = 5000)
-        {
-            var watch = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (watch.ElapsedMilliseconds > timeoutMs) return false;
-                Thread.Sleep(20);
-            }
-            return true;
         }
 
         private MobileCamVideoServer StartServer(bool useEncryption, int pollWaitTimeoutMs = 3000)

@@ -48,6 +48,8 @@ namespace PhoneStandIn
         private Stream _mediaStream;
         private uint _packetNumber;
         private long _lastAck = -1;
+        private long _lastSentTicks;
+        private long _unreportedNumber;
         private volatile bool _isMediaConnected;
 
         public Phone(string host, int controlPort, bool useTls, string login, string password, string deviceName)
@@ -74,6 +76,8 @@ namespace PhoneStandIn
         public bool IsControlClosed { get; private set; }
         public bool IsMediaConnected => _isMediaConnected;
         public long LastAck => Interlocked.Read(ref _lastAck);
+        /// <summary>When the media channel last sent something</summary>
+        public DateTime LastSentUtc => new DateTime(Interlocked.Read(ref _lastSentTicks), DateTimeKind.Utc);
         public int MediaPort { get; private set; }
         public long TimeZoneOffsetMs { get; set; }
 
@@ -256,7 +260,11 @@ namespace PhoneStandIn
                     var ack = ReadExactly(4);
                     Array.Reverse(ack);
                     var number = BitConverter.ToUInt32(ack, 0);
-                    if (Interlocked.Exchange(ref _lastAck, number) != number) Output?.Invoke("media< ack " + number);
+                    Interlocked.Exchange(ref _lastAck, number);
+                    // the server acknowledges the last packet it took; printed once it covers a printed packet
+                    var unreported = Interlocked.Read(ref _unreportedNumber);
+                    if (unreported != 0 && number >= unreported && Interlocked.CompareExchange(ref _unreportedNumber, 0, unreported) == unreported)
+                        Output?.Invoke("media< ack " + number);
                 }
             }
             catch (Exception)
@@ -274,6 +282,7 @@ namespace PhoneStandIn
                 _mediaStream.Write(data, 0, data.Length);
                 _mediaStream.Flush();
             }
+            Interlocked.Exchange(ref _lastSentTicks, DateTime.UtcNow.Ticks);
         }
 
         private static byte[] BigEndian(byte[] bytes)
@@ -294,11 +303,15 @@ namespace PhoneStandIn
             return packet.ToArray();
         }
 
-        /// <summary>Sends one media packet and returns its number</summary>
-        public uint SendPacket(PacketType type, byte flags, byte[] body)
+        /// <summary>Sends one media packet and returns its number; a quiet one is not printed, nor an ack that covers only quiet ones</summary>
+        public uint SendPacket(PacketType type, byte flags, byte[] body, bool quiet = false)
         {
             var number = ++_packetNumber;
-            Output?.Invoke($"media> {type} #{number} flags 0x{flags:x2} {body.Length} bytes");
+            if (!quiet)
+            {
+                Interlocked.Exchange(ref _unreportedNumber, number);
+                Output?.Invoke($"media> {type} #{number} flags 0x{flags:x2} {body.Length} bytes");
+            }
             SendRaw(CreatePacket(number, DateTime.UtcNow, type, flags, body));
             return number;
         }

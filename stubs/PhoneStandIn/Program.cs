@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 
 namespace PhoneStandIn
 {
@@ -50,6 +51,26 @@ namespace PhoneStandIn
                 if (login["error"] != null) return Fail("login refused: " + login["error"]);
                 if (!phone.ConnectMedia(mediaPort)) return Fail("media login failed");
                 Console.WriteLine("phone: logged in on both channels. " + Help);
+                var streaming = true;
+                new Thread(() =>
+                {
+                    // The app streams its camera on the media channel the whole time it is logged in (the server
+                    // drops a silent one): a frame whenever nothing was sent for a second, until the channel closes
+                    try
+                    {
+                        while (streaming && phone.IsMediaConnected)
+                        {
+                            Thread.Sleep(100);
+                            lock (phone)
+                                if (streaming && DateTime.UtcNow - phone.LastSentUtc >= TimeSpan.FromSeconds(1))
+                                    phone.SendPacket(PacketType.Jpeg, 0, SyntheticJpeg(), true);
+                        }
+                    }
+                    catch (Exception)
+                    {
+                        // the channel closed
+                    }
+                }) { IsBackground = true }.Start();
 
                 string line;
                 while ((line = Console.ReadLine()) != null)
@@ -61,6 +82,7 @@ namespace PhoneStandIn
                     var photo = parts[0].EndsWith("photo") ? SyntheticJpeg() : null;
                     try
                     {
+                        lock (phone)
                         switch (parts[0])
                         {
                             case "event":
@@ -79,8 +101,8 @@ namespace PhoneStandIn
                             case "getbind": phone.SendControl("{\"command\":\"get_bind\"}"); break;
                             case "bindok": phone.SendControl("{\"command\":\"set_bind_ok\",\"request\":" + uint.Parse(Arg(1, "1")) + "}"); break;
                             case "error": phone.SendControl(new Newtonsoft.Json.Linq.JObject { ["command"] = "error", ["logs"] = Rest(1) }); break;
-                            case "end": phone.SendControl("{\"command\":\"end\"}"); break;
-                            case "quit": return 0;
+                            case "end": streaming = false; phone.SendControl("{\"command\":\"end\"}"); break;
+                            case "quit": streaming = false; return 0;
                             default: Console.WriteLine(Help); break;
                         }
                     }

@@ -23,10 +23,7 @@ namespace Logistream.Plugin.ScannerHardwareProvider.Emulator.Server
         internal ScannerHardwareProviderEmulator(Guid guid, IPlugin parentPlugin, IScanner scanner)
             : base(guid, false, $"Scanner Hardware Provider Emulator {guid}", parentPlugin)
         {
-            ParentScanner = scanner;
         }
-
-        internal IScanner ParentScanner { get; }
 
         internal void SetTransferDriver(IServerSideDataTransferDriver dataTransferDriver)
         {

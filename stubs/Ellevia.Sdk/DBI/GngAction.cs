@@ -50,11 +50,6 @@ namespace ALVEZO.Ellevia.Actions
 
         public int Code { get; }
 
-        /// <summary>
-        /// Argument values: long, double, string, or object[] for a tuple.
-        /// </summary>
-        public IReadOnlyList<KeyValuePair<string, object>> Arguments => this._arguments;
-
         public static GngAction Create(string textAction)
         {
             if (string.IsNullOrWhiteSpace(textAction))

@@ -13,17 +13,8 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
         public GngLiveStreamDescriptor(ref GngMediaEmulationLevel emulationLevel, ref GngMediaMask mediaMask, ref long subID, ref long mediaChannelID)
         {
-            this.EmulationLevel = emulationLevel;
-            this.MediaMask = mediaMask;
-            this.SubID = subID;
             this.MediaChannelID = mediaChannelID;
         }
-
-        public GngMediaEmulationLevel EmulationLevel { get; }
-
-        public GngMediaMask MediaMask { get; }
-
-        public long SubID { get; }
 
         public long MediaChannelID { get; }
     }
@@ -33,24 +24,9 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
         public GngLiveStreamParameter(int maxQueueLength, int maxFrameCount, int timeout, bool closeOnEvent, bool audio, int reserved)
         {
             this.MaxQueueLength = maxQueueLength;
-            this.MaxFrameCount = maxFrameCount;
-            this.Timeout = timeout;
-            this.CloseOnEvent = closeOnEvent;
-            this.Audio = audio;
-            this.Reserved = reserved;
         }
 
         public int MaxQueueLength { get; }
-
-        public int MaxFrameCount { get; }
-
-        public int Timeout { get; }
-
-        public bool CloseOnEvent { get; }
-
-        public bool Audio { get; }
-
-        public int Reserved { get; }
     }
 
     public class GngLiveStreamData

@@ -13,13 +13,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
         public GngRegistryReadRequest(string path, int depth)
         {
-            this.Path = path;
-            this.Depth = depth;
         }
-
-        public string Path { get; }
-
-        public int Depth { get; }
     }
 
     public class GngEventSettings : IDisposable

@@ -60,8 +60,6 @@ namespace Flekosoft.Common.Network.Tcp
 
         public bool IsStarted => _isStarted;
 
-        public bool IsEncrypted => _serverCertificate != null;
-
         public void Start(ICollection<TcpServerLocalEndpoint> endpoints)
         {
             StartInternal(endpoints, null, false, SslProtocols.None, false, EncryptionPolicy.RequireEncryption);
@@ -172,14 +170,6 @@ namespace Flekosoft.Common.Network.Tcp
             if (client == null) return false;
             CloseConnection(client);
             return true;
-        }
-
-        protected IList<Tuple<IPEndPoint, IPEndPoint>> GetConnectedClients()
-        {
-            lock (_lockObject)
-            {
-                return _clients.Values.Select(c => Tuple.Create(c.LocalEndPoint, c.RemoteEndPoint)).ToList();
-            }
         }
 
         private ClientConnection FindClient(IPEndPoint localEndPoint, IPEndPoint remoteEndPoint)

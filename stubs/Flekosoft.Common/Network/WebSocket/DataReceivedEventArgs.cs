@@ -12,9 +12,6 @@ namespace Flekosoft.Common.Network.WebSocket
         public DataReceivedEventArgs(WebSocketOpcode opcode, byte[] data, IPEndPoint localEndPoint, IPEndPoint remoteEndPoint)
             : base(data, localEndPoint, remoteEndPoint)
         {
-            Opcode = opcode;
         }
-
-        public WebSocketOpcode Opcode { get; }
     }
 }

@@ -161,6 +161,7 @@ namespace Logistream.Integration.MobileCam {
             var cancellationToken = (CancellationToken)o;
             while (true) {
                 try {
+                    Thread.Sleep(this.PollWaitTimeoutMs);
                     for (var i = 0; i < this.PollWaitTimeoutMs; i++) {
                         Thread.Sleep(1);
                         cancellationToken.ThrowIfCancellationRequested();

@@ -82,6 +82,7 @@ namespace PhoneStandIn
                     var photo = parts[0].EndsWith("photo") ? SyntheticJpeg() : null;
                     try
                     {
+                        // typed commands and the stream's frames take turns: a scan's or event's request is its packet number
                         lock (phone)
                         switch (parts[0])
                         {

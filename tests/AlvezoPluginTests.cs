@@ -68,7 +68,7 @@ namespace Tests
             Send("\"Key\":\"127.0.0.1\",\"ItemName\":\"GServer\",\"Started\":true");
             SetCamera(Camera, "\"CameraGlobalNum\":1");
             SetCamera(PtzCamera, "\"CameraGlobalNum\":2,\"IsPtz\":true,\"PtzCameraPreposition\":3");
-            WaitFor(() => Alvezo.GSrvCollection.Find("127.0.0.1").Connected, 10000);
+            Assert.True(WaitFor(() => Alvezo.GSrvCollection.Find("127.0.0.1").Connected, 10000));
         }
 
         public ExternalSystemAlvezo Alvezo => Host.Instances.OfType<ExternalSystemAlvezo>().Single();
@@ -127,7 +127,7 @@ namespace Tests
         private static void LogOut(Phone phone)
         {
             phone.SendControl("{\"command\":\"end\"}");
-            WaitFor(() => MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices.GetConnection(phone.DeviceId) == null);
+            Assert.True(WaitFor(() => MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices.GetConnection(phone.DeviceId) == null));
             phone.Dispose();
         }
 
@@ -154,7 +154,7 @@ namespace Tests
 
                     // the loaded server has its handlers: its EventStarted becomes an ActionEventStart of the restarted instance
                     restarted.IsEnabled = true;
-                    WaitFor(() => server.Connected, 10000);
+                    Assert.True(WaitFor(() => server.Connected, 10000));
                     ActionDispatcher.Instance.DispatchAction(new ActionMobileCamEvent(this, "restart-dev", _f.OperatorName, _f.Operator, 41, DateTime.Now,
                         float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, "simple", "Damage", ""));
                     Assert.NotNull(Take(_f.Actions, a => a is ActionEventStart s && s.Sender == restarted && s.DeviceId == "restart-dev" && s.Id == 41));

@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using System.Threading;
 using Logistream.Integration.MobileCam;
 using Logistream.Integration.MobileCam.Interaction.Frames;
 using Logistream.Integration.MobileCam.Json;
@@ -27,6 +26,7 @@ namespace Tests
         private readonly List<Phone> _phones = new List<Phone>();
         private MobileCamIntegrationServer _server;
         private volatile bool _hasReceiver;
+        private int _defaultMediaPollWaitMs;
 
         private static X509Certificate2 CreateCertificate()
         {
@@ -55,7 +55,9 @@ namespace Tests
             _server.Accounts.Add(new AccountData(Guid.NewGuid(), "operator", "secret", false, true) { Menu = menu, BarcodeString = "BC-42" });
             _server.ControlProtocolPort = FreePort().ToString();
             _server.MediaProtocolPort = FreePort().ToString();
-            // short media poll periods let Dispose end soon; the limit keeps quiet test phones connected
+            // short media poll periods let Dispose end soon; the limit keeps quiet test phones connected.
+            // The poll thread may have read the server's default period for its first wait already.
+            _defaultMediaPollWaitMs = _server.MediaProtocolPollWaitTimeoutMs;
             _server.MediaProtocolPollWaitTimeoutMs = 100;
             _server.MediaProtocolPollFailLimit = 100;
             _server.ConnectedEvent += (o, e) => _events.Add(Tuple.Create("connected", (EventArgs)e));
@@ -97,13 +99,6 @@ namespace Tests
             Assert.True(_events.TryTake(out var item, 5000), $"no {name} event");
             Assert.Equal(name, item.Item1);
             return (T)item.Item2;
-        }
-
-        private static bool Eventually(Func<bool> condition)
-        {
-            var end = DateTime.UtcNow.AddSeconds(5);
-            while (!condition() && DateTime.UtcNow < end) Thread.Sleep(20);
-            return condition();
         }
 
         private T NextFrame<T>() where T : Frame => (T)Next<NewFrameEventArgs>("frame").Frame;
@@ -170,7 +165,7 @@ namespace Tests
             Assert.Equal("SmartphoneConnect App Error: camera failed", error.Message);
             phone.SendControl("{\"command\":\"end\"}");
             Assert.Equal(phone.DeviceId, Next<DeviceConnectionEventArgs>("disconnected").DeviceId);
-            Assert.True(Eventually(() => _server.ConnectedDevices.GetConnection(phone.DeviceId) == null && !_server.Accounts.GetAccount("operator").IsLoggedOn));
+            Assert.True(WaitFor(() => _server.ConnectedDevices.GetConnection(phone.DeviceId) == null && !_server.Accounts.GetAccount("operator").IsLoggedOn));
         }
 
         [Fact]
@@ -182,7 +177,7 @@ namespace Tests
             Assert.False(NewPhone(password: "wrong").ConnectMedia(mediaPort));
             Assert.False(NewPhone(login: "nobody").ConnectMedia(mediaPort));
             Assert.True(phone.ConnectMedia());
-            Assert.True(Eventually(() => _server.ConnectedDevices.GetConnection(phone.DeviceId).MediaProtocolEndpointData.IsConnected));
+            Assert.True(WaitFor(() => _server.ConnectedDevices.GetConnection(phone.DeviceId).MediaProtocolEndpointData.IsConnected));
         }
 
         [Fact]
@@ -246,7 +241,8 @@ namespace Tests
             Start();
             _server.MediaProtocolPollFailLimit = 2;
             var phone = LoggedInPhone();
-            Assert.True(Eventually(() => !phone.IsMediaConnected));
+            // the first check comes after the default period at most, then 5 s cover the limit's checks of 100 ms periods
+            Assert.True(WaitFor(() => !phone.IsMediaConnected, _defaultMediaPollWaitMs + 5000));
             Assert.False(phone.IsControlClosed);
         }
 

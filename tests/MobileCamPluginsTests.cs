@@ -106,13 +106,6 @@ namespace Tests
             return phone;
         }
 
-        private static void LogOut(Phone phone)
-        {
-            phone.SendControl("{\"command\":\"end\"}");
-            Assert.True(WaitFor(() => MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices.GetConnection(phone.DeviceId) == null));
-            phone.Dispose();
-        }
-
         [Fact]
         public void ExternalSystemStartsItsServersWithTheSettingsOfItsFileAndSavesChanges()
         {

@@ -6,7 +6,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using Logistream.Integration.MobileCam;
 using Newtonsoft.Json.Linq;
+using PhoneStandIn;
+using Xunit;
 
 namespace Tests
 {
@@ -39,6 +42,14 @@ namespace Tests
             while (items.TryTake(out var item, Math.Max(0, timeoutMs - (int)watch.ElapsedMilliseconds)))
                 if (match(item)) return item;
             return null;
+        }
+
+        /// <summary>Ends a phone's login and waits until the host's phone server has let it go</summary>
+        public static void LogOut(Phone phone)
+        {
+            phone.SendControl("{\"command\":\"end\"}");
+            Assert.True(WaitFor(() => MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedDevices.GetConnection(phone.DeviceId) == null));
+            phone.Dispose();
         }
 
         /// <summary>Takes each line written (a JSON message of the data-transfer driver) as a JObject</summary>

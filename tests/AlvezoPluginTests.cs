@@ -132,13 +132,14 @@ namespace Tests
             try
             {
                 var driver = new ConsoleDataTransferDriver(new StringWriter());
+                ExternalSystemAlvezo restarted;
                 using (var plugin = new ExternalSystemAlvezoPlugin())
                 using (var host = new Host(_f.Settings, driver, new List<Logistream.Common.Plugins.Plugin> { plugin }))
                 {
                     Assert.Throws<ArgumentException>(() => plugin.GetInstance(new List<object> { host.CollectionsHolder }.AsReadOnly()));
                     Assert.Throws<ArgumentException>(() => plugin.GetInstance(new List<object> { driver }.AsReadOnly()));
                     host.Start();
-                    var restarted = host.Instances.OfType<ExternalSystemAlvezo>().Single();
+                    restarted = host.Instances.OfType<ExternalSystemAlvezo>().Single();
                     Assert.Equal(new object[] { "Dock VMS", "kept", false }, new object[] { restarted.Name, restarted.Comment, restarted.IsEnabled });
                     var server = restarted.GSrvCollection.Single();
                     Assert.Equal(new object[] { "127.0.0.1", GType.Gng, "sysadmin", true }, new object[] { server.Address, server.GType, server.UserName, server.Started });
@@ -152,6 +153,9 @@ namespace Tests
                         float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, "simple", "Damage", ""));
                     Assert.NotNull(Take(_f.Actions, a => a is ActionEventStart s && s.Sender == restarted && s.DeviceId == "restart-dev" && s.Id == 41));
                 }
+                // the disposed instance takes no more client changes
+                driver.RaisePluginChanged($"{{\"Guid\":\"{AlvezoPluginFixture.AlvezoGuid}\",\"Comment\":\"after dispose\"}}");
+                Assert.Equal("kept", restarted.Comment);
             }
             finally
             {
@@ -220,6 +224,28 @@ namespace Tests
             finally
             {
                 LogOut(phone);
+            }
+        }
+
+        [Fact]
+        public void ScanOfAnotherSenderIsAWellFormedAction_DisabledIntegrationSendsNoPhoneEventsOrLocations()
+        {
+            var tag = "nosender-" + Guid.NewGuid().ToString("N");
+            ActionDispatcher.Instance.DispatchAction(new ActionScannedData(this, tag));
+            Assert.EndsWith("\")", Take(_f.Fired, a => a.Contains(tag)));
+            Assert.True(WaitFor(() => LogLinesWith(tag).Any(l => l.Contains("sysadmin: LogBarcodeData ("))));
+
+            _f.Send("\"IsEnabled\":false");
+            try
+            {
+                ActionDispatcher.Instance.DispatchAction(new ActionMobileCamEvent(this, "off-dev", _f.OperatorName, _f.Operator, 7, DateTime.Now,
+                    float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, float.Epsilon, "simple", "Damage", ""));
+                ActionDispatcher.Instance.DispatchAction(new ActionMobileCamLocation(this, "off-dev", _f.OperatorName, _f.Operator, 8, DateTime.Now, 1, 2, 0, 0, 0, 0));
+                Assert.Null(Take(_f.Fired, a => a.Contains("off-dev"), 1000));
+            }
+            finally
+            {
+                _f.Send("\"IsEnabled\":true");
             }
         }
 

@@ -580,6 +580,10 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
         private void ParseActionMobileCamLocationEvent(ActionMobileCamLocation actionMobileCamLocationEvent)
         {
+            if (!IsEnabled)
+            {
+                return;
+            }
             var outputString = string.Empty;
             var timeStamp = actionMobileCamLocationEvent.DateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + actionMobileCamLocationEvent.DateTime.ToString("%K");
             if (CollectionsHolder.OperatorCollection.ContainsKey(actionMobileCamLocationEvent.Operator))
@@ -615,6 +619,10 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
         private void ParseActionMobileCamEvent(ActionMobileCamEvent actionMobileCamEvent)
         {
+            if (!IsEnabled)
+            {
+                return;
+            }
             var outputString = string.Empty;
             var outputLPSString = string.Empty;
             var timeStamp = actionMobileCamEvent.DateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + actionMobileCamEvent.DateTime.ToString("%K");
@@ -833,13 +841,13 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (!firedAction)
             {
-                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem},{actionsShipment}{actionsOrderNum})";
+                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsShipment.Length > 0 ? "," : "")}{actionsShipment}{actionsOrderNum})";
                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                 GSrvCollection.SendActionToAll(commandData);
                 OnActionFired(commandData);
                 if (actionScannedData.Longitude != float.Epsilon)
                 {
-                    commandData = $"LogBarcodeDataLPS({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem},{actionsShipment}{actionsOrderNum}, Latitude: {actionScannedData.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionScannedData.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionScannedData.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 1)";
+                    commandData = $"LogBarcodeDataLPS({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsShipment.Length > 0 ? "," : "")}{actionsShipment}{actionsOrderNum}, Latitude: {actionScannedData.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionScannedData.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionScannedData.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 1)";
                     AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                     GSrvCollection.SendActionToAll(commandData);
                     OnActionFired(commandData);
@@ -991,7 +999,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (!firedAction)
             {
-                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem},{actionsOrderNum})";
+                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsOrderNum.Length > 0 ? "," : "")}{actionsOrderNum})";
                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                 GSrvCollection.SendActionToAll(commandData);
                 OnActionFired(commandData);
@@ -1121,6 +1129,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             if (disposing)
             {
                 ActionDispatcher.Instance.Unsubscribe(this);
+                if (_dataTransferDriver is not null)
+                {
+                    _dataTransferDriver.PluginChangedEvent -= _dataTransferDriver_PluginChangedEvent;
+                }
+                if (CollectionsHolder is not null)
+                {
+                    CollectionsHolder.CameraCollection.CollectionChanged -= CameraCollection_CollectionChanged;
+                }
                 ActionFiredEvent = null;
                 CameraSettingsCollection.Dispose();
                 try

@@ -22,7 +22,7 @@ namespace Logistream.Common.Actions
 
         public ActionDispatcher(): base("Action dispatcher")
         {
-            _handleThread = new Thread(HandleThread);
+            _handleThread = new Thread(HandleThread) { IsBackground = true };
             _handleThread.Start(_cancellationTokenSource.Token);
         }
 

@@ -30,7 +30,7 @@ namespace LogistreamHost
                     }
                 }
             }
-            // The process-wide singletons the plug-ins started: their threads would keep the process alive.
+            // Stops the process-wide singletons the plug-ins started.
             Logistream.Integration.MobileCam.MobileCamIntegration.Instance.Dispose();
             ActionDispatcher.Instance.Dispose();
             return 0;

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
+using System.Threading.Tasks;
 using Logistream.Integration.MobileCam;
 using Logistream.Integration.MobileCam.Interaction.Frames;
 using Logistream.Integration.MobileCam.Json;
@@ -71,10 +72,8 @@ namespace Tests
                 _events.Add(Tuple.Create("frame", (EventArgs)e));
             };
             _server.ErrorEvent += (o, e) => _errors.Add(e.GetException());
-            if (useEncryption)
-                _server.Start();
-            else
-                _server.UseEncryption = false; // the setter starts both servers plain
+            _server.UseEncryption = useEncryption;
+            _server.Start();
             Assert.True(_server.IsStarted);
         }
 
@@ -134,6 +133,18 @@ namespace Tests
         }
 
         [Fact]
+        public void Login_WithWrongPassword_LeavesTheDevicesSessionConnected()
+        {
+            Start();
+            var phone = LoggedInPhone();
+            var intruder = NewPhone(password: "wrong");
+            Assert.Equal("Incorrect password", (string)intruder.LogIn(intruder.ConnectControl())["error"]);
+            Assert.False(NewPhone(password: "wrong").ConnectMedia(int.Parse(_server.MediaProtocolPort)));
+            Assert.False(WaitFor(() => phone.IsControlClosed || !phone.IsMediaConnected, 1000));
+            Assert.True(_server.ConnectedDevices.GetConnection(phone.DeviceId).MediaProtocolEndpointData.IsConnected);
+        }
+
+        [Fact]
         public void Bind_AnswersBarcodeWithRisingRequestAndChecksTheAnswer()
         {
             Start();
@@ -157,9 +168,12 @@ namespace Tests
         {
             Start();
             var phone = LoggedInPhone(false);
+            var changes = new ConcurrentQueue<string>();
+            _server.ConnectedDevices.GetConnection(phone.DeviceId).ControlProtocolEndpointData.PropertyChanged += (o, e) => changes.Enqueue(e.PropertyName);
             phone.SendState(videoBitrate: 1500);
             Assert.False((bool)phone.WaitControl("gcore")["state"]);
             Assert.Equal(1500, _server.ConnectedDevices.GetConnection(phone.DeviceId).ControlProtocolEndpointData.State.Bitrates.Actually.Video);
+            Assert.Contains("State.Bitrates", changes);
             phone.SendControl("{\"command\":\"error\",\"logs\":\"camera failed\"}");
             Assert.True(_errors.TryTake(out var error, 5000));
             Assert.Equal("SmartphoneConnect App Error: camera failed", error.Message);
@@ -233,6 +247,50 @@ namespace Tests
                 .Concat(Phone.CreatePacket(101, DateTime.UtcNow, PacketType.Jpeg, 0, new byte[] { 2 })).ToArray());
             Assert.Equal(100u, NextFrame<JpegFrame>().Id);
             Assert.Equal(101u, NextFrame<JpegFrame>().Id);
+        }
+
+        [Fact]
+        public void MediaPacket_OfAnUnknownType_IsDroppedAndTheNextHandled()
+        {
+            Start();
+            var phone = LoggedInPhone();
+            phone.SendPacket((PacketType)8, 0, new byte[] { 1 });
+            Assert.True(_errors.TryTake(out _, 5000));
+            phone.SendJpeg(new byte[] { 2 });
+            Assert.Equal(new byte[] { 2 }, NextFrame<JpegFrame>().PayloadData);
+        }
+
+        [Fact]
+        public void MediaAddress_OfItsOwn_IsWhereTheMediaServerListens()
+        {
+            Start();
+            _server.Stop();
+            _server.UseControlAddressAsMediaAddress = false;
+            _server.MediaProtocolAddress = "127.0.0.2";
+            _server.Start();
+            var phone = NewPhone();
+            Assert.Equal("127.0.0.2:" + _server.MediaProtocolPort, (string)phone.LogIn(phone.ConnectControl())["media_server"]);
+            var media = new Phone("127.0.0.2", 0, false, "operator", "secret", "phone-1") { Output = null };
+            _phones.Add(media);
+            Assert.True(media.ConnectMedia(int.Parse(_server.MediaProtocolPort)));
+        }
+
+        [Fact]
+        public void EncryptionChange_WhileStopped_LeavesTheServerStopped()
+        {
+            Start();
+            _server.Stop();
+            _server.UseEncryption = true;
+            Assert.False(_server.IsStarted);
+        }
+
+        [Fact]
+        public void Dispose_RightAfterConstruction_Returns()
+        {
+            var server = new MobileCamIntegrationServer(Certificate.Value);
+            // the media poll thread may have read the server's default period for its first wait
+            var longestWaitMs = server.MediaProtocolPollWaitTimeoutMs;
+            Assert.True(Task.Run(() => server.Dispose()).Wait(longestWaitMs + 5000));
         }
 
         [Fact]

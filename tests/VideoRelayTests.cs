@@ -45,7 +45,8 @@ namespace Tests
             Integration.ControlProtocolPort = FreePort().ToString();
             Integration.MediaProtocolPort = FreePort().ToString();
             Integration.Accounts.Add(new AccountData(Guid.NewGuid(), "phone", "secret", false, true));
-            Integration.UseEncryption = false; // starts both phone servers, plain
+            Integration.UseEncryption = false;
+            Integration.Start(); // both phone servers, plain
         }
 
         public X509Certificate2 Certificate { get; }

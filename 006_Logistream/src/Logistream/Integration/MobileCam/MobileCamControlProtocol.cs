@@ -228,6 +228,13 @@ namespace Logistream.Integration.MobileCam
                 SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
                 return;
             }
+            if (!string.Equals(GetStraightHashString(connectProcessEndpointString, account.Password), commandAuth.sign))
+            {
+                var commandString = JsonConvert.SerializeObject(new CommandLoginError("Incorrect password"));
+                var data = Encoding.UTF8.GetBytes(commandString);
+                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                return;
+            }
             if(account.IsLoggedOn)
             {
                 if(account.EndpointData.DeviceId == commandAuth.device_id)
@@ -241,13 +248,6 @@ namespace Logistream.Integration.MobileCam
                     SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
                     return;
                 }
-            }
-            if (!string.Equals(GetStraightHashString(connectProcessEndpointString, account.Password), commandAuth.sign))
-            {
-                var commandString = JsonConvert.SerializeObject(new CommandLoginError("Incorrect password"));
-                var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
-                return;
             }
 
             var reverseHashString = GetReverseHashString(connectProcessEndpointString, account.Password);

@@ -91,6 +91,7 @@ namespace Logistream.Integration.MobileCam
         {
             Bitrates.Actually.Audio = commandState.bitrates.actually.audio;
             Bitrates.Actually.Video = commandState.bitrates.actually.video;
+            OnPropertyChanged(nameof(Bitrates));
         }
 
         #endregion

@@ -226,13 +226,21 @@ namespace Logistream.Integration.MobileCam
             {
                 if(_useEncryption != value)
                 {
+                    var controlProtocolStarted = _controlProtocol.IsStarted;
+                    var mediaProtocolStarted = _mediaProtocol.IsStarted;
                     _controlProtocol.Stop();
                     _mediaProtocol.Stop();
 
                     _useEncryption = value;
 
-                    _controlProtocol.Start(_useEncryption);
-                    _mediaProtocol.Start(_useEncryption);
+                    if (controlProtocolStarted)
+                    {
+                        _controlProtocol.Start(_useEncryption);
+                    }
+                    if (mediaProtocolStarted)
+                    {
+                        _mediaProtocol.Start(_useEncryption);
+                    }
 
                     OnPropertyChanged(nameof(UseEncryption));
                 } 
@@ -248,7 +256,7 @@ namespace Logistream.Integration.MobileCam
                 {
                     _controlProtocolAddress = value;
                     _controlProtocol.Address = _controlProtocolAddress;
-                    _mediaProtocol.Address = _controlProtocolAddress;
+                    _mediaProtocol.Address = _useControlAddressAsMediaAddress ? _controlProtocolAddress : _mediaProtocolAddress;
 
                     if (UseControlAddressAsMediaAddress)
                     {
@@ -267,6 +275,7 @@ namespace Logistream.Integration.MobileCam
                 if (_mediaProtocolAddress != value)
                 {
                     _mediaProtocolAddress = value;
+                    _mediaProtocol.Address = _useControlAddressAsMediaAddress ? _controlProtocolAddress : _mediaProtocolAddress;
                     OnPropertyChanged(nameof(MediaProtocolAddress));
                 }
             }
@@ -280,6 +289,7 @@ namespace Logistream.Integration.MobileCam
                 if (_useControlAddressAsMediaAddress != value)
                 {
                     _useControlAddressAsMediaAddress = value;
+                    _mediaProtocol.Address = _useControlAddressAsMediaAddress ? _controlProtocolAddress : _mediaProtocolAddress;
                     if (_useControlAddressAsMediaAddress)
                     {
                         MediaProtocolAddress = ControlProtocolAddress;

@@ -357,6 +357,12 @@ namespace Logistream.Integration.MobileCam {
                         var deviceId = ByteArrayToString(connectProcessEndpoint.Buffer.ToArray(), 1 + connectProcessEndpoint.Buffer[0], 32);
                         var receivedHash = ByteArrayToString(connectProcessEndpoint.Buffer.ToArray(), 1 + connectProcessEndpoint.Buffer[0] + 32, 32);
 
+                        if (!string.Equals(hashAsString, receivedHash)) {
+                            this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} Incorrect password");
+                            this.DisconnectClient(e.LocalEndPoint, e.RemoteEndPoint);
+                            return;
+                        }
+
                         if (account.IsLoggedOn) {
                             if (account.EndpointData?.MediaProtocolEndpointData?.IsConnected == true) {
                                 if (account.EndpointData.DeviceId == deviceId) {
@@ -367,12 +373,6 @@ namespace Logistream.Integration.MobileCam {
                                     return;
                                 }
                             }
-                        }
-
-                        if (!string.Equals(hashAsString, receivedHash)) {
-                            this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} Incorrect password");
-                            this.DisconnectClient(e.LocalEndPoint, e.RemoteEndPoint);
-                            return;
                         }
 
                         var reverseHashString = this.GetReverseHashString(connectProcessEndpoint.RandomString, account.Password);
@@ -411,7 +411,12 @@ namespace Logistream.Integration.MobileCam {
                     if (endpointData.MediaProtocolEndpointData.GotPacketLength && endpointData.MediaProtocolEndpointData.DataCountToRead <= endpointData.MediaProtocolEndpointData.Buffer.Count) {
                         endpointData.MediaProtocolEndpointData.DataReceived = true;
 
-                        var mediaPacket = new MediaPacket(endpointData.MediaProtocolEndpointData.Buffer.GetRange(0, (int)endpointData.MediaProtocolEndpointData.DataCountToRead).ToArray(), endpointData.GmtOffsetMs);
+                        var packetBuffer = endpointData.MediaProtocolEndpointData.Buffer.GetRange(0, (int)endpointData.MediaProtocolEndpointData.DataCountToRead).ToArray();
+                        endpointData.MediaProtocolEndpointData.Buffer.RemoveRange(0, (int)endpointData.MediaProtocolEndpointData.DataCountToRead);
+                        endpointData.MediaProtocolEndpointData.GotPacketLength = false;
+                        endpointData.MediaProtocolEndpointData.DataCountToRead = 4;
+
+                        var mediaPacket = new MediaPacket(packetBuffer, endpointData.GmtOffsetMs);
                         Frame frame = null;
 
                         endpointData.MediaProtocolEndpointData.FrameGmt0Time = mediaPacket.Gmt0Time;
@@ -437,7 +442,7 @@ namespace Logistream.Integration.MobileCam {
                                 endpointData.MediaProtocolEndpointData.VideoCodec = mediaPacket.PacketType;
 
                                 if (mediaPacket.IsH264СonfigFrame) {
-                                    endpointData.MediaProtocolEndpointData.H264ConfigFrame = new MediaPacket(endpointData.MediaProtocolEndpointData.Buffer.ToArray(), endpointData.GmtOffsetMs);
+                                    endpointData.MediaProtocolEndpointData.H264ConfigFrame = new MediaPacket(packetBuffer, endpointData.GmtOffsetMs);
                                     frame = new H264ConfigFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.H264ConfigFrame.Pps.ToList().AsReadOnly(), mediaPacket.H264ConfigFrame.Sps.ToList().AsReadOnly());
                                 } else {
                                     frame = new H264Frame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.FrameBody.ToList().AsReadOnly(), mediaPacket.IsKeyFrame);
@@ -683,10 +688,6 @@ namespace Logistream.Integration.MobileCam {
                                 this.OnErrorEvent(new ArgumentException(nameof(frame)));
                             }
                         }
-
-                        endpointData.MediaProtocolEndpointData.Buffer.RemoveRange(0, (int)endpointData.MediaProtocolEndpointData.DataCountToRead);
-                        endpointData.MediaProtocolEndpointData.GotPacketLength = false;
-                        endpointData.MediaProtocolEndpointData.DataCountToRead = 4;
                     }
                     }
                 }

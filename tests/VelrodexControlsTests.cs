@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -245,7 +246,49 @@ namespace Tests
                     server.Started = false;
                     WaitFor(() => node.ImageIndex == 1 && node.Nodes.Count == 0, "the channel nodes to go");
                     Assert.True(viewer.IsDisposed);
+                    tree.Nodes.Remove(node);
                     node.Dispose();
+
+                    // a removed and disposed node no longer follows the server
+                    bool connected = false;
+                    server.ConnectedEvent += (s, e) => connected = true;
+                    server.Started = true;
+                    WaitFor(() => connected, "the server to connect again");
+                    Application.DoEvents();
+                    Assert.Empty(node.Nodes);
+                }
+            });
+        }
+
+        private class HeldFrame : DecompressedFrameEventArg
+        {
+            public HeldFrame(EventWaitHandle frameReadyToUseWh) : base(new object(), frameReadyToUseWh, 1) { }
+            public override Bitmap GetBitmap() => new Bitmap(4, 4);
+        }
+
+        [Fact]
+        public void ChannelViewer_CheckboxBeforeAChannel_PaintLeavesABusyBufferBusy()
+        {
+            RunUi(() =>
+            {
+                using (var server = new GngGCoreServer(IntPtr.Zero, "127.0.0.1", "sysadmin", "masterkey"))
+                using (var viewer = new GServerChannelViewerControl())
+                {
+                    Find<CheckBox>(viewer, "UseFrameTimeCb").Checked = true;
+                    viewer.SetChannel(new GMediaChannel(GType.Gng, server, 1, 1, "Camera 1", "Dock 1", null));
+                    Assert.True(viewer.Viewer.UseFrmeTimeForAverange);
+
+                    // the decoder still holds the frame's buffer: the paint gives up and leaves it held
+                    using (var busy = new ManualResetEvent(false))
+                    using (var bmp = new Bitmap(10, 10))
+                    using (var g = Graphics.FromImage(bmp))
+                    {
+                        viewer.NewFrameEventArgs = new HeldFrame(busy);
+                        viewer.NewFrameEventReceived = true;
+                        typeof(GServerChannelViewerControl).GetMethod("pbViewer_Paint", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(viewer, new object[] { null, new PaintEventArgs(g, new Rectangle(0, 0, 10, 10)) });
+                        Assert.False(busy.WaitOne(0));
+                    }
                 }
             });
         }

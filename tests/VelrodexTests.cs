@@ -6,7 +6,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Threading;
+using ALVEZO.Ellevia.Wrapper.DBI;
 using Integration.Velrodex.Common;
 using Integration.Velrodex.Common.Gng;
 using Integration.Velrodex.Common.Gsc;
@@ -79,6 +81,29 @@ namespace Tests
                 Assert.False(server.Connected);
                 server.Started = false;
             }
+        }
+
+        private class IdleServer : GServer
+        {
+            public IdleServer() : base(GType.Gng, "localhost", "sysadmin", "masterkey") { }
+            protected override bool ConnectToServer(string address, string userName, string password) => false;
+            protected override void DisconnectFromServer() { }
+            protected override void FillMediaChannelsList() { }
+            public override bool SendAction(string action) => false;
+            public override bool SendAction_SensorVideoAlarm(GMediaChannel channel, int left, int bottom, int right, int top, int objId, int maxX, int maxY, int adCell) => false;
+            public override bool SendAction_VideoResult(DateTime dateTime, Color color, GMediaChannel channel, string cameraPid, string personName) => false;
+            public override System.Collections.ObjectModel.ReadOnlyCollection<GDataBaseData> GetDataBaseData(string sqlRequest, int maxDataRecords) => null;
+            public override int FindEventChannelGlobalNumByAction(string action) => -1;
+        }
+
+        [Fact]
+        public void Server_WhoseLoopNeverRan_Disposes()
+        {
+            var server = new IdleServer();
+            var dispose = new Thread(server.Dispose) { IsBackground = true };
+            dispose.Start();
+            Assert.True(dispose.Join(Wait));
+            Assert.True(server.Disposed);
         }
 
         [Fact]
@@ -191,6 +216,46 @@ namespace Tests
                     Assert.True(viewer.DecompressAverageTimeMs >= 0);
                     Assert.InRange(viewer.AverageTimeBetweenFramesMs, 100, 400);
                 }
+            }
+        }
+
+        [Fact]
+        public void LiveStream_StopReturnsWhenOpeningTheStreamFails()
+        {
+            using (var server = Connect())
+            using (var stream = new GngLiveStream())
+            {
+                // channel 3 of the stand-in is not active, so opening its stream fails
+                var channel = new GMediaChannel(GType.Gng, server, 3, 3, "Camera 3", "Spare, not active", stream);
+                var stopped = new ManualResetEventSlim();
+                stream.ErrorEvent += (s, e) =>
+                {
+                    new Thread(() => { stream.StopStream(); stopped.Set(); }) { IsBackground = true }.Start();
+                    Thread.Sleep(500);
+                };
+                stream.StartStream(channel, server);
+                Assert.True(stopped.Wait(Wait));
+            }
+        }
+
+        [Fact]
+        public void MediaHeader_WithoutNativeHeaderReadsZero_SubClassReachesTheNativeHeader()
+        {
+            using (var empty = new GngMediaDesc(IntPtr.Zero, 0, IntPtr.Zero, IntPtr.Zero))
+                Assert.Equal((0L, 0L, 0), (empty.MediaHdr.Checksum, empty.MediaHdr.DataSize, empty.MediaHdr.DataOfs));
+            var native = Marshal.AllocHGlobal(16);
+            try
+            {
+                for (int i = 0; i < 16; i++) Marshal.WriteByte(native, i, 0);
+                using (var desc = new GngMediaDesc(IntPtr.Zero, 0, native, IntPtr.Zero))
+                {
+                    desc.MediaHdr.SubClass = 5;
+                    Assert.Equal(5, Marshal.ReadByte(native, 9));
+                }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(native);
             }
         }
 

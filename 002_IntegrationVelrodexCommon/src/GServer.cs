@@ -296,12 +296,13 @@ namespace Integration.Velrodex.Common
             {
                 if (_connectWorker != null)
                 {
-                    // Cancel first, then block until the loop signals its exit, so connect and
-                    // disconnect calls from the loop cannot overlap the disposal below.
+                    // Cancel first, then block until a running loop signals its exit, so connect
+                    // and disconnect calls from the loop cannot overlap the disposal below. A loop
+                    // that was never started signals nothing, so there is nothing to wait for.
                     _connectWorker.CancelAsync();
                     if (_connectThreadFinishedWh != null)
                     {
-                        if (_connectThreadFinishedWh.WaitOne(-1))
+                        if (!_connectWorker.IsBusy || _connectThreadFinishedWh.WaitOne(-1))
                         {
                             _connectWorker.Dispose();
                         }

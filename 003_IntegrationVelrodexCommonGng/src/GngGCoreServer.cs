@@ -316,6 +316,9 @@ namespace Integration.Velrodex.Common.Gng
                 long id;
                 if (dataPacket.AsInt64(out id, 0, 0))
                 {
+                    packetState.Dispose();
+                    dataPacket.Dispose();
+                    dataSet.Close();
                     return id;
                 }
             }
@@ -697,10 +700,23 @@ namespace Integration.Velrodex.Common.Gng
                                                         Guid mediaChannelId = new Guid(nextId);
                                                         GngRegNode mediaChannelNode =
                                                             gngRegistry.FindNode(mediaChannelId);
-                                                        GngRegVariant variant1 = new GngRegVariant();
-                                                        mediaChannelNode.GetValueInfoByName("GlobalNumber",
-                                                            ref variant1);
-                                                        return variant1.Value.Int32Value;
+                                                        if (mediaChannelNode != null)
+                                                        {
+                                                            GngRegVariant variant1 = new GngRegVariant();
+                                                            mediaChannelNode.GetValueInfoByName("GlobalNumber",
+                                                                ref variant1);
+                                                            int globalNumber = variant1.Value.Int32Value;
+                                                            variant1.Dispose();
+                                                            mediaChannelNode.Dispose();
+                                                            defTask.Dispose();
+                                                            defList.Dispose();
+                                                            defList1.Dispose();
+                                                            variant.Dispose();
+                                                            customNode.Dispose();
+                                                            eventSettings.Dispose();
+                                                            gngRegistry.Dispose();
+                                                            return globalNumber;
+                                                        }
                                                     }
                                                 }
                                             }
@@ -772,6 +788,9 @@ namespace Integration.Velrodex.Common.Gng
 
                 if (tmpSucess)
                 {
+                    packetState.Dispose();
+                    dataPacket.Dispose();
+                    dataSet.Close();
                     return true;
                 }
             }
@@ -856,6 +875,7 @@ namespace Integration.Velrodex.Common.Gng
                 {
                     this._gngActionDispatcher.Dispatch(gscAction);
                 }
+                gscAction?.Dispose();
             }
         }
 

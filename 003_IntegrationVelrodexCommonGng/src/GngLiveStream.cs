@@ -93,6 +93,7 @@ namespace Integration.Velrodex.Common.Gng
             DBI.GngMediaMask gMask = DBI.GngMediaMask.GNG_MED_MASK_ALL ^ DBI.GngMediaMask.GNG_MED_MASK_AUDIO;
             long gSubId = 0;
             long id = MediaChannel.ChannelId;
+            DBI.GngLiveStreamWrapper gngLiveStream = null;
 
 
             try
@@ -106,7 +107,7 @@ namespace Integration.Velrodex.Common.Gng
                 DBI.GngMediaTaskMode eventMode;
                 
 
-                var gngLiveStream = _gngServer.Server.CreateLiveStream();
+                gngLiveStream = _gngServer.Server.CreateLiveStream();
 
                 IntPtr hEvent;
 
@@ -119,6 +120,7 @@ namespace Integration.Velrodex.Common.Gng
                     {
                         e.Cancel = true;
 
+                        gngLiveStream.Dispose();
                         _decompressThreadFinishedWh.Set();
                         return;
                     }
@@ -136,7 +138,6 @@ namespace Integration.Velrodex.Common.Gng
                             }
                             catch (Exception ex)
                             {
-                                gngLiveStream.DoneData(gLiveStreamData, true, 0, 0);
                                 OnErrorEvent(ex);
                             }
 
@@ -152,8 +153,9 @@ namespace Integration.Velrodex.Common.Gng
             }
             catch (Exception ex)
             {
+                gngLiveStream?.Dispose();
                 OnErrorEvent(ex);
-                
+                _decompressThreadFinishedWh.Set();
             }
 
         }

@@ -31,6 +31,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         public override void SetChannel(GMediaChannel channel)
         {
             base.SetChannel(channel);
+            if (Viewer != null)
+                Viewer.UseFrmeTimeForAverange = UseFrameTimeCb.Checked;
 
             pbViewer.BackColor = Color.White;
 
@@ -69,6 +71,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
                 if (!NewFrameEventReceived)
                     return;
 
+                // The buffer is handed back in finally only where this paint took it.
+                var frameTaken = false;
                 try
                 {
                     if (NewFrameEventArgs.FrameReadyToUseWh != null && !NewFrameEventArgs.FrameReadyToUseWh.WaitOne(100))
@@ -79,6 +83,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
                         return;
                     }
 
+                    frameTaken = true;
                     NewFrameEventArgs.FrameReadyToUseWh?.Reset();
 
                     var b = NewFrameEventArgs.GetBitmap();
@@ -92,7 +97,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
                 }
                 finally
                 {
-                    NewFrameEventArgs.FrameReadyToUseWh?.Set();
+                    if (frameTaken)
+                        NewFrameEventArgs.FrameReadyToUseWh?.Set();
                 }
             }
         }
@@ -111,6 +117,9 @@ namespace Integration.Velrodex.Common.Helpers.Controls
 
         private void UseFrameTimeCb_CheckedChanged(object sender, System.EventArgs e)
         {
+            if (Viewer == null)
+                return;
+
             Viewer.UseFrmeTimeForAverange = UseFrameTimeCb.Checked;
         }
     }

@@ -139,6 +139,10 @@ namespace Integration.Velrodex.Common.Helpers.Controls.Tree
         {
             if (disposing)
             {
+                GServer.ConnectedEvent -= _gServer_ConnectionEvent;
+                GServer.DisconnectedEvent -= _gServer_ConnectionEvent;
+                GServer.SetupChanged -= _gServer_SetupChanged;
+
                 foreach (var node in Nodes)
                 {
                     var d = node as IDisposable;

@@ -250,40 +250,42 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 
     #region Properties
 
+    // A header made without native memory (the parameterless constructor, or a descriptor with no
+    // header pointer) reads as a zeroed header and keeps no written values except SubClass.
     public unsafe Int64 Checksum
     {
       get
       {
-        return ((UInt32)(*((Int32*)this.m_NativeMediaHdr)));
+        return this.m_NativeMediaHdr == null ? 0 : ((UInt32)(*((Int32*)this.m_NativeMediaHdr)));
       }
       set
       {
-        *((Int32*)this.m_NativeMediaHdr) = (Int32)value;
+        if (this.m_NativeMediaHdr != null) *((Int32*)this.m_NativeMediaHdr) = (Int32)value;
       }
     }
     public unsafe GngMediaHdrFlags Flags
     {
       get
       {
-        return (GngMediaHdrFlags)(*((Int32*)(this.m_NativeMediaHdr) + 1));
+        return this.m_NativeMediaHdr == null ? 0 : (GngMediaHdrFlags)(*((Int32*)(this.m_NativeMediaHdr) + 1));
       }
       set
       {
-        *((Int32*)(this.m_NativeMediaHdr) + 1) = (Int32)value;
+        if (this.m_NativeMediaHdr != null) *((Int32*)(this.m_NativeMediaHdr) + 1) = (Int32)value;
       }
     }
     public unsafe GngMediaClass MediaClass
     {
       get
       {
-        return (GngMediaClass)(*((Byte*)this.m_NativeMediaHdr + 8));
+        return this.m_NativeMediaHdr == null ? 0 : (GngMediaClass)(*((Byte*)this.m_NativeMediaHdr + 8));
       }
       set
       {
-        *((SByte*)this.m_NativeMediaHdr + 8) = (SByte)value;
+        if (this.m_NativeMediaHdr != null) *((SByte*)this.m_NativeMediaHdr + 8) = (SByte)value;
       }
     }
-    public Int16 SubClass
+    public unsafe Int16 SubClass
     {
       get
       {
@@ -292,28 +294,29 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
       set
       {
         this._SubClass = (Byte)value;
+        if (this.m_NativeMediaHdr != null) *((Byte*)this.m_NativeMediaHdr + 9) = (Byte)value;
       }
     }
     public unsafe Int32 DataOfs
     {
       get
       {
-        return *((UInt16*)this.m_NativeMediaHdr + 5);
+        return this.m_NativeMediaHdr == null ? 0 : *((UInt16*)this.m_NativeMediaHdr + 5);
       }
       set
       {
-        *((Int16*)this.m_NativeMediaHdr + 5) = (Int16)value;
+        if (this.m_NativeMediaHdr != null) *((Int16*)this.m_NativeMediaHdr + 5) = (Int16)value;
       }
     }
     public unsafe Int64 DataSize
     {
       get
       {
-        return ((UInt32)(*((Int32*)(this.m_NativeMediaHdr) + 3)));
+        return this.m_NativeMediaHdr == null ? 0 : ((UInt32)(*((Int32*)(this.m_NativeMediaHdr) + 3)));
       }
       set
       {
-        *((Int32*)(this.m_NativeMediaHdr) + 3) = (Int32)value;
+        if (this.m_NativeMediaHdr != null) *((Int32*)(this.m_NativeMediaHdr) + 3) = (Int32)value;
       }
     }
 

@@ -2,7 +2,8 @@
  * Describes one server storage volume: drive type and sizes, database file size and serial GUID,
  * volume numbers and flags, and names. The parameterless constructor sets zeros, false, Guid.Empty
  * and empty strings. The internal constructor copies each value from a native TGngServerVolumeInfo
- * and turns its character buffers into managed strings. The object is read-only afterwards.
+ * and turns its character buffers into managed strings; that record holds no volume label, so
+ * VolumeLabel stays empty there too. The object is read-only afterwards.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -86,6 +87,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 			this._VolumeName = text2;
 			string text3 = new string(initNativeVolumeInfo->VolumeMountPoints);
 			this._VolumeMountPoints = text3;
+			this._VolumeLabel = string.Empty;
 		}
 		public uint DriveType
 		{

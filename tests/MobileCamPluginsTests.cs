@@ -139,6 +139,11 @@ namespace Tests
             _f.Host.Operators.Remove(oper.Guid);
             using (phone = new Phone("127.0.0.1", _f.ControlPort, false, oper.Name, oper.Name + "pass", "phone-accounts") { Output = null })
                 Assert.Equal("User doesn't exist", (string)phone.LogIn(phone.ConnectControl())["error"]);
+
+            oper = AddOperator(); // a reset of the operators removes their accounts too
+            _f.Host.Operators.Clear();
+            using (phone = new Phone("127.0.0.1", _f.ControlPort, false, oper.Name, oper.Name + "pass", "phone-accounts") { Output = null })
+                Assert.Equal("User doesn't exist", (string)phone.LogIn(phone.ConnectControl())["error"]);
         }
 
         [Fact]
@@ -279,6 +284,70 @@ namespace Tests
                 Send($"{{\"Guid\":\"{_f.ProviderGuid}\",\"IsEnabled\":true,\"DeviceId\":\"\"}}");
                 LogOut(phone);
                 _f.Host.Operators.Remove(oper.Guid);
+            }
+        }
+
+        [Fact]
+        public void DisposedPluginsNoLongerFollowThePhoneServerTheirOperatorAndTheirDriver()
+        {
+            var oper = AddOperator();
+            var lines = new BlockingCollection<JObject>();
+            var driver = new ConsoleDataTransferDriver(new LineWriter(lines));
+            var providerGuid = Guid.NewGuid();
+            ExternalSystemMobileCam system;
+            ScannerHardwareProviderMobileCam provider;
+            MobileCamOperatorSettings settings;
+            using (var systemPlugin = new ExternalSystemMobileCamPlugin())
+            using (var providerPlugin = new ScannerHardwareProviderMobileCamPlugin())
+            {
+                system = (ExternalSystemMobileCam)systemPlugin.GetInstance(new List<object> { _f.Host.CollectionsHolder, driver }.AsReadOnly());
+                settings = system.OperatorSettingsCollection[oper.Guid];
+                provider = (ScannerHardwareProviderMobileCam)providerPlugin.GetInstance(new List<object> { _f.Host.Scanners[_f.ScannerGuid], driver, providerGuid }.AsReadOnly());
+                provider.Dispose();
+            }
+            while (lines.TryTake(out _)) { }
+
+            var phone = LogIn(oper, "phone-disposed", out _);
+            try
+            {
+                driver.RaisePluginChanged($"{{\"Guid\":\"{providerGuid}\",\"DeviceId\":\"{phone.DeviceId}\"}}");
+                driver.RaisePluginChanged($"{{\"Guid\":\"{MobileCamPluginsFixture.ExternalSystemGuid}\",\"Comment\":\"disposed\"}}");
+                oper.IsEnabled = false;
+                MobileCamIntegration.Instance.IsEnabled = false;
+                Assert.Null(Take(lines, l => true, 1000));
+                Assert.Equal(new object[] { true, true, true, "" }, new object[] { settings.AccountData.IsEnabled, system.IsEnabled, provider.IsEnabled, provider.DeviceId });
+                Assert.NotEqual("disposed", system.Comment);
+            }
+            finally
+            {
+                MobileCamIntegration.Instance.IsEnabled = true;
+                LogOut(phone);
+                _f.Host.Operators.Remove(oper.Guid);
+            }
+        }
+
+        [Fact]
+        public void EventsOfOneOfTwoPhonesAtOneAddressAreActionsOfItsOperatorOnly()
+        {
+            var first = AddOperator();
+            var second = AddOperator();
+            var phone = LogIn(first, "phone-address-1", out _);
+            var other = LogIn(second, "phone-address-2", out _);
+            try
+            {
+                Assert.True(phone.WaitAck(phone.SendEvent(2, 0, null)));
+                Assert.True(phone.WaitAck(phone.SendLocation(50f, 8f)));
+                var operators = new List<Guid>();
+                ActionMobileCam action;
+                while ((action = (ActionMobileCam)Take(_f.Actions, a => a is ActionMobileCam, 500)) != null) operators.Add(action.Operator);
+                Assert.Equal(new[] { first.Guid, first.Guid }, operators);
+            }
+            finally
+            {
+                LogOut(phone);
+                LogOut(other);
+                _f.Host.Operators.Remove(first.Guid);
+                _f.Host.Operators.Remove(second.Guid);
             }
         }
 

@@ -400,12 +400,15 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             SendConnectedDevicesProperty(endpointData, nameof(MobileCamMediaProtocolEndpointData.AudioFrameRate));
           }
 
-          foreach (VideoServerEndpointData client in ConnectedClients)
+          lock (_connectedClientsLock)
           {
-            SendConnectedClientsProperty(client, nameof(client.ClientName));
-            SendConnectedClientsProperty(client, nameof(client.DeviceId));
-            SendConnectedClientsProperty(client, nameof(client.IsStreamStarted));
-            SendConnectedClientsProperty(client, nameof(client.IsCameraConnected));
+            foreach (VideoServerEndpointData client in ConnectedClients)
+            {
+              SendConnectedClientsProperty(client, nameof(client.ClientName));
+              SendConnectedClientsProperty(client, nameof(client.DeviceId));
+              SendConnectedClientsProperty(client, nameof(client.IsStreamStarted));
+              SendConnectedClientsProperty(client, nameof(client.IsCameraConnected));
+            }
           }
         }
         catch (OperationCanceledException)
@@ -443,7 +446,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
       foreach (var acc in MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts)
       {
         if (Equals(acc.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address,
-            e.RemoteEndPoint.Address))
+            e.RemoteEndPoint.Address) && acc.Value.Login == e.AccountData.Login)
           foreach (MobileCamOperatorSettings operatorSettings in OperatorSettingsCollection.AsReadOnly())
           {
             if (operatorSettings.AccountData.Login == acc.Value.Login &&
@@ -464,7 +467,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
           return;
         }
 
-        if (!isEnabled)
+        if (!isEnabled && reciverGuid != Guid.Empty)
         {
           return;
         }
@@ -516,12 +519,15 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
     {
       List<VideoServerEndpointData> toRemove = new List<VideoServerEndpointData>();
       ReadOnlyCollection<VideoServerEndpointData> connectedClients = _videoServer.ConnectedClients;
-      foreach (VideoServerEndpointData client in ConnectedClients)
+      lock (_connectedClientsLock)
       {
-        if (!connectedClients.Contains(client))
+        foreach (VideoServerEndpointData client in ConnectedClients)
         {
-          client.PropertyChanged -= ConnectedClient_PropertyChanged;
-          toRemove.Add(client);
+          if (!connectedClients.Contains(client))
+          {
+            client.PropertyChanged -= ConnectedClient_PropertyChanged;
+            toRemove.Add(client);
+          }
         }
       }
 
@@ -542,19 +548,25 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
     internal void ConnectedClientsAddClient(VideoServerEndpointData client)
     {
-      if (!ConnectedClients.Contains(client))
+      lock (_connectedClientsLock)
       {
-        client.PropertyChanged += ConnectedClient_PropertyChanged;
-        ConnectedClients.Add(client);
+        if (!ConnectedClients.Contains(client))
+        {
+          client.PropertyChanged += ConnectedClient_PropertyChanged;
+          ConnectedClients.Add(client);
+        }
       }
     }
 
     internal void ConnectedClientsRemoveClient(VideoServerEndpointData client)
     {
-      if (ConnectedClients.Contains(client))
+      lock (_connectedClientsLock)
       {
-        client.PropertyChanged -= ConnectedClient_PropertyChanged;
-        ConnectedClients.Remove(client);
+        if (ConnectedClients.Contains(client))
+        {
+          client.PropertyChanged -= ConnectedClient_PropertyChanged;
+          ConnectedClients.Remove(client);
+        }
       }
     }
 
@@ -980,18 +992,21 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         _dataTransferDriver.SendPluginChanges(data);
       }
 
-      // ReSharper disable once LoopCanBeConvertedToQuery
-      foreach (VideoServerEndpointData client in ConnectedClients)
+      lock (_connectedClientsLock)
       {
-        JObject outerJo = new JObject();
-        outerJo.Add("Guid", new JValue(Guid));
-        outerJo.Add("Action", new JValue(NotifyCollectionChangedAction.Add));
-        outerJo.Add("CollectionName", new JValue(nameof(ConnectedClients)));
-        JArray changedItems = new JArray();
-        changedItems.Add(new JObject { { "Key", new JValue(client.RemoteEndPoint.ToString()) }, { nameof(client.RemoteEndPoint), new JValue(client.RemoteEndPoint.ToString()) } });
-        outerJo.Add("ChangedItems", changedItems);
-        string data = outerJo.ToString(Formatting.Indented);
-        _dataTransferDriver.SendPluginChanges(data);
+        // ReSharper disable once LoopCanBeConvertedToQuery
+        foreach (VideoServerEndpointData client in ConnectedClients)
+        {
+          JObject outerJo = new JObject();
+          outerJo.Add("Guid", new JValue(Guid));
+          outerJo.Add("Action", new JValue(NotifyCollectionChangedAction.Add));
+          outerJo.Add("CollectionName", new JValue(nameof(ConnectedClients)));
+          JArray changedItems = new JArray();
+          changedItems.Add(new JObject { { "Key", new JValue(client.RemoteEndPoint.ToString()) }, { nameof(client.RemoteEndPoint), new JValue(client.RemoteEndPoint.ToString()) } });
+          outerJo.Add("ChangedItems", changedItems);
+          string data = outerJo.ToString(Formatting.Indented);
+          _dataTransferDriver.SendPluginChanges(data);
+        }
       }
 
       var readonlyCollection = OperatorSettingsCollection.AsReadOnly();
@@ -1023,13 +1038,16 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         SendConnectedDevicesProperty(endpointData, nameof(MobileCamMediaProtocolEndpointData.AudioFrameRate));
       }
 
-      // ReSharper disable once LoopCanBeConvertedToQuery
-      foreach (VideoServerEndpointData item in ConnectedClients)
+      lock (_connectedClientsLock)
       {
-        SendConnectedClientsProperty(item, nameof(item.ClientName));
-        SendConnectedClientsProperty(item, nameof(item.DeviceId));
-        SendConnectedClientsProperty(item, nameof(item.IsStreamStarted));
-        SendConnectedClientsProperty(item, nameof(item.IsCameraConnected));
+        // ReSharper disable once LoopCanBeConvertedToQuery
+        foreach (VideoServerEndpointData item in ConnectedClients)
+        {
+          SendConnectedClientsProperty(item, nameof(item.ClientName));
+          SendConnectedClientsProperty(item, nameof(item.DeviceId));
+          SendConnectedClientsProperty(item, nameof(item.IsStreamStarted));
+          SendConnectedClientsProperty(item, nameof(item.IsCameraConnected));
+        }
       }
 
       foreach (MobileCamOperatorSettings sender in readonlyCollection)
@@ -1568,7 +1586,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
     {
       foreach (var account in MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts)
       {
-        if (Equals(account.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address, e.RemoteEndPoint.Address))
+        if (Equals(account.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address, e.RemoteEndPoint.Address) && account.Value.Login == e.Login)
           foreach (MobileCamOperatorSettings operatorSettings in OperatorSettingsCollection.AsReadOnly())
           {
             if (operatorSettings.AccountData.Login == account.Value.Login && operatorSettings.AccountData.Password == account.Value.Password)
@@ -1614,7 +1632,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
     {
       foreach (var account in MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts)
       {
-        if (Equals(account.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address, e.RemoteEndPoint.Address))
+        if (Equals(account.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address, e.RemoteEndPoint.Address) && account.Value.Login == e.Login)
           foreach (MobileCamOperatorSettings operatorSettings in OperatorSettingsCollection.AsReadOnly())
           {
             if (operatorSettings.AccountData.Login == account.Value.Login && operatorSettings.AccountData.Password == account.Value.Password)
@@ -1689,7 +1707,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
     {
       base.SetCollections(collectionsHolder);
 
-      // remove accounts of deleted operators
+      // remove settings and accounts of deleted operators
       List<MobileCamOperatorSettings> operatorSettingsList = new List<MobileCamOperatorSettings>();
       foreach (MobileCamOperatorSettings operatorSettings in OperatorSettingsCollection)
       {
@@ -1702,6 +1720,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
       foreach (MobileCamOperatorSettings operatorSetting in operatorSettingsList)
       {
         MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts.Remove(operatorSetting.Operator);
+        OperatorSettingsCollection.Remove(operatorSetting.Operator);
       }
 
       foreach (IOperator operatorItem in CollectionsHolder.OperatorCollection.AsReadOnly())
@@ -1739,19 +1758,24 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
           }
           break;
         case NotifyCollectionChangedAction.Reset:
+          foreach (MobileCamOperatorSettings operatorSettings in OperatorSettingsCollection.AsReadOnly())
+          {
+            MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts.Remove(operatorSettings.Operator);
+          }
           OperatorSettingsCollection.Clear();
           break;
       }
       OnPropertyChanged(nameof(OperatorSettingsCollection));
     }
 
-    #region Private Fields (4)
+    #region Private Fields (5)
 
     private readonly CancellationTokenSource _cancellationTokenSource = new CancellationTokenSource();
     private readonly EventWaitHandle _threadFinishedWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset);
     private readonly Thread _sendTelemetryThread;
+    private readonly object _connectedClientsLock = new object();
 
-    #endregion Private Fields (4)
+    #endregion Private Fields (5)
 
     #region Dispose
 
@@ -1759,6 +1783,19 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
     {
       if (disposing)
       {
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.PropertyChanged -= _server_PropertyChanged;
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.ErrorEvent -= _server_ErrorEvent;
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.ConnectedEvent -= _server_ConnectedEvent;
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.DisconnectedEvent -= _server_DisconnectedEvent;
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.EventEvent -= MobileCamIntegrationServer_EventEvent;
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.LocationEvent -= MobileCamIntegrationServer_LocationEvent;
+        MobileCamIntegration.Instance.MobileCamIntegrationServer.MediaFrameEvent -= MobileCamIntegrationServer_MediaFrameEvent;
+        MobileCamIntegration.Instance.PropertyChanged -= Instance_PropertyChanged;
+        ConnectedDevices.CollectionChanged -= ConnectedDevices_CollectionChanged;
+        ConnectedDevices.PropertyChanged -= ConnectedDevices_PropertyChanged;
+        if (CollectionsHolder != null) CollectionsHolder.OperatorCollection.CollectionChanged -= OperatorCollection_CollectionChanged;
+        if (_dataTransferDriver != null) _dataTransferDriver.PluginChangedEvent -= _dataTransferDriver_PluginChangedEvent;
+
         if (_sendTelemetryThread != null && _sendTelemetryThread.IsAlive)
         {
           _cancellationTokenSource.Cancel();

@@ -496,12 +496,14 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         }
 
         /// <summary>
-        /// Disposes the owned Buttons and Menu objects before the base class cleans up.
+        /// Detaches from the operator and disposes the owned Buttons and Menu objects before the
+        /// base class cleans up.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
             if (disposing)
             {
+                _oper.PropertyChanged -= _oper_PropertyChanged;
                 Buttons.Dispose();
                 Menu?.Dispose();
             }

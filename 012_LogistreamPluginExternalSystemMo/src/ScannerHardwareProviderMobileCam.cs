@@ -251,6 +251,11 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         {
             if (disposing)
             {
+                MobileCamIntegration.Instance.MobileCamIntegrationServer.ScannedDataEvent -= MobileCamIntegrationServer_ScannedDataEvent;
+                MobileCamIntegration.Instance.PropertyChanged -= MobileCamIntegrationServer_PropertyChanged;
+                if (_dataTransferDriver != null)
+                    _dataTransferDriver.PluginChangedEvent -= _dataTransferDriver_PluginChangedEvent;
+
                 if (_sendTelemetryThread != null && _sendTelemetryThread.IsAlive)
                 {
                     _cancellationTokenSource.Cancel();

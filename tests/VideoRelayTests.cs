@@ -79,8 +79,8 @@ namespace Tests
         private MobileCamVideoServer StartServer(bool useEncryption, int pollWaitTimeoutMs = 3000)
         {
             var server = new MobileCamVideoServer(_fixture.Integration) { Port = FreePort().ToString(), PollWaitTimeoutMs = pollWaitTimeoutMs };
-            if (useEncryption) server.Start();
-            else server.UseEncryption = false; // restarts it without TLS
+            server.Start();
+            if (!useEncryption) server.UseEncryption = false; // restarts it without TLS
             Assert.True(server.IsStarted);
             return server;
         }
@@ -105,6 +105,35 @@ namespace Tests
                 Assert.True(WaitFor(() => server.ConnectedClients.Any(c => c.ClientName == "test client")));
                 Assert.Equal(ResultCode.Ok, client.GetStartedState("device", out var started));
                 Assert.False(started);
+            }
+        }
+
+        [Fact]
+        public void EncryptionChangeLeavesAStoppedServerStopped()
+        {
+            using (var server = StartServer(false))
+            {
+                server.Stop();
+                server.UseEncryption = true;
+                Assert.False(server.IsStarted);
+            }
+        }
+
+        [Fact]
+        public void ClientsConnectingAndLeavingWhileFramesAreSent()
+        {
+            using (var server = StartServer(false))
+            {
+                var left = 0;
+                server.DisconnectedEvent += (s, e) => Interlocked.Increment(ref left);
+                for (var i = 0; i < 100; i++)
+                    using (var client = new System.Net.Sockets.TcpClient())
+                        client.Connect(IPAddress.Loopback, int.Parse(server.Port));
+                var frame = new JpegFrame(DateTime.UtcNow, TimeSpan.Zero, 1, "camera 4", null);
+                var watch = Stopwatch.StartNew();
+                while (left < 100 && watch.ElapsedMilliseconds < 10000)
+                    Assert.False(server.SendFrame("camera 4", frame));
+                Assert.Equal(100, left);
             }
         }
 
@@ -190,6 +219,69 @@ namespace Tests
                 Assert.False(started);
                 Assert.False(server.SendFrame(deviceId, new JpegFrame(time, TimeSpan.Zero, 6, deviceId, null)));
             }
+        }
+
+        [Fact]
+        public void FramesArrivingWhileTheRateIsReportedAreCounted()
+        {
+            using (var server = StartServer(false))
+            using (var client = StartClient(server, false))
+            {
+                var time = DateTime.UtcNow;
+                var frames = new BlockingCollection<Frame>();
+                client.NewDataPacketEvent += (s, e) => frames.Add(e.Frame);
+                var sentDuringReport = false;
+                client.PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName != nameof(client.VideoFrameRate) || client.VideoFrameRate == 0 || sentDuringReport) return;
+                    sentDuringReport = true; // five frames arrive while the statistics thread reports the first one
+                    for (uint i = 1; i <= 5; i++)
+                        server.SendFrame("camera 3", new JpegFrame(time, TimeSpan.Zero, i, "camera 3", null));
+                    server.SendFrame("camera 3", new EventFrame(time, TimeSpan.Zero, 6, "camera 3", null, "choice", "Damage", "Box", "Operator 1"));
+                    Assert.NotNull(Take(frames, f => f is EventFrame)); // counted: the receive thread has gone on to the next frame
+                };
+                Assert.Equal(ResultCode.Ok, client.StartFrameStream("camera 3"));
+                Assert.True(server.SendFrame("camera 3", new JpegFrame(time, TimeSpan.Zero, 0, "camera 3", null)));
+                Assert.True(WaitFor(() => client.VideoFrameRate == 5, 4000)); // the statistics thread reports each second
+            }
+        }
+
+        [Fact]
+        public void ErrorOfAFrameSubscriberIsReported()
+        {
+            using (var server = StartServer(false))
+            using (var client = StartClient(server, false))
+            {
+                var errors = new BlockingCollection<Exception>();
+                client.ErrorEvent += (s, e) => errors.Add(e.GetException());
+                client.NewDataPacketEvent += (s, e) => throw new InvalidOperationException("viewer failed");
+                Assert.Equal(ResultCode.Ok, client.StartFrameStream("camera 5"));
+                Assert.True(server.SendFrame("camera 5", new JpegFrame(DateTime.UtcNow, TimeSpan.Zero, 1, "camera 5", null)));
+                Assert.True(errors.TryTake(out var error, 5000));
+                Assert.Equal("viewer failed", error.Message);
+            }
+        }
+
+        [Fact]
+        public void CommandDoesNotWaitForAnotherClientsCommand()
+        {
+            var mute = new TcpListener(IPAddress.Loopback, 0); // accepts, never answers
+            mute.Start();
+            using (var server = StartServer(false))
+            using (var client = StartClient(server, false))
+            using (var waiting = new MobileCamVideoClient(_fixture.Certificate) { RemoteTcpPort = ((IPEndPoint)mute.LocalEndpoint).Port })
+            {
+                waiting.UseEncryption = false;
+                Assert.True(WaitFor(() => waiting.IsConnected));
+                var pending = new Thread(() => waiting.GetStartedState("camera 6", out _));
+                pending.Start();
+                Thread.Sleep(200);
+                Assert.Equal(ResultCode.Ok, client.GetStartedState("camera 6", out _));
+                Assert.True(pending.IsAlive); // still waiting for the mute server's respond
+                pending.Join();
+                waiting.Timeout = 100; // its Dispose asks the mute server to stop the stream
+            }
+            mute.Stop();
         }
 
         [Fact]

@@ -41,7 +41,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
         bool _isDeviceConnected;
 
         readonly Thread _statisticThread;
-        static readonly object CommandLockObject = new object();
+        readonly object _commandLockObject = new object();
 
         readonly Thread _packetSendThread;
 
@@ -79,7 +79,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
             PollFailLimit = 3;
             PollInterval = 1000;
 
-            _packetSendThread = new Thread(FrameDrawThreadFunc);
+            _packetSendThread = new Thread(FrameDrawThreadFunc) { IsBackground = true };
             _packetSendThread.Start(_packetSendThreadCancellationTokenSource.Token);
 
             ConnectedEvent += ExternalNetworkReceiverClient_ConnectedEvent;
@@ -88,7 +88,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
 
             ClientName = "Client name";
 
-            _statisticThread = new Thread(StatisticThreadFunc);
+            _statisticThread = new Thread(StatisticThreadFunc) { IsBackground = true };
             _statisticThread.Start(_statisticThreadCancellationTokenSource.Token);
         }
 
@@ -450,12 +450,12 @@ namespace Logistream.Integration.MobileCam.VideoClient
                         {
                             case FrameType.Jpeg:
                             case FrameType.Mjpeg:
-                                _videoFrameRateInternal++;
+                                Interlocked.Increment(ref _videoFrameRateInternal);
                                 _videoCodecInternal = frame.Frame.FrameType;
                                 break;
                             case FrameType.Aac:
                             case FrameType.Ima4:
-                                _audioFrameRateInternal++;
+                                Interlocked.Increment(ref _audioFrameRateInternal);
                                 _audioCodecInternal = frame.Frame.FrameType;
                                 break;
 
@@ -501,12 +501,10 @@ namespace Logistream.Integration.MobileCam.VideoClient
                         FrameTime = _frameTimeInternal;
                         FrameGmt0Time = _frameGmt0TimeInternal;
                         FrameGmtOffset = _frameGmtOffsetInternal;
-                        VideoFrameRate = _videoFrameRateInternal;
-                        AudioFrameRate = _audioFrameRateInternal;
+                        VideoFrameRate = Interlocked.Exchange(ref _videoFrameRateInternal, 0);
+                        AudioFrameRate = Interlocked.Exchange(ref _audioFrameRateInternal, 0);
                         VideoCodec = _videoCodecInternal;
                         AudioCodec = _audioCodecInternal;
-                        _videoFrameRateInternal = 0;
-                        _audioFrameRateInternal = 0;
                     }
 
                     cancellationToken.ThrowIfCancellationRequested();
@@ -555,6 +553,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
                 }
                 catch (Exception exception)
                 {
+                    OnErrorEvent(exception);
                 }
             }
             _packetSendThreadFinishedWaitHandle.Set();
@@ -620,7 +619,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
         {
             respond = null;
             var timeout = Timeout;
-            lock (CommandLockObject)
+            lock (_commandLockObject)
             {
                 if (!IsConnected)
                     return ResultCode.NotConnected;

@@ -68,7 +68,7 @@ namespace Logistream.Integration.MobileCam.VideoServer
             {
                 try
                 {
-                    for (int i = 0; i < PollWaitTimeoutMs; i++)
+                    for (int start = Environment.TickCount; Environment.TickCount - start < PollWaitTimeoutMs;)
                     {
                         Thread.Sleep(1);
                         cancellationToken.ThrowIfCancellationRequested();
@@ -115,9 +115,11 @@ namespace Logistream.Integration.MobileCam.VideoServer
             {
                 if (_useEncryption != value)
                 {
+                    var wasStarted = IsStarted;
                     Stop();
                     _useEncryption = value;
-                    Start();
+                    if (wasStarted)
+                        Start();
                     OnPropertyChanged(nameof(UseEncryption));
                 }
             }
@@ -175,7 +177,16 @@ namespace Logistream.Integration.MobileCam.VideoServer
             }
         }
 
-        public ReadOnlyCollection<VideoServerEndpointData> ConnectedClients => new List<VideoServerEndpointData>(_endpointData.Values).AsReadOnly();
+        public ReadOnlyCollection<VideoServerEndpointData> ConnectedClients
+        {
+            get
+            {
+                lock (_lockObject)
+                {
+                    return new List<VideoServerEndpointData>(_endpointData.Values).AsReadOnly();
+                }
+            }
+        }
 
         public void ResetSettings()
         {
@@ -342,13 +353,17 @@ namespace Logistream.Integration.MobileCam.VideoServer
         
         private void _server_DataReceivedEvent(object sender, NetworkDataEventArgs e)
         {
-            if (!_endpointData.ContainsKey(e.RemoteEndPoint))
+            VideoServerEndpointData endPointData;
+            lock (_lockObject)
+            {
+                _endpointData.TryGetValue(e.RemoteEndPoint, out endPointData);
+            }
+            if (endPointData == null)
             {
                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string> { string.Format("{0}: Unknown EndPoint: {1}", this, e.RemoteEndPoint) }, LogRecordLevel.Error));
                 _server.DisconnectClient(e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
-            var endPointData = _endpointData[e.RemoteEndPoint];
             PacketType type = default(PacketType);
 
             foreach (var b in e.Data)

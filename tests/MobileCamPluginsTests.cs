@@ -21,7 +21,7 @@ using static Tests.TestHelpers;
 namespace Tests
 {
     /// <summary>
-    /// The host example joining the server plug-ins of 012 (plain phone and video servers on free ports, written to the
+    /// The host example joining the SmartphoneConnect server plug-ins (plain phone and video servers on free ports, written to the
     /// external system's settings file before it loads), its data-transfer driver writing into Lines, and a handler
     /// recording every action of the bus. One per process: the phone server is a process-wide singleton.
     /// </summary>

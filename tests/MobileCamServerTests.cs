@@ -17,7 +17,7 @@ using static Tests.TestHelpers;
 namespace Tests
 {
     /// <summary>
-    /// The SmartphoneConnect server (006) driven by the phone stand-in, each test on its own free ports
+    /// The SmartphoneConnect server (Logistream.Integration.MobileCam) driven by the phone stand-in, each test on its own free ports
     /// </summary>
     public class MobileCamServerTests : IDisposable
     {
@@ -45,7 +45,7 @@ namespace Tests
             return certificate;
         }
 
-        /// <summary>Starts the server as 012 does, with one operator account and a menu</summary>
+        /// <summary>Starts the server as the server plug-in does, with one operator account and a menu</summary>
         private void Start(bool useEncryption = false)
         {
             _server = new MobileCamIntegrationServer(Certificate.Value);

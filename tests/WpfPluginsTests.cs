@@ -13,7 +13,7 @@ using EmulatorServer = Logistream.Plugin.ScannerHardwareProvider.Emulator.Server
 
 namespace Tests
 {
-    /// <summary>011 and 013 (the WPF client plug-ins): their controls need WPF and do not load under Mono; the
+    /// <summary>The WPF client plug-ins (MobileCam and scanner emulator): their controls need WPF and do not load under Mono; the
     /// entities do, and are joined here the way their plug-ins join them (internal SetTransferDriver).</summary>
     public class WpfPluginsTests
     {
@@ -83,7 +83,7 @@ namespace Tests
             using (var client = new MobileCamClient.ExternalSystemMobileCam(guid, null))
             {
                 SetTransferDriver(client, driver);
-                // Messages in the form 012's server entity writes them
+                // Messages in the form the server plug-in's entity writes them
                 driver.Raise($"{{'Guid':'{guid}','VideoServerPort':'8082'}}");
                 driver.Raise($"{{'Guid':'{guid}','IpAddressList':['127.0.0.1']}}");
                 driver.Raise($"{{'Guid':'{guid}','Action':0,'CollectionName':'ConnectedDevices','ChangedItems':[{{'Key':'dev-1','DeviceId':'dev-1'}}]}}");

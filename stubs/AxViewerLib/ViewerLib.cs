@@ -1,7 +1,7 @@
 /*
  * Stand-in for the vendor's viewer ActiveX type library (the tlbimp'd ViewerLib): the event
  * interface _DViewerEvents that the viewer control fires into its sink
- * (AxViewerLib.AxViewerEventMulticaster in 001).
+ * (AxViewerLib.AxViewerEventMulticaster).
  */
 using System.Runtime.InteropServices;
 

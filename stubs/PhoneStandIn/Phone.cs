@@ -1,5 +1,5 @@
 // Stand-in for the SmartphoneConnect phone app (not available): the client side of the MobileCam
-// server's two channels, written from the server code (006). Control channel: WebSocket (RFC 6455
+// server's two channels, written from the server code (Logistream.Integration.MobileCam). Control channel: WebSocket (RFC 6455
 // framing by the System.Net.WebSockets.WebSocketProtocol package, opening handshake here) with JSON
 // commands; media channel: TCP with the binary login and media packets. Both plain or with TLS
 // (the server's certificate is accepted as it is). Used by the console program and by tests.

@@ -1,6 +1,6 @@
 /*
  * Stands in for managed classes of the video-management vendor's client SDK (namespace
- * ALVEZO.Ellevia.Wrapper.DBI) that the wrapper parts in 014 use and do not hold: GUID conversion,
+ * ALVEZO.Ellevia.Wrapper.DBI) that the wrapper parts in ALVEZO.Ellevia.Wrapper.DBI use and do not hold: GUID conversion,
  * the notification release, the event arguments and delegates of the native callbacks, the
  * registry node, and the parts that let the stand-in server fill the wrapper's own classes
  * (media descriptions, PLC notifications, data packet states).

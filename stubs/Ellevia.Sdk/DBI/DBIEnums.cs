@@ -1,6 +1,6 @@
 /*
  * Stands in for the enums of the video-management vendor's managed client SDK (namespace
- * ALVEZO.Ellevia.Wrapper.DBI) that the wrapper parts in 014 and the G-Core server in 003 use.
+ * ALVEZO.Ellevia.Wrapper.DBI) that the wrapper parts and the G-Core server of Integration.Velrodex.Common.Gng use.
  * Byte-backed values follow the native records the wrapper reads.
  */
 using System;

@@ -1,7 +1,7 @@
 /*
  * Stands in for the enums and small classes of the video-management vendor's media player SDK
- * (namespace ALVEZO.Ellevia.Wrapper.MediaPlayer) that the wrapper parts in 015 use and do not
- * hold, and for the parts that let the stand-in fill 015's own classes.
+ * (namespace ALVEZO.Ellevia.Wrapper.MediaPlayer) that the wrapper parts of that assembly use and do not
+ * hold, and for the parts that let the stand-in fill the wrapper's own classes.
  */
 using System;
 

@@ -84,19 +84,19 @@ namespace Logistream.Common.Actions
 
         private void ProcessMessage(IAction action)
         {
-            Dictionary<IActionHandler, List<ActionType>> tmp;
+            Dictionary<IActionHandler, List<ActionType>> handlersCopy;
 
             lock (_handlersSyncObject)
             {
-                tmp = new Dictionary<IActionHandler, List<ActionType>>(_handlers);
+                handlersCopy = new Dictionary<IActionHandler, List<ActionType>>(_handlers);
             }
-            foreach (var hander in tmp)
+            foreach (var handler in handlersCopy)
             {
                 var foundMatch = false;
 
                 var type =action.GetType();
 
-                foreach (var actionType in hander.Value)
+                foreach (var actionType in handler.Value)
                 {
                     if (actionType.Type == type)
                     {
@@ -109,13 +109,13 @@ namespace Logistream.Common.Actions
                 {
                     if (action.Receiver == null)
                     {
-                        hander.Key.HandleAction(action);
-                        AppendDebugLogMessage($"{this}: Broadcast action dispatched: {action} Sender: {action.Sender} Receiver: {hander.Key}");
+                        handler.Key.HandleAction(action);
+                        AppendDebugLogMessage($"{this}: Broadcast action dispatched: {action} Sender: {action.Sender} Receiver: {handler.Key}");
                     }
-                    else if(hander.Key.Equals(action.Receiver))
+                    else if(handler.Key.Equals(action.Receiver))
                     {
-                        hander.Key.HandleAction(action);
-                        AppendDebugLogMessage($"{this}: Direct action dispatched: {action} Sender: {action.Sender} Receiver: {hander.Key}");
+                        handler.Key.HandleAction(action);
+                        AppendDebugLogMessage($"{this}: Direct action dispatched: {action} Sender: {action.Sender} Receiver: {handler.Key}");
                     }
                 }
             }

@@ -40,7 +40,7 @@ namespace Logistream.Common
 
         protected string GenerateChangesJson(NotifyCollectionChangedEventArgs e)
         {
-            var chanceJObject = new JObject {{"Action", new JValue(e.Action)}};
+            var changesJObject = new JObject {{"Action", new JValue(e.Action)}};
 
             var jsonList = new JArray();
             if (e.Action == NotifyCollectionChangedAction.Remove)
@@ -59,9 +59,9 @@ namespace Logistream.Common
             }
 
             
-            chanceJObject.Add("ChangedItems", jsonList);
+            changesJObject.Add("ChangedItems", jsonList);
 
-            return chanceJObject.ToString(Formatting.Indented);
+            return changesJObject.ToString(Formatting.Indented);
         }
 
         protected void SyncListCollection(JObject state)

@@ -137,8 +137,8 @@ namespace Logistream.Common
                 {
                     return;
                 }
-                var obj = json.ToObject(propertyInfo.PropertyType, JsonSerializer.Create());
-                SetValueInternal(propertyName, obj);
+                var value = json.ToObject(propertyInfo.PropertyType, JsonSerializer.Create());
+                SetValueInternal(propertyName, value);
             }
         }
 

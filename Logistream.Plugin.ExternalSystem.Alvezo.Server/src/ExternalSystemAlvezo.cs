@@ -32,11 +32,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
         public ExternalSystemAlvezo(Guid guid, IPlugin parentPlugin) : base(guid, false, $"External System Alvezo {guid}", parentPlugin)
         {
-            CameraSettingsCollection = new DictionaryCollection<Guid, AlvezoCameraSettings>("Camera settings collection of " + InstanceName, true) { LogLevel = LogRecordLevel.Info }; ;
+            CameraSettingsCollection = new DictionaryCollection<Guid, AlvezoCameraSettings>("Camera settings collection of " + InstanceName, true) { LogLevel = LogRecordLevel.Info };
             CameraSettingsCollection.CollectionChanged += CameraSettingsCollection_CollectionChanged;
             CameraSettingsCollection.PropertyChanged += CameraSettingsCollection_PropertyChanged;
-
-            var wnd = IntPtr.Zero;
 
             var path = AppDomain.CurrentDomain.BaseDirectory;
             if (path!.ToLower().Contains("test"))
@@ -50,7 +48,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
             path += "Data" + Path.DirectorySeparatorChar + "AlvezoIntegration" + Path.DirectorySeparatorChar;
 
-            GSrvCollection = new GServerCollection(wnd, 32, path);
+            GSrvCollection = new GServerCollection(IntPtr.Zero, 32, path);
             GSrvCollection.CollectionChanged += GSrvCollection_CollectionChanged;
             GSrvCollection.ItemPropertyChanged += GSrvCollection_ItemPropertyChanged;
             GSrvCollection.LoadCollection();

@@ -84,27 +84,27 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 return;
             }
 
-            var JO = new JObject
+            var jObject = new JObject
             {
                 new JProperty("Guid", new JValue(Guid)),
             };
 
-            JToken? JT = null;
+            JToken? value = null;
 
             switch (propertyName)
             {
                 case "Name":
                 case "Comment":
                 case "IsEnabled":
-                    JT = new JValue(GetType().GetProperty(propertyName)?.GetValue(this));
+                    value = new JValue(GetType().GetProperty(propertyName)?.GetValue(this));
                     break;
             }
 
-            if (JT != null)
+            if (value != null)
             {
-                JO.Add(propertyName, JT);
+                jObject.Add(propertyName, value);
             }
-            var data = JO.ToString(Formatting.Indented);
+            var data = jObject.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(data);
         }
 
@@ -306,21 +306,21 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
             }
         }
-        private void SendGServerProperty(GServer sender, string propertyName)
+        private void SendGServerProperty(GServer server, string propertyName)
         {
             if (_dataTransferDriver is null)
             {
                 return;
             }
 
-            var JO = new JObject
+            var jObject = new JObject
             {
                 new JProperty("Guid", new JValue(Guid)),
                 new JProperty("ItemName", new JValue("GServer")),
-                new JProperty("Key", new JValue(sender.Address))
+                new JProperty("Key", new JValue(server.Address))
             };
 
-            JToken? JT = null;
+            JToken? value = null;
 
             switch (propertyName)
             {
@@ -329,18 +329,18 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 case nameof(GServer.UserName):
                 case nameof(GServer.Connected):
                 case nameof(GServer.Started):
-                    JT = new JValue(typeof(GServer).GetProperty(propertyName)?.GetValue(sender));
+                    value = new JValue(typeof(GServer).GetProperty(propertyName)?.GetValue(server));
                     break;
                 case nameof(GServer.GType):
-                    JT = new JValue((int)sender.GType);
+                    value = new JValue((int)server.GType);
                     break;
             }
 
-            if (JT != null)
+            if (value != null)
             {
-                JO.Add(propertyName, JT);
+                jObject.Add(propertyName, value);
             }
-            var data = JO.ToString(Formatting.Indented);
+            var data = jObject.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(data);
         }
 
@@ -405,39 +405,39 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
             }
         }
-        private void SendAlvezoCameraSettingsProperty(AlvezoCameraSettings sender, string propertyName)
+        private void SendAlvezoCameraSettingsProperty(AlvezoCameraSettings cameraSettings, string propertyName)
         {
             if (_dataTransferDriver is null)
             {
                 return;
             }
 
-            var JO = new JObject
+            var jObject = new JObject
             {
                 new JProperty("Guid", new JValue(Guid)),
                 new JProperty("ItemName", new JValue("AlvezoCameraSettings")),
-                new JProperty("Key", new JValue(sender.Camera.ToString()))
+                new JProperty("Key", new JValue(cameraSettings.Camera.ToString()))
             };
 
-            JToken? JT = null;
+            JToken? value = null;
 
             switch (propertyName)
             {
                 case nameof(AlvezoCameraSettings.IsPtz):
                 case nameof(AlvezoCameraSettings.CameraGlobalNum):
                 case nameof(AlvezoCameraSettings.PtzCameraPreposition):
-                    JT = new JValue(typeof(AlvezoCameraSettings).GetProperty(propertyName)?.GetValue(sender));
+                    value = new JValue(typeof(AlvezoCameraSettings).GetProperty(propertyName)?.GetValue(cameraSettings));
                     break;
                 case nameof(AlvezoCameraSettings.Camera):
-                    JT = new JValue(sender.Camera.ToString());
+                    value = new JValue(cameraSettings.Camera.ToString());
                     break;
             }
 
-            if (JT != null)
+            if (value != null)
             {
-                JO.Add(propertyName, JT);
+                jObject.Add(propertyName, value);
             }
-            var data = JO.ToString(Formatting.Indented);
+            var data = jObject.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(data);
         }
         private void CameraSettingsCollection_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)

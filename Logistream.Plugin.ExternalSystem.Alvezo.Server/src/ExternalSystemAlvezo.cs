@@ -164,16 +164,16 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (jObject.ContainsKey("RemoveServer"))
             {
-                var jo = (JObject?)jObject.GetValue("RemoveServer");
-                if (jo is null)
+                var removeServerObject = (JObject?)jObject.GetValue("RemoveServer");
+                if (removeServerObject is null)
                 {
                     return;
                 }
-                if (!jo.ContainsKey("address"))
+                if (!removeServerObject.ContainsKey("address"))
                 {
                     return;
                 }
-                var address = (string)jo.GetValue("address")!;
+                var address = (string)removeServerObject.GetValue("address")!;
                 var gServer = GSrvCollection.Find(address);
                 if (gServer != null)
                 {
@@ -192,8 +192,8 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 var itemName = (string)jObject.GetValue("ItemName")!;
                 if (itemName == "GServer")
                 {
-                    var gserver = GSrvCollection.Find(key);
-                    if (gserver is null)
+                    var gServer = GSrvCollection.Find(key);
+                    if (gServer is null)
                     {
                         return;
                     }
@@ -202,7 +202,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                         return;
                     }
                     var started = (bool)jObject.GetValue("Started")!;
-                    gserver.Started = started;
+                    gServer.Started = started;
                 }
                 if (itemName == "AlvezoCameraSettings")
                 {
@@ -211,25 +211,22 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                         return;
                     }
 
-                    var gcs = CameraSettingsCollection[guid];
-                    if (gcs is null)
+                    var cameraSettings = CameraSettingsCollection[guid];
+                    if (cameraSettings is null)
                     {
                         return;
                     }
                     if (jObject.ContainsKey("IsPtz"))
                     {
-                        var IsPTZ = (bool)jObject.GetValue("IsPtz")!;
-                        gcs.IsPtz = IsPTZ;
+                        cameraSettings.IsPtz = (bool)jObject.GetValue("IsPtz")!;
                     }
                     if (jObject.ContainsKey("CameraGlobalNum"))
                     {
-                        var CameraGlobalNum = (int)jObject.GetValue("CameraGlobalNum")!;
-                        gcs.CameraGlobalNum = CameraGlobalNum;
+                        cameraSettings.CameraGlobalNum = (int)jObject.GetValue("CameraGlobalNum")!;
                     }
                     if (jObject.ContainsKey("PtzCameraPreposition"))
                     {
-                        var PtzCameraPreposition = (int)jObject.GetValue("PtzCameraPreposition")!;
-                        gcs.PtzCameraPreposition = PtzCameraPreposition;
+                        cameraSettings.PtzCameraPreposition = (int)jObject.GetValue("PtzCameraPreposition")!;
                     }
                 }
             }
@@ -364,14 +361,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 foreach (var item in e.OldItems!)
                 {
-                    var gcs = item as AlvezoCameraSettings;
-                    if (gcs is null)
+                    var cameraSettings = item as AlvezoCameraSettings;
+                    if (cameraSettings is null)
                     {
                         continue;
                     }
                     jArrayChangedItems.Add(new JObject()
                     {
-                        new JProperty("Key", new JValue(gcs.Camera.ToString()))
+                        new JProperty("Key", new JValue(cameraSettings.Camera.ToString()))
                     });
                 }
             }
@@ -379,15 +376,15 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 foreach (var item in e.NewItems!)
                 {
-                    var gcs = item as AlvezoCameraSettings;
-                    if (gcs is null)
+                    var cameraSettings = item as AlvezoCameraSettings;
+                    if (cameraSettings is null)
                     {
                         continue;
                     }
                     jArrayChangedItems.Add(new JObject()
                     {
-                        new JProperty("Key", new JValue(gcs.Camera.ToString())),
-                        new JProperty("Camera", new JValue(gcs.Camera.ToString())),
+                        new JProperty("Key", new JValue(cameraSettings.Camera.ToString())),
+                        new JProperty("Camera", new JValue(cameraSettings.Camera.ToString())),
                     });
                 }
             }
@@ -454,14 +451,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 return;
             }
-            var gcs = CameraSettingsCollection[cameraKeyGuid];
-            if (gcs is null)
+            var cameraSettings = CameraSettingsCollection[cameraKeyGuid];
+            if (cameraSettings is null)
             {
                 return;
             }
             if (propertyString.Length == 4)
             {
-                SendAlvezoCameraSettingsProperty(gcs, propertyString[3]);
+                SendAlvezoCameraSettingsProperty(cameraSettings, propertyString[3]);
             }
         }
         private void Server_ReconnectingEvent(object? sender, EventArgs e)
@@ -1017,9 +1014,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     toDelete.Add(item);
                 }
             }
-            foreach (var gcs in toDelete)
+            foreach (var cameraSettings in toDelete)
             {
-                CameraSettingsCollection.Remove(gcs.Camera);
+                CameraSettingsCollection.Remove(cameraSettings.Camera);
             }
             foreach (var camera in CollectionsHolder.CameraCollection.AsReadOnly())
             {
@@ -1060,7 +1057,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 SendGServerProperty(item, nameof(GServer.Started));
                 SendGServerProperty(item, nameof(GServer.GType));
             }
-            foreach (var gcs in CameraSettingsCollection.AsReadOnly())
+            foreach (var cameraSettings in CameraSettingsCollection.AsReadOnly())
             {
 
                 var jObject = new JObject
@@ -1074,8 +1071,8 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     {
                     new JObject()
                     {
-                        new JProperty("Key", new JValue(gcs.Camera.ToString())),
-                        new JProperty("Camera", new JValue(gcs.Camera.ToString()))
+                        new JProperty("Key", new JValue(cameraSettings.Camera.ToString())),
+                        new JProperty("Camera", new JValue(cameraSettings.Camera.ToString()))
                     }
                 };
                 jObject.Add("ChangedItems", jArrayChangedItems);

@@ -583,8 +583,8 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             var timeStamp = actionMobileCamLocationEvent.DateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + actionMobileCamLocationEvent.DateTime.ToString("%K");
             if (CollectionsHolder.OperatorCollection.ContainsKey(actionMobileCamLocationEvent.Operator))
             {
-                var beamer = CollectionsHolder.OperatorCollection[actionMobileCamLocationEvent.Operator];
-                var cameraGuid = beamer.Camera.CurrentEntity;
+                var @operator = CollectionsHolder.OperatorCollection[actionMobileCamLocationEvent.Operator];
+                var cameraGuid = @operator.Camera.CurrentEntity;
                 if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                 {
                     var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -593,11 +593,11 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                         AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Camera global number can't be 0" }, LogRecordLevel.Error));
                         return;
                     }
-                    outputString = $"LPSPositionData (TagID: {cameraSettings.CameraGlobalNum}, ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{beamer.Name}\")";
+                    outputString = $"LPSPositionData (TagID: {cameraSettings.CameraGlobalNum}, ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{@operator.Name}\")";
                 }
                 else
                 {
-                    outputString = $"LPSPositionData (ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{beamer.Name}\")";
+                    outputString = $"LPSPositionData (ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{@operator.Name}\")";
                 }
             }
             else
@@ -629,9 +629,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             var scanner = $" Scanner: \"{actionMobileCamEvent.DeviceId}\"";
             if (CollectionsHolder.OperatorCollection.ContainsKey(actionMobileCamEvent.Operator))
             {
-                var beamer = CollectionsHolder.OperatorCollection[actionMobileCamEvent.Operator];
-                var name = $", Item: \"{beamer.Name}\"";
-                var cameraGuid = beamer.Camera.CurrentEntity;
+                var @operator = CollectionsHolder.OperatorCollection[actionMobileCamEvent.Operator];
+                var name = $", Item: \"{@operator.Name}\"";
+                var cameraGuid = @operator.Camera.CurrentEntity;
                 if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                 {
                     var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -644,7 +644,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     outputString = $"LogBarcodeID ({id}{id2}{type}{channel}{time}{areaid}{scanner}{name})";
                     if (actionMobileCamEvent.Longitude != float.Epsilon)
                     {
-                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{beamer.Name}\", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}, TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
+                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{@operator.Name}\", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}, TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
                     }
                 }
                 else
@@ -652,7 +652,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     outputString = $"LogBarcodeID ({id}{id2}{type}{time}{areaid}{scanner}{name})";
                     if (actionMobileCamEvent.Longitude != float.Epsilon)
                     {
-                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{beamer.Name}\", TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
+                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{@operator.Name}\", TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
                     }
                 }
             }
@@ -705,14 +705,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (!system)
             {
-                foreach (var beamer in operatorCollection)
+                foreach (var @operator in operatorCollection)
                 {
-                    if (beamer.CheckUnRegistrationString(actionScannedData.String))
+                    if (@operator.CheckUnRegistrationString(actionScannedData.String))
                     {
                         system = true;
                         break;
                     }
-                    if (beamer.CheckRegistrationString(actionScannedData.String))
+                    if (@operator.CheckRegistrationString(actionScannedData.String))
                     {
                         system = true;
                         break;
@@ -796,10 +796,10 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
                 if (scanner.Operator.CurrentEntity != Guid.Empty && CollectionsHolder.OperatorCollection.ContainsKey(scanner.Operator.CurrentEntity))
                 {
-                    var beamer = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
-                    if (beamer is not null)
+                    var @operator = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
+                    if (@operator is not null)
                     {
-                        var cameraGuid = beamer.Camera.CurrentEntity;
+                        var cameraGuid = @operator.Camera.CurrentEntity;
                         if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                         {
                             var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -877,14 +877,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (!system)
             {
-                foreach (var beamer in operatorCollection)
+                foreach (var @operator in operatorCollection)
                 {
-                    if (beamer.CheckUnRegistrationString(actionScannedData.String))
+                    if (@operator.CheckUnRegistrationString(actionScannedData.String))
                     {
                         system = true;
                         break;
                     }
-                    if (beamer.CheckRegistrationString(actionScannedData.String))
+                    if (@operator.CheckRegistrationString(actionScannedData.String))
                     {
                         system = true;
                         break;
@@ -961,10 +961,10 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
                 if (scanner.Operator.CurrentEntity != Guid.Empty && CollectionsHolder.OperatorCollection.ContainsKey(scanner.Operator.CurrentEntity))
                 {
-                    var beamer = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
-                    if (beamer is not null)
+                    var @operator = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
+                    if (@operator is not null)
                     {
-                        var cameraGuid = beamer.Camera.CurrentEntity;
+                        var cameraGuid = @operator.Camera.CurrentEntity;
                         if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                         {
                             var cameraSettings = CameraSettingsCollection[cameraGuid];

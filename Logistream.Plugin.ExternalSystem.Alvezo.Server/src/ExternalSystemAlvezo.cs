@@ -686,7 +686,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             var dateTime = DateTime.Now;
             var timeStamp = dateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + dateTime.ToString("%K");
-            bool system = false;
+            bool isSystemBarcode = false;
             var areaCollection = CollectionsHolder.AreaCollection.AsReadOnly();
             var operatorCollection = CollectionsHolder.OperatorCollection.AsReadOnly();
             var cameraCollection = CollectionsHolder.CameraCollection.AsReadOnly();
@@ -694,43 +694,43 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 if (area.CheckUnRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
                 if (area.CheckRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
                 foreach (var @operator in operatorCollection)
                 {
                     if (@operator.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                     if (@operator.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
                 foreach (var camera in cameraCollection)
                 {
                     if (camera.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                     if (camera.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
@@ -742,7 +742,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             string actionsTimeString = ", TimeStamp: \"" + timeStamp + "\"";
             string actionsOrderNum = $", Order: \"{actionScannedData.DeviceId} {actionScannedData.Id}\"";
             string actionsItem = string.Empty;
-            if (system)
+            if (isSystemBarcode)
             {
                 actionsItem = ", Item: \" - 1\"";
             }
@@ -858,7 +858,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             var dateTime = DateTime.Now;
             var timeStamp = dateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + dateTime.ToString("%K");
-            bool system = false;
+            bool isSystemBarcode = false;
             var areaCollection = CollectionsHolder.AreaCollection.AsReadOnly();
             var operatorCollection = CollectionsHolder.OperatorCollection.AsReadOnly();
             var cameraCollection = CollectionsHolder.CameraCollection.AsReadOnly();
@@ -866,43 +866,43 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 if (area.CheckUnRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
                 if (area.CheckRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
                 foreach (var @operator in operatorCollection)
                 {
                     if (@operator.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                     if (@operator.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
                 foreach (var camera in cameraCollection)
                 {
                     if (camera.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                     if (camera.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
@@ -913,7 +913,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             string actionsTimeString = ", TimeStamp: \"" + timeStamp + "\"";
             string actionsOrderNum = string.Empty;
             string actionsItem = string.Empty;
-            if (system)
+            if (isSystemBarcode)
             {
                 actionsItem = ", Item: \" - 1\"";
             }

@@ -757,11 +757,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     if (area is not null)
                     {
                         var guidHash = ((ulong)area.Guid.GetHashCode()).ToString();
-                        var arianame = area.Name;
-                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + arianame + "\"";
-                        foreach (var camera in area.CameraList.AsReadOnly())
+                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + area.Name + "\"";
+                        foreach (var cameraGuid in area.CameraList.AsReadOnly())
                         {
-                            var cameraGuid = camera;
                             if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                             {
                                 var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -928,11 +926,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     if (area is not null)
                     {
                         var guidHash = ((ulong)area.Guid.GetHashCode()).ToString();
-                        var arianame = area.Name;
-                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + arianame + "\"";
-                        foreach (var camera in area.CameraList.AsReadOnly())
+                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + area.Name + "\"";
+                        foreach (var cameraGuid in area.CameraList.AsReadOnly())
                         {
-                            var cameraGuid = camera;
                             if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                             {
                                 var cameraSettings = CameraSettingsCollection[cameraGuid];

@@ -909,7 +909,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             string actionsScanner = string.Empty;
             string actionsArea = string.Empty;
             string actionsTimeString = ", TimeStamp: \"" + timeStamp + "\"";
-            string actionsOrderNum = string.Empty;
+            string actionsShipment = string.Empty;
             string actionsItem = string.Empty;
             if (isSystemBarcode)
             {
@@ -919,7 +919,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             if (actionScannedData.Sender is IScanner scanner)
             {
                 actionsScanner = ", Scanner: \"" + scanner.Name + "\"";
-                actionsOrderNum = $" Shipment: \"{scanner.Guid}\"";
+                actionsShipment = $" Shipment: \"{scanner.Guid}\"";
                 if (scanner.Area.CurrentEntity != Guid.Empty && CollectionsHolder.AreaCollection.ContainsKey(scanner.Area.CurrentEntity))
                 {
                     var area = CollectionsHolder.AreaCollection[scanner.Area.CurrentEntity];
@@ -945,7 +945,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                                     OnActionFired(ptzCommand);
                                 }
                                 var channel = $", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}{actionsTimeString}{actionsItem},";
-                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsOrderNum})";
+                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsShipment})";
                                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                                 GSrvCollection.SendActionToAll(commandData);
                                 OnActionFired(commandData);
@@ -978,7 +978,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                                     OnActionFired(ptzCommand);
                                 }
                                 var channel = $", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}{actionsTimeString}{actionsItem},";
-                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsOrderNum})";
+                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsShipment})";
                                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                                 GSrvCollection.SendActionToAll(commandData);
                                 firedAction = true;
@@ -990,7 +990,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (!firedAction)
             {
-                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsOrderNum.Length > 0 ? "," : "")}{actionsOrderNum})";
+                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsShipment.Length > 0 ? "," : "")}{actionsShipment})";
                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                 GSrvCollection.SendActionToAll(commandData);
                 OnActionFired(commandData);

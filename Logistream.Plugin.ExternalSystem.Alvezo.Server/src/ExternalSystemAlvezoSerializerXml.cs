@@ -31,7 +31,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
         public override void InternalDeserialize()
         {
-            var tmpLvL = SerializableObject.LogLevel;
+            var logLevel = SerializableObject.LogLevel;
             SerializableObject.IsNotifyPropertyChangedEnabled = false;
             SerializableObject.LogLevel = LogRecordLevel.Off;
             foreach (XmlElement childNode in XmlRoot.ChildNodes)
@@ -46,15 +46,15 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
                 if (childNode.Name == nameof(SerializableObject.IsEnabled))
                 {
-                    if (bool.TryParse(childNode.InnerText, out bool b))
-                        SerializableObject.IsEnabled = b;
+                    if (bool.TryParse(childNode.InnerText, out bool isEnabled))
+                        SerializableObject.IsEnabled = isEnabled;
                     else
                         Logger.Instance.AppendLog(new LogRecord(DateTime.Now, new List<string>() { $"Can't load value of {SerializableObject}.{nameof(SerializableObject.IsEnabled)}" }, LogRecordLevel.Error));
                 }
             }
 
             SerializableObject.IsNotifyPropertyChangedEnabled = true;
-            SerializableObject.LogLevel = tmpLvL;
+            SerializableObject.LogLevel = logLevel;
         }
     }
 }

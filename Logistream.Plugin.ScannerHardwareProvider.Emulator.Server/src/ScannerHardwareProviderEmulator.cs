@@ -50,8 +50,8 @@ namespace Logistream.Plugin.ScannerHardwareProvider.Emulator.Server
                 case nameof(Name):
                 case nameof(Comment):
                 case nameof(IsEnabled):
-                    PropertyInfo pi = GetType().GetProperty(propertyName);
-                    json.Add(propertyName, new JValue(pi.GetValue(this)));
+                    PropertyInfo propertyInfo = GetType().GetProperty(propertyName);
+                    json.Add(propertyName, new JValue(propertyInfo.GetValue(this)));
                     break;
             }
 

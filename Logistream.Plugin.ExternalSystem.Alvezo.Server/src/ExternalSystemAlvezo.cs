@@ -32,11 +32,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
         public ExternalSystemAlvezo(Guid guid, IPlugin parentPlugin) : base(guid, false, $"External System Alvezo {guid}", parentPlugin)
         {
-            CameraSettingsCollection = new DictionaryCollection<Guid, AlvezoCameraSettings>("Camera settings collection of " + InstanceName, true) { LogLevel = LogRecordLevel.Info }; ;
+            CameraSettingsCollection = new DictionaryCollection<Guid, AlvezoCameraSettings>("Camera settings collection of " + InstanceName, true) { LogLevel = LogRecordLevel.Info };
             CameraSettingsCollection.CollectionChanged += CameraSettingsCollection_CollectionChanged;
             CameraSettingsCollection.PropertyChanged += CameraSettingsCollection_PropertyChanged;
-
-            var wnd = IntPtr.Zero;
 
             var path = AppDomain.CurrentDomain.BaseDirectory;
             if (path!.ToLower().Contains("test"))
@@ -50,7 +48,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
 
             path += "Data" + Path.DirectorySeparatorChar + "AlvezoIntegration" + Path.DirectorySeparatorChar;
 
-            GSrvCollection = new GServerCollection(wnd, 32, path);
+            GSrvCollection = new GServerCollection(IntPtr.Zero, 32, path);
             GSrvCollection.CollectionChanged += GSrvCollection_CollectionChanged;
             GSrvCollection.ItemPropertyChanged += GSrvCollection_ItemPropertyChanged;
             GSrvCollection.LoadCollection();
@@ -86,27 +84,27 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 return;
             }
 
-            var JO = new JObject
+            var jObject = new JObject
             {
                 new JProperty("Guid", new JValue(Guid)),
             };
 
-            JToken? JT = null;
+            JToken? value = null;
 
             switch (propertyName)
             {
                 case "Name":
                 case "Comment":
                 case "IsEnabled":
-                    JT = new JValue(GetType().GetProperty(propertyName)?.GetValue(this));
+                    value = new JValue(GetType().GetProperty(propertyName)?.GetValue(this));
                     break;
             }
 
-            if (JT != null)
+            if (value != null)
             {
-                JO.Add(propertyName, JT);
+                jObject.Add(propertyName, value);
             }
-            var data = JO.ToString(Formatting.Indented);
+            var data = jObject.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(data);
         }
 
@@ -166,16 +164,16 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (jObject.ContainsKey("RemoveServer"))
             {
-                var jo = (JObject?)jObject.GetValue("RemoveServer");
-                if (jo is null)
+                var removeServerObject = (JObject?)jObject.GetValue("RemoveServer");
+                if (removeServerObject is null)
                 {
                     return;
                 }
-                if (!jo.ContainsKey("address"))
+                if (!removeServerObject.ContainsKey("address"))
                 {
                     return;
                 }
-                var address = (string)jo.GetValue("address")!;
+                var address = (string)removeServerObject.GetValue("address")!;
                 var gServer = GSrvCollection.Find(address);
                 if (gServer != null)
                 {
@@ -194,8 +192,8 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 var itemName = (string)jObject.GetValue("ItemName")!;
                 if (itemName == "GServer")
                 {
-                    var gserver = GSrvCollection.Find(key);
-                    if (gserver is null)
+                    var gServer = GSrvCollection.Find(key);
+                    if (gServer is null)
                     {
                         return;
                     }
@@ -204,7 +202,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                         return;
                     }
                     var started = (bool)jObject.GetValue("Started")!;
-                    gserver.Started = started;
+                    gServer.Started = started;
                 }
                 if (itemName == "AlvezoCameraSettings")
                 {
@@ -213,25 +211,22 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                         return;
                     }
 
-                    var gcs = CameraSettingsCollection[guid];
-                    if (gcs is null)
+                    var cameraSettings = CameraSettingsCollection[guid];
+                    if (cameraSettings is null)
                     {
                         return;
                     }
                     if (jObject.ContainsKey("IsPtz"))
                     {
-                        var IsPTZ = (bool)jObject.GetValue("IsPtz")!;
-                        gcs.IsPtz = IsPTZ;
+                        cameraSettings.IsPtz = (bool)jObject.GetValue("IsPtz")!;
                     }
                     if (jObject.ContainsKey("CameraGlobalNum"))
                     {
-                        var CameraGlobalNum = (int)jObject.GetValue("CameraGlobalNum")!;
-                        gcs.CameraGlobalNum = CameraGlobalNum;
+                        cameraSettings.CameraGlobalNum = (int)jObject.GetValue("CameraGlobalNum")!;
                     }
                     if (jObject.ContainsKey("PtzCameraPreposition"))
                     {
-                        var PtzCameraPreposition = (int)jObject.GetValue("PtzCameraPreposition")!;
-                        gcs.PtzCameraPreposition = PtzCameraPreposition;
+                        cameraSettings.PtzCameraPreposition = (int)jObject.GetValue("PtzCameraPreposition")!;
                     }
                 }
             }
@@ -308,21 +303,21 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
             }
         }
-        private void SendGServerProperty(GServer sender, string propertyName)
+        private void SendGServerProperty(GServer server, string propertyName)
         {
             if (_dataTransferDriver is null)
             {
                 return;
             }
 
-            var JO = new JObject
+            var jObject = new JObject
             {
                 new JProperty("Guid", new JValue(Guid)),
                 new JProperty("ItemName", new JValue("GServer")),
-                new JProperty("Key", new JValue(sender.Address))
+                new JProperty("Key", new JValue(server.Address))
             };
 
-            JToken? JT = null;
+            JToken? value = null;
 
             switch (propertyName)
             {
@@ -331,18 +326,18 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 case nameof(GServer.UserName):
                 case nameof(GServer.Connected):
                 case nameof(GServer.Started):
-                    JT = new JValue(typeof(GServer).GetProperty(propertyName)?.GetValue(sender));
+                    value = new JValue(typeof(GServer).GetProperty(propertyName)?.GetValue(server));
                     break;
                 case nameof(GServer.GType):
-                    JT = new JValue((int)sender.GType);
+                    value = new JValue((int)server.GType);
                     break;
             }
 
-            if (JT != null)
+            if (value != null)
             {
-                JO.Add(propertyName, JT);
+                jObject.Add(propertyName, value);
             }
-            var data = JO.ToString(Formatting.Indented);
+            var data = jObject.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(data);
         }
 
@@ -366,14 +361,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 foreach (var item in e.OldItems!)
                 {
-                    var gcs = item as AlvezoCameraSettings;
-                    if (gcs is null)
+                    var cameraSettings = item as AlvezoCameraSettings;
+                    if (cameraSettings is null)
                     {
                         continue;
                     }
                     jArrayChangedItems.Add(new JObject()
                     {
-                        new JProperty("Key", new JValue(gcs.Camera.ToString()))
+                        new JProperty("Key", new JValue(cameraSettings.Camera.ToString()))
                     });
                 }
             }
@@ -381,15 +376,15 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 foreach (var item in e.NewItems!)
                 {
-                    var gcs = item as AlvezoCameraSettings;
-                    if (gcs is null)
+                    var cameraSettings = item as AlvezoCameraSettings;
+                    if (cameraSettings is null)
                     {
                         continue;
                     }
                     jArrayChangedItems.Add(new JObject()
                     {
-                        new JProperty("Key", new JValue(gcs.Camera.ToString())),
-                        new JProperty("Camera", new JValue(gcs.Camera.ToString())),
+                        new JProperty("Key", new JValue(cameraSettings.Camera.ToString())),
+                        new JProperty("Camera", new JValue(cameraSettings.Camera.ToString())),
                     });
                 }
             }
@@ -407,39 +402,39 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
             }
         }
-        private void SendAlvezoCameraSettingsProperty(AlvezoCameraSettings sender, string propertyName)
+        private void SendAlvezoCameraSettingsProperty(AlvezoCameraSettings cameraSettings, string propertyName)
         {
             if (_dataTransferDriver is null)
             {
                 return;
             }
 
-            var JO = new JObject
+            var jObject = new JObject
             {
                 new JProperty("Guid", new JValue(Guid)),
                 new JProperty("ItemName", new JValue("AlvezoCameraSettings")),
-                new JProperty("Key", new JValue(sender.Camera.ToString()))
+                new JProperty("Key", new JValue(cameraSettings.Camera.ToString()))
             };
 
-            JToken? JT = null;
+            JToken? value = null;
 
             switch (propertyName)
             {
                 case nameof(AlvezoCameraSettings.IsPtz):
                 case nameof(AlvezoCameraSettings.CameraGlobalNum):
                 case nameof(AlvezoCameraSettings.PtzCameraPreposition):
-                    JT = new JValue(typeof(AlvezoCameraSettings).GetProperty(propertyName)?.GetValue(sender));
+                    value = new JValue(typeof(AlvezoCameraSettings).GetProperty(propertyName)?.GetValue(cameraSettings));
                     break;
                 case nameof(AlvezoCameraSettings.Camera):
-                    JT = new JValue(sender.Camera.ToString());
+                    value = new JValue(cameraSettings.Camera.ToString());
                     break;
             }
 
-            if (JT != null)
+            if (value != null)
             {
-                JO.Add(propertyName, JT);
+                jObject.Add(propertyName, value);
             }
-            var data = JO.ToString(Formatting.Indented);
+            var data = jObject.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(data);
         }
         private void CameraSettingsCollection_PropertyChanged(object? sender, System.ComponentModel.PropertyChangedEventArgs e)
@@ -456,14 +451,14 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 return;
             }
-            var gcs = CameraSettingsCollection[cameraKeyGuid];
-            if (gcs is null)
+            var cameraSettings = CameraSettingsCollection[cameraKeyGuid];
+            if (cameraSettings is null)
             {
                 return;
             }
             if (propertyString.Length == 4)
             {
-                SendAlvezoCameraSettingsProperty(gcs, propertyString[3]);
+                SendAlvezoCameraSettingsProperty(cameraSettings, propertyString[3]);
             }
         }
         private void Server_ReconnectingEvent(object? sender, EventArgs e)
@@ -588,8 +583,8 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             var timeStamp = actionMobileCamLocationEvent.DateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + actionMobileCamLocationEvent.DateTime.ToString("%K");
             if (CollectionsHolder.OperatorCollection.ContainsKey(actionMobileCamLocationEvent.Operator))
             {
-                var beamer = CollectionsHolder.OperatorCollection[actionMobileCamLocationEvent.Operator];
-                var cameraGuid = beamer.Camera.CurrentEntity;
+                var @operator = CollectionsHolder.OperatorCollection[actionMobileCamLocationEvent.Operator];
+                var cameraGuid = @operator.Camera.CurrentEntity;
                 if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                 {
                     var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -598,11 +593,11 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                         AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Camera global number can't be 0" }, LogRecordLevel.Error));
                         return;
                     }
-                    outputString = $"LPSPositionData (TagID: {cameraSettings.CameraGlobalNum}, ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{beamer.Name}\")";
+                    outputString = $"LPSPositionData (TagID: {cameraSettings.CameraGlobalNum}, ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{@operator.Name}\")";
                 }
                 else
                 {
-                    outputString = $"LPSPositionData (ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{beamer.Name}\")";
+                    outputString = $"LPSPositionData (ScannerID: \"{actionMobileCamLocationEvent.DeviceId}\", Latitude: {actionMobileCamLocationEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamLocationEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamLocationEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, TimeStamp: \"{timeStamp}\", Data: \"{@operator.Name}\")";
                 }
             }
             else
@@ -634,9 +629,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             var scanner = $" Scanner: \"{actionMobileCamEvent.DeviceId}\"";
             if (CollectionsHolder.OperatorCollection.ContainsKey(actionMobileCamEvent.Operator))
             {
-                var beamer = CollectionsHolder.OperatorCollection[actionMobileCamEvent.Operator];
-                var name = $", Item: \"{beamer.Name}\"";
-                var cameraGuid = beamer.Camera.CurrentEntity;
+                var @operator = CollectionsHolder.OperatorCollection[actionMobileCamEvent.Operator];
+                var name = $", Item: \"{@operator.Name}\"";
+                var cameraGuid = @operator.Camera.CurrentEntity;
                 if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                 {
                     var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -649,7 +644,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     outputString = $"LogBarcodeID ({id}{id2}{type}{channel}{time}{areaid}{scanner}{name})";
                     if (actionMobileCamEvent.Longitude != float.Epsilon)
                     {
-                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{beamer.Name}\", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}, TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
+                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{@operator.Name}\", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}, TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
                     }
                 }
                 else
@@ -657,7 +652,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     outputString = $"LogBarcodeID ({id}{id2}{type}{time}{areaid}{scanner}{name})";
                     if (actionMobileCamEvent.Longitude != float.Epsilon)
                     {
-                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{beamer.Name}\", TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
+                        outputLPSString = $"LogBarcodeDataLPS(Scanner: \"{actionMobileCamEvent.DeviceId}\", AreaID: {actionMobileCamEvent.Id}, AreaName: \"{@operator.Name}\", TimeStamp: \"{timeStamp}\", Item: \"{actionMobileCamEvent.Value}\", Shipment: \"{actionMobileCamEvent.Name}\", Order: \"{actionMobileCamEvent.Type}\", Latitude: {actionMobileCamEvent.Latitude.ToString(CultureInfo.InvariantCulture)}, Longitude: {actionMobileCamEvent.Longitude.ToString(CultureInfo.InvariantCulture)}, Z: {actionMobileCamEvent.Altitude.ToString(CultureInfo.InvariantCulture)}, UserParam: 2)";
                     }
                 }
             }
@@ -691,7 +686,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             var dateTime = DateTime.Now;
             var timeStamp = dateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + dateTime.ToString("%K");
-            bool system = false;
+            bool isSystemBarcode = false;
             var areaCollection = CollectionsHolder.AreaCollection.AsReadOnly();
             var operatorCollection = CollectionsHolder.OperatorCollection.AsReadOnly();
             var cameraCollection = CollectionsHolder.CameraCollection.AsReadOnly();
@@ -699,43 +694,43 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 if (area.CheckUnRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
                 if (area.CheckRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
-                foreach (var beamer in operatorCollection)
+                foreach (var @operator in operatorCollection)
                 {
-                    if (beamer.CheckUnRegistrationString(actionScannedData.String))
+                    if (@operator.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
-                    if (beamer.CheckRegistrationString(actionScannedData.String))
+                    if (@operator.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
                 foreach (var camera in cameraCollection)
                 {
                     if (camera.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                     if (camera.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
@@ -747,7 +742,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             string actionsTimeString = ", TimeStamp: \"" + timeStamp + "\"";
             string actionsOrderNum = $", Order: \"{actionScannedData.DeviceId} {actionScannedData.Id}\"";
             string actionsItem = string.Empty;
-            if (system)
+            if (isSystemBarcode)
             {
                 actionsItem = ", Item: \" - 1\"";
             }
@@ -762,11 +757,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     if (area is not null)
                     {
                         var guidHash = ((ulong)area.Guid.GetHashCode()).ToString();
-                        var arianame = area.Name;
-                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + arianame + "\"";
-                        foreach (var camera in area.CameraList.AsReadOnly())
+                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + area.Name + "\"";
+                        foreach (var cameraGuid in area.CameraList.AsReadOnly())
                         {
-                            var cameraGuid = camera;
                             if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                             {
                                 var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -801,10 +794,10 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
                 if (scanner.Operator.CurrentEntity != Guid.Empty && CollectionsHolder.OperatorCollection.ContainsKey(scanner.Operator.CurrentEntity))
                 {
-                    var beamer = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
-                    if (beamer is not null)
+                    var @operator = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
+                    if (@operator is not null)
                     {
-                        var cameraGuid = beamer.Camera.CurrentEntity;
+                        var cameraGuid = @operator.Camera.CurrentEntity;
                         if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                         {
                             var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -863,7 +856,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             var dateTime = DateTime.Now;
             var timeStamp = dateTime.ToString("yyyy/MM/dd HH:mm:ss,fff", CultureInfo.InvariantCulture) + " GMT" + dateTime.ToString("%K");
-            bool system = false;
+            bool isSystemBarcode = false;
             var areaCollection = CollectionsHolder.AreaCollection.AsReadOnly();
             var operatorCollection = CollectionsHolder.OperatorCollection.AsReadOnly();
             var cameraCollection = CollectionsHolder.CameraCollection.AsReadOnly();
@@ -871,43 +864,43 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             {
                 if (area.CheckUnRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
                 if (area.CheckRegistrationStrings(actionScannedData.String))
                 {
-                    system = true;
+                    isSystemBarcode = true;
                     break;
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
-                foreach (var beamer in operatorCollection)
+                foreach (var @operator in operatorCollection)
                 {
-                    if (beamer.CheckUnRegistrationString(actionScannedData.String))
+                    if (@operator.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
-                    if (beamer.CheckRegistrationString(actionScannedData.String))
+                    if (@operator.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
             }
-            if (!system)
+            if (!isSystemBarcode)
             {
                 foreach (var camera in cameraCollection)
                 {
                     if (camera.CheckUnRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                     if (camera.CheckRegistrationString(actionScannedData.String))
                     {
-                        system = true;
+                        isSystemBarcode = true;
                         break;
                     }
                 }
@@ -916,9 +909,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             string actionsScanner = string.Empty;
             string actionsArea = string.Empty;
             string actionsTimeString = ", TimeStamp: \"" + timeStamp + "\"";
-            string actionsOrderNum = string.Empty;
+            string actionsShipment = string.Empty;
             string actionsItem = string.Empty;
-            if (system)
+            if (isSystemBarcode)
             {
                 actionsItem = ", Item: \" - 1\"";
             }
@@ -926,18 +919,16 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             if (actionScannedData.Sender is IScanner scanner)
             {
                 actionsScanner = ", Scanner: \"" + scanner.Name + "\"";
-                actionsOrderNum = $" Shipment: \"{scanner.Guid}\"";
+                actionsShipment = $" Shipment: \"{scanner.Guid}\"";
                 if (scanner.Area.CurrentEntity != Guid.Empty && CollectionsHolder.AreaCollection.ContainsKey(scanner.Area.CurrentEntity))
                 {
                     var area = CollectionsHolder.AreaCollection[scanner.Area.CurrentEntity];
                     if (area is not null)
                     {
                         var guidHash = ((ulong)area.Guid.GetHashCode()).ToString();
-                        var arianame = area.Name;
-                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + arianame + "\"";
-                        foreach (var camera in area.CameraList.AsReadOnly())
+                        actionsArea = ", AreaID: " + guidHash + ", AreaName: \"" + area.Name + "\"";
+                        foreach (var cameraGuid in area.CameraList.AsReadOnly())
                         {
-                            var cameraGuid = camera;
                             if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                             {
                                 var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -954,7 +945,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                                     OnActionFired(ptzCommand);
                                 }
                                 var channel = $", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}{actionsTimeString}{actionsItem},";
-                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsOrderNum})";
+                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsShipment})";
                                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                                 GSrvCollection.SendActionToAll(commandData);
                                 OnActionFired(commandData);
@@ -966,10 +957,10 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 }
                 if (scanner.Operator.CurrentEntity != Guid.Empty && CollectionsHolder.OperatorCollection.ContainsKey(scanner.Operator.CurrentEntity))
                 {
-                    var beamer = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
-                    if (beamer is not null)
+                    var @operator = CollectionsHolder.OperatorCollection[scanner.Operator.CurrentEntity];
+                    if (@operator is not null)
                     {
-                        var cameraGuid = beamer.Camera.CurrentEntity;
+                        var cameraGuid = @operator.Camera.CurrentEntity;
                         if (CollectionsHolder.CameraCollection.ContainsKey(cameraGuid) && CameraSettingsCollection.ContainsKey(cameraGuid))
                         {
                             var cameraSettings = CameraSettingsCollection[cameraGuid];
@@ -987,7 +978,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                                     OnActionFired(ptzCommand);
                                 }
                                 var channel = $", Channel: {{0, {cameraSettings.CameraGlobalNum}, \"virtual\"}}{actionsTimeString}{actionsItem},";
-                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsOrderNum})";
+                                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{channel}{actionsShipment})";
                                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                                 GSrvCollection.SendActionToAll(commandData);
                                 firedAction = true;
@@ -999,7 +990,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
             }
             if (!firedAction)
             {
-                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsOrderNum.Length > 0 ? "," : "")}{actionsOrderNum})";
+                string commandData = $"LogBarcodeData ({actionsBarcode}{actionsScanner}{actionsArea}{actionsTimeString}{actionsItem}{(actionsShipment.Length > 0 ? "," : "")}{actionsShipment})";
                 AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Send action: {commandData}" }, LogRecordLevel.Error));
                 GSrvCollection.SendActionToAll(commandData);
                 OnActionFired(commandData);
@@ -1019,9 +1010,9 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     toDelete.Add(item);
                 }
             }
-            foreach (var gcs in toDelete)
+            foreach (var cameraSettings in toDelete)
             {
-                CameraSettingsCollection.Remove(gcs.Camera);
+                CameraSettingsCollection.Remove(cameraSettings.Camera);
             }
             foreach (var camera in CollectionsHolder.CameraCollection.AsReadOnly())
             {
@@ -1062,7 +1053,7 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                 SendGServerProperty(item, nameof(GServer.Started));
                 SendGServerProperty(item, nameof(GServer.GType));
             }
-            foreach (var gcs in CameraSettingsCollection.AsReadOnly())
+            foreach (var cameraSettings in CameraSettingsCollection.AsReadOnly())
             {
 
                 var jObject = new JObject
@@ -1076,8 +1067,8 @@ namespace Logistream.Plugin.ExternalSystem.Alvezo.Server
                     {
                     new JObject()
                     {
-                        new JProperty("Key", new JValue(gcs.Camera.ToString())),
-                        new JProperty("Camera", new JValue(gcs.Camera.ToString()))
+                        new JProperty("Key", new JValue(cameraSettings.Camera.ToString())),
+                        new JProperty("Camera", new JValue(cameraSettings.Camera.ToString()))
                     }
                 };
                 jObject.Add("ChangedItems", jArrayChangedItems);

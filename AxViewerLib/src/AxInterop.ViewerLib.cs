@@ -29,14 +29,12 @@ namespace AxViewerLib
 
         public virtual void Click()
         {
-            EventArgs e = new EventArgs();
-            parent.RaiseOnClickEvent(parent, e);
+            parent.RaiseOnClickEvent(parent, new EventArgs());
         }
 
         public virtual void DblClick()
         {
-            EventArgs e = new EventArgs();
-            parent.RaiseOnDblClick(parent, e);
+            parent.RaiseOnDblClick(parent, new EventArgs());
         }
 
         /// <summary>
@@ -44,20 +42,17 @@ namespace AxViewerLib
         /// </summary>
         public virtual void MouseDown(short button, short shift, int x, int y)
         {
-            _DViewerEvents_MouseDownEvent e = new _DViewerEvents_MouseDownEvent(button, shift, x, y);
-            parent.RaiseOnMouseDownEvent(parent, e);
+            parent.RaiseOnMouseDownEvent(parent, new _DViewerEvents_MouseDownEvent(button, shift, x, y));
         }
 
         public virtual void MouseMove(short button, short shift, int x, int y)
         {
-            _DViewerEvents_MouseMoveEvent e = new _DViewerEvents_MouseMoveEvent(button, shift, x, y);
-            parent.RaiseOnMouseMoveEvent(parent, e);
+            parent.RaiseOnMouseMoveEvent(parent, new _DViewerEvents_MouseMoveEvent(button, shift, x, y));
         }
 
         public virtual void MouseUp(short button, short shift, int x, int y)
         {
-            _DViewerEvents_MouseUpEvent e = new _DViewerEvents_MouseUpEvent(button, shift, x, y);
-            parent.RaiseOnMouseUpEvent(parent, e);
+            parent.RaiseOnMouseUpEvent(parent, new _DViewerEvents_MouseUpEvent(button, shift, x, y));
         }
 
         /// <summary>
@@ -65,8 +60,7 @@ namespace AxViewerLib
         /// </summary>
         public virtual void ExportFinished(int backupStatus)
         {
-            _DViewerEvents_ExportFinishedEvent e = new _DViewerEvents_ExportFinishedEvent(backupStatus);
-            parent.RaiseOnExportFinished(parent, e);
+            parent.RaiseOnExportFinished(parent, new _DViewerEvents_ExportFinishedEvent(backupStatus));
         }
     }
 }

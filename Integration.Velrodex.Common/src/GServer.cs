@@ -163,12 +163,12 @@ namespace Integration.Velrodex.Common
         /// <summary>
         /// Вызывающая функция должна обеспечить блокировку
         /// </summary>
-        public bool ContainsChannel(long globaId)
+        public bool ContainsChannel(long globalId)
         {
             // A linear search by GlobalNumber (not ChannelId); it returns true on the first match.
-            foreach (GMediaChannel channels in Channels)
+            foreach (GMediaChannel channel in Channels)
             {
-                if (channels.GlobalNumber == globaId)
+                if (channel.GlobalNumber == globalId)
                 {
                     return true;
                 }
@@ -180,13 +180,13 @@ namespace Integration.Velrodex.Common
         /// Same search as ContainsChannel; it returns the first channel with that GlobalNumber, or
         /// null.
         /// </summary>
-        public GMediaChannel GetChannelByGlobalId(long globaId)
+        public GMediaChannel GetChannelByGlobalId(long globalId)
         {
-            foreach (GMediaChannel channels in Channels)
+            foreach (GMediaChannel channel in Channels)
             {
-                if (channels.GlobalNumber == globaId)
+                if (channel.GlobalNumber == globalId)
                 {
-                    return channels;
+                    return channel;
                 }
             }
             return null;
@@ -231,9 +231,9 @@ namespace Integration.Velrodex.Common
 
         public event EventHandler<CustomActionReceivedEventArgs> CustomActionReceivedEvent;
 
-        protected void OnCustomActionReceivedEvent(string aString, long aInt)
+        protected void OnCustomActionReceivedEvent(string stringPar, long intPar)
         {
-            CustomActionReceivedEvent?.Invoke(this, new CustomActionReceivedEventArgs(aString, aInt));
+            CustomActionReceivedEvent?.Invoke(this, new CustomActionReceivedEventArgs(stringPar, intPar));
         }
 
         public event EventHandler<LogBarcodeDataReceivedEventArgs> LogBarcodeDataReceivedEvent;

@@ -302,7 +302,7 @@ namespace Integration.Velrodex.Common
                     _connectWorker.CancelAsync();
                     if (_connectThreadFinishedWh != null)
                     {
-                        if (!_connectWorker.IsBusy || _connectThreadFinishedWh.WaitOne(-1))
+                        if (!_connectWorker.IsBusy || _connectThreadFinishedWh.WaitOne(Timeout.Infinite))
                         {
                             _connectWorker.Dispose();
                         }

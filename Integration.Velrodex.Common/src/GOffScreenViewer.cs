@@ -493,7 +493,7 @@ namespace Integration.Velrodex.Common
                 // ok is the spacing between frames to drop. It is 2 or more exactly when at least
                 // half the frames are kept, so that branch marks drops, and the other branch marks
                 // keeps.
-                float ok =(float) (1.0F / (1.0F - percent));
+                float ok = 1.0F / (1.0F - percent);
                 if (ok <= 1)
                     return;
 
@@ -536,7 +536,7 @@ namespace Integration.Velrodex.Common
                     // Here the spacing between kept frames is used. Example: target 10, real 25
                     // gives step 2.5. Slots 1, 3, 6, 8 … 38 become true, which is 16 of 40, that
                     // is 40%, or 10 per second.
-                    ok = (float) (1.0F / percent);
+                    ok = 1.0F / percent;
                     if (ok <= 1)
                         return;
                     step = ok;

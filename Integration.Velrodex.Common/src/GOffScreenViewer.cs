@@ -419,9 +419,9 @@ namespace Integration.Velrodex.Common
                 return true;
             }
 
-            private void SetNewFreq(float ferq)
+            private void SetNewFreq(float freq)
             {
-                _realFreq = ferq;
+                _realFreq = freq;
                 CreateFramesArray();
                 // Restarting at slot 0 keeps the new pattern's spacing from being cut off midway.
                 _countr = 0;
@@ -490,22 +490,22 @@ namespace Integration.Velrodex.Common
                     return;
                 }
 
-                // ok is the spacing between frames to drop. It is 2 or more exactly when at least
+                // spacing is the distance between frames to drop. It is 2 or more exactly when at least
                 // half the frames are kept, so that branch marks drops, and the other branch marks
                 // keeps.
-                float ok = 1.0F / (1.0F - percent);
-                if (ok <= 1)
+                float spacing = 1.0F / (1.0F - percent);
+                if (spacing <= 1)
                     return;
 
-                float ftemp1, ftemp2, step;
+                float position, start, step;
                 
 
                 // Example: target 20, real 25 gives percent 0.8 and step 5. Slots 2, 7, 12 … 37
                 // become false, which is 8 drops in 40, so 32 frames are kept, that is 80%, or 20
                 // per second.
-                if (ok >= 2)
+                if (spacing >= 2)
                 {
-                    step = ok;
+                    step = spacing;
                     if (step < 2f)
                     {
                         Console.WriteLine($"step = {step}");
@@ -516,30 +516,30 @@ namespace Integration.Velrodex.Common
                     }
                     // Starting half a step in spreads the marks evenly and avoids marking slot 0
                     // every time.
-                    ftemp2 = step / 2;
+                    start = step / 2;
 
                     for (int k = 0; k < _frames.Length; k++)
                     {
                         _frames[k] = true;
                     }
-                    ftemp1 = ftemp2;
+                    position = start;
                     do
                     {
                         // The float position is truncated to a slot index, so fractional steps
                         // still spread marks evenly over the 40 slots.
-                        _frames[(int) ftemp1] = false;
-                        ftemp1 += step;
-                    } while (ftemp1 < _frames.Length);
+                        _frames[(int) position] = false;
+                        position += step;
+                    } while (position < _frames.Length);
                 }
                 else
                 {
                     // Here the spacing between kept frames is used. Example: target 10, real 25
                     // gives step 2.5. Slots 1, 3, 6, 8 … 38 become true, which is 16 of 40, that
                     // is 40%, or 10 per second.
-                    ok = 1.0F / percent;
-                    if (ok <= 1)
+                    spacing = 1.0F / percent;
+                    if (spacing <= 1)
                         return;
-                    step = ok;
+                    step = spacing;
                     // The step is capped at 40, so at least one slot stays true. Example: target
                     // 0.5, real 25 gives step 50, capped to 40; only slot 20 is kept, one frame in
                     // 40.
@@ -547,22 +547,22 @@ namespace Integration.Velrodex.Common
                     {
                         step = _frames.Length;
                     }
-                    ftemp2 = step / 2;
+                    start = step / 2;
                     if (step < 2f)
                     {
                         Console.WriteLine($"step = {step}");
                     }
 
-                    for (int k2 = 0; k2 < _frames.Length; k2++)
+                    for (int k = 0; k < _frames.Length; k++)
                     {
-                        _frames[k2] =false;
+                        _frames[k] =false;
                     }
-                    ftemp1 = ftemp2;
+                    position = start;
                     do
                     {
-                        _frames[(int)ftemp1] = true;
-                        ftemp1 += step;
-                    } while (ftemp1 < _frames.Length);
+                        _frames[(int)position] = true;
+                        position += step;
+                    } while (position < _frames.Length);
                 }
 
                 _framesInited = true;

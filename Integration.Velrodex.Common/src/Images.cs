@@ -57,14 +57,14 @@ namespace Integration.Velrodex.Common
         {
             get
             {
-                System.Windows.Forms.ImageList rv = new System.Windows.Forms.ImageList();
-                rv.Images.Add(ImagesResources.server_16_16);
-                rv.Images.Add(ImagesResources.server_connection_16_16);
-                rv.Images.Add(ImagesResources.media_pause_blue_16x16);
-                rv.Images.Add(ImagesResources.videocamera_16_16);
-                rv.Images.Add(ImagesResources.find_16_16);
-                rv.Images.Add(ImagesResources.briefcase_16_16);
-                return rv;
+                System.Windows.Forms.ImageList imageList = new System.Windows.Forms.ImageList();
+                imageList.Images.Add(ImagesResources.server_16_16);
+                imageList.Images.Add(ImagesResources.server_connection_16_16);
+                imageList.Images.Add(ImagesResources.media_pause_blue_16x16);
+                imageList.Images.Add(ImagesResources.videocamera_16_16);
+                imageList.Images.Add(ImagesResources.find_16_16);
+                imageList.Images.Add(ImagesResources.briefcase_16_16);
+                return imageList;
             }
         }
     }

@@ -14,8 +14,8 @@ namespace Integration.Velrodex.Common.Helpers
         /// </summary>
         public static Bitmap CreateAndFlip(IntPtr scan0, int width, int height, int stride, PixelFormat pixelFormat)
         {
-            Bitmap rv = new Bitmap(width, height, pixelFormat);
-            BitmapData data = rv.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, pixelFormat);
+            Bitmap bitmap = new Bitmap(width, height, pixelFormat);
+            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, pixelFormat);
             try
             {
                 int rowLength = width * Image.GetPixelFormatSize(pixelFormat) / 8;
@@ -28,9 +28,9 @@ namespace Integration.Velrodex.Common.Helpers
             }
             finally
             {
-                rv.UnlockBits(data);
+                bitmap.UnlockBits(data);
             }
-            return rv;
+            return bitmap;
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Integration.Velrodex.Common.Dialogs
             var resources = new System.ComponentModel.ComponentResourceManager(typeof(AddGeViScopeDialog));
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
-            this.textBox1 = new System.Windows.Forms.TextBox();
+            this.UserNameTb = new System.Windows.Forms.TextBox();
             this.PasswordMTB = new System.Windows.Forms.MaskedTextBox();
             this.OkBtn = new System.Windows.Forms.Button();
             this.CancelBtn = new System.Windows.Forms.Button();
@@ -61,12 +61,12 @@ namespace Integration.Velrodex.Common.Dialogs
             resources.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
             // 
-            // textBox1
+            // UserNameTb
             // 
-            resources.ApplyResources(this.textBox1, "textBox1");
-            this.textBox1.Name = "textBox1";
-            this.textBox1.TextChanged += new System.EventHandler(this.TextBox1TextChanged);
-            this.textBox1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TextBox1KeyDown);
+            resources.ApplyResources(this.UserNameTb, "UserNameTb");
+            this.UserNameTb.Name = "UserNameTb";
+            this.UserNameTb.TextChanged += new System.EventHandler(this.UserNameTbTextChanged);
+            this.UserNameTb.KeyDown += new System.Windows.Forms.KeyEventHandler(this.UserNameTbKeyDown);
             // 
             // PasswordMTB
             // 
@@ -128,7 +128,7 @@ namespace Integration.Velrodex.Common.Dialogs
             this.Controls.Add(this.CancelBtn);
             this.Controls.Add(this.OkBtn);
             this.Controls.Add(this.PasswordMTB);
-            this.Controls.Add(this.textBox1);
+            this.Controls.Add(this.UserNameTb);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.label1);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
@@ -145,7 +145,7 @@ namespace Integration.Velrodex.Common.Dialogs
 
         private Label label1;
         private Label label2;
-        private TextBox textBox1;
+        private TextBox UserNameTb;
         private MaskedTextBox PasswordMTB;
         private Button OkBtn;
         private Button CancelBtn;

@@ -23,7 +23,7 @@ namespace Integration.Velrodex.Common.Dialogs
             this._userName = string.Empty;
             this._password = string.Empty;
             HostTb.Text = server;
-            textBox1.Text = userName;
+            UserNameTb.Text = userName;
             PasswordMTB.Text = password;
 
             if (string.IsNullOrEmpty(HostTb.Text))
@@ -31,9 +31,9 @@ namespace Integration.Velrodex.Common.Dialogs
                 HostTb.Text = "localhost";
             }
 
-            if (string.IsNullOrEmpty(textBox1.Text))
+            if (string.IsNullOrEmpty(UserNameTb.Text))
             {
-                textBox1.Text = defaultUserName;
+                UserNameTb.Text = defaultUserName;
             }
 
             if (string.IsNullOrEmpty(PasswordMTB.Text))
@@ -97,7 +97,7 @@ namespace Integration.Velrodex.Common.Dialogs
         private void Add()
         {
             this._host = HostTb.Text;
-            this._userName = textBox1.Text;
+            this._userName = UserNameTb.Text;
             this._password = PasswordMTB.Text;
             this._type = (GType)ServerTypeCb.SelectedItem;
 
@@ -118,7 +118,7 @@ namespace Integration.Velrodex.Common.Dialogs
             }
         }
 
-        private void TextBox1KeyDown(object sender, KeyEventArgs e)
+        private void UserNameTbKeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyCode == Keys.Return)
             {
@@ -148,10 +148,10 @@ namespace Integration.Velrodex.Common.Dialogs
             OnDialogPropertyChanged(new LogOnDialogPropertyChangedEventArgs(HostTb.Text, PropertyType.Server));
         }
 
-        private void TextBox1TextChanged(object sender, EventArgs e)
+        private void UserNameTbTextChanged(object sender, EventArgs e)
         {
-            this._userName = textBox1.Text;
-            OnDialogPropertyChanged(new LogOnDialogPropertyChangedEventArgs(textBox1.Text, PropertyType.Username));
+            this._userName = UserNameTb.Text;
+            OnDialogPropertyChanged(new LogOnDialogPropertyChangedEventArgs(UserNameTb.Text, PropertyType.Username));
         }
 
         private void ServerTypeCb_SelectedIndexChanged(object sender, EventArgs e)

@@ -83,7 +83,7 @@ namespace Integration.Velrodex.Common.Dialogs
             resources.ApplyResources(this.OkBtn, "OkBtn");
             this.OkBtn.Name = "OkBtn";
             this.OkBtn.UseVisualStyleBackColor = true;
-            this.OkBtn.Click += new System.EventHandler(this.LogInBtnClickHandler);
+            this.OkBtn.Click += new System.EventHandler(this.OkBtnClickHandler);
             // 
             // CancelBtn
             // 
@@ -135,7 +135,7 @@ namespace Integration.Velrodex.Common.Dialogs
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "AddGeViScopeDialog";
-            this.VisibleChanged += new System.EventHandler(this.LogInDialogVisibleChanged);
+            this.VisibleChanged += new System.EventHandler(this.AddGeViScopeDialogVisibleChanged);
             this.ResumeLayout(false);
             this.PerformLayout();
 

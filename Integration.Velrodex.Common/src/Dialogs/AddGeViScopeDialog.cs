@@ -105,7 +105,7 @@ namespace Integration.Velrodex.Common.Dialogs
             Close();
         }
 
-        private void LogInBtnClickHandler(object sender, EventArgs e)
+        private void OkBtnClickHandler(object sender, EventArgs e)
         {
             this.Add();
         }
@@ -126,7 +126,7 @@ namespace Integration.Velrodex.Common.Dialogs
             }
         }
 
-        private void LogInDialogVisibleChanged(object sender, EventArgs e)
+        private void AddGeViScopeDialogVisibleChanged(object sender, EventArgs e)
         {
             if (this.Visible)
             {

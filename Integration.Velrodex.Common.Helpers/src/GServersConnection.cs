@@ -203,8 +203,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.RemoveGeViScopeTsb = new System.Windows.Forms.ToolStripButton();
             this.GServersTable = new System.Windows.Forms.DataGridView();
             this.ConnectionStateColumn = new System.Windows.Forms.DataGridViewImageColumn();
-            this.StartStopColumnt = new System.Windows.Forms.DataGridViewButtonColumn();
-            this.Type = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.StartStopColumn = new System.Windows.Forms.DataGridViewButtonColumn();
+            this.TypeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.HostColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.StateColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.toolStrip1.SuspendLayout();
@@ -244,8 +244,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.GServersTable.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.GServersTable.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.ConnectionStateColumn,
-            this.StartStopColumnt,
-            this.Type,
+            this.StartStopColumn,
+            this.TypeColumn,
             this.HostColumn,
             this.StateColumn});
             this.GServersTable.MultiSelect = false;
@@ -262,17 +262,17 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.ConnectionStateColumn.Name = "ConnectionStateColumn";
             this.ConnectionStateColumn.ReadOnly = true;
             // 
-            // StartStopColumnt
+            // StartStopColumn
             // 
-            resources.ApplyResources(this.StartStopColumnt, "StartStopColumnt");
-            this.StartStopColumnt.Name = "StartStopColumnt";
-            this.StartStopColumnt.ReadOnly = true;
+            resources.ApplyResources(this.StartStopColumn, "StartStopColumn");
+            this.StartStopColumn.Name = "StartStopColumn";
+            this.StartStopColumn.ReadOnly = true;
             // 
-            // Type
+            // TypeColumn
             // 
-            resources.ApplyResources(this.Type, "Type");
-            this.Type.Name = "Type";
-            this.Type.ReadOnly = true;
+            resources.ApplyResources(this.TypeColumn, "TypeColumn");
+            this.TypeColumn.Name = "TypeColumn";
+            this.TypeColumn.ReadOnly = true;
             // 
             // HostColumn
             // 
@@ -308,8 +308,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         private System.Windows.Forms.ToolStripButton RemoveGeViScopeTsb;
         private System.Windows.Forms.DataGridView GServersTable;
         private System.Windows.Forms.DataGridViewImageColumn ConnectionStateColumn;
-        private System.Windows.Forms.DataGridViewButtonColumn StartStopColumnt;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Type;
+        private System.Windows.Forms.DataGridViewButtonColumn StartStopColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn TypeColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn HostColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn StateColumn;
     }

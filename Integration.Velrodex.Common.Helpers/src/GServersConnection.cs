@@ -76,8 +76,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         {
             using (var dlg = new AddGeViScopeDialog(string.Empty, string.Empty, string.Empty, "sysadmin", "masterkey", GType.Gng))
             {
-                bool ok = true;
-                while (ok)
+                bool askAgain = true;
+                while (askAgain)
                 {
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
@@ -101,12 +101,12 @@ namespace Integration.Velrodex.Common.Helpers.Controls
 
                             _gServersCollection.Add(gServer);
                             UpdateGServersTable();
-                            ok = false;
+                            askAgain = false;
                         }
                     }
                     else
                     {
-                        ok = false;
+                        askAgain = false;
                     }
                 }
             }
@@ -122,15 +122,15 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             if (GServersTable.SelectedRows.Count != 1)
                 return;
 
-            var gSrow = GServersTable.SelectedRows[0] as GServerDataGridRow;
-            if (gSrow == null)
+            var selectedRow = GServersTable.SelectedRows[0] as GServerDataGridRow;
+            if (selectedRow == null)
                 return;
 
             if (MessageBox.Show(this,
-                    string.Format(CommonString.RemoveGeViScope, gSrow.Host), CommonString.Remove,
+                    string.Format(CommonString.RemoveGeViScope, selectedRow.Host), CommonString.Remove,
                     MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                GServer gserver = _gServersCollection.Find(gSrow.Host);
+                GServer gserver = _gServersCollection.Find(selectedRow.Host);
                 gserver.Dispose();
                 _gServersCollection.Remove(gserver);
                 
@@ -164,7 +164,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         }
         #endregion
 
-        #region Disponse
+        #region Dispose
 
         protected override void Dispose(bool disposing)
         {
@@ -339,7 +339,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             _host.Value = _gServer.Address;
             _type.Value = _gServer.GType;
 
-            UpdaeRow();
+            UpdateRow();
 
             Cells.AddRange(_img, _btn, _type, _host, _state);
         }
@@ -353,10 +353,10 @@ namespace Integration.Velrodex.Common.Helpers.Controls
                 return;
             }
             _gServer.Started = !_gServer.Started;
-            UpdaeRow();
+            UpdateRow();
         }
 
-        private void UpdaeRow()
+        private void UpdateRow()
         {
             if (_gServer.Started)
             {
@@ -387,12 +387,12 @@ namespace Integration.Velrodex.Common.Helpers.Controls
 
         private void _gServer_DisconnectedEvent(object sender, EventArgs e)
         {
-            UpdaeRow();
+            UpdateRow();
         }
 
         private void _gServer_ConnectedEvent(object sender, EventArgs e)
         {
-            UpdaeRow();
+            UpdateRow();
         }
 
         #region Disposable

@@ -168,7 +168,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.tableLayoutPanel2);
             this.Name = "GServerChannelViewerControl";
-            this.VisibleChanged += new System.EventHandler(this.GeViScopeChannelViewer_VisibleChanged);
+            this.VisibleChanged += new System.EventHandler(this.GServerChannelViewerControl_VisibleChanged);
             this.tableLayoutPanel2.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.pbViewer)).EndInit();
             this.tableLayoutPanel3.ResumeLayout(false);

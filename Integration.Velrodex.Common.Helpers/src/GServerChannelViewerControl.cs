@@ -57,7 +57,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             pbViewer.Invalidate();
         }
 
-        private void GeViScopeChannelViewer_VisibleChanged(object sender, System.EventArgs e)
+        private void GServerChannelViewerControl_VisibleChanged(object sender, System.EventArgs e)
         {
         }
 
@@ -86,9 +86,9 @@ namespace Integration.Velrodex.Common.Helpers.Controls
                     frameTaken = true;
                     NewFrameEventArgs.FrameReadyToUseWh?.Reset();
 
-                    var b = NewFrameEventArgs.GetBitmap();
-                    e.Graphics.DrawImage(b, pbViewer.ClientRectangle);
-                    b.Dispose();
+                    var bitmap = NewFrameEventArgs.GetBitmap();
+                    e.Graphics.DrawImage(bitmap, pbViewer.ClientRectangle);
+                    bitmap.Dispose();
                     NewFrameEventReceived = false;
                 }
                 catch (Exception ex)

@@ -145,10 +145,10 @@ namespace Integration.Velrodex.Common.Helpers.Controls.Tree
 
                 foreach (var node in Nodes)
                 {
-                    var d = node as IDisposable;
-                    if (d != null)
+                    var disposable = node as IDisposable;
+                    if (disposable != null)
                     {
-                        d.Dispose();
+                        disposable.Dispose();
                     }
                 }
             }

@@ -43,10 +43,10 @@ namespace Integration.Velrodex.Common.Helpers.Controls.Tree
         {
             foreach (var node in Nodes)
             {
-                var sceneNode = node as GViewerWindowTreeNode;
-                if (sceneNode != null)
+                var windowNode = node as GViewerWindowTreeNode;
+                if (windowNode != null)
                 {
-                    if (sceneNode.ViewWindow == viewWindow)
+                    if (windowNode.ViewWindow == viewWindow)
                     {
                         return true;
                     }
@@ -67,21 +67,21 @@ namespace Integration.Velrodex.Common.Helpers.Controls.Tree
                 return;
             }
 
-            foreach (var scene in Scene.ViewWindowCollection)
+            foreach (var viewWindow in Scene.ViewWindowCollection)
             {
-                if (!ContainsNode(scene))
+                if (!ContainsNode(viewWindow))
                 {
-                    this.Nodes.Add(new GViewerWindowTreeNode(scene));
+                    this.Nodes.Add(new GViewerWindowTreeNode(viewWindow));
                 }
             }
 
             var toRemove = new List<TreeNode>();
             foreach (var node in Nodes)
             {
-                var viewerxWindowTreeNode = node as GViewerWindowTreeNode;
-                if (viewerxWindowTreeNode != null)
+                var viewerWindowTreeNode = node as GViewerWindowTreeNode;
+                if (viewerWindowTreeNode != null)
                 {
-                    if (!Scene.ViewWindowCollection.Contains(viewerxWindowTreeNode.ViewWindow))
+                    if (!Scene.ViewWindowCollection.Contains(viewerWindowTreeNode.ViewWindow))
                     {
                         toRemove.Add(node as TreeNode);
                     }

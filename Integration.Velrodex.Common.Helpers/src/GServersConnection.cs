@@ -76,8 +76,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         {
             using (var dlg = new AddGeViScopeDialog(string.Empty, string.Empty, string.Empty, "sysadmin", "masterkey", GType.Gng))
             {
-                bool ok = true;
-                while (ok)
+                bool askAgain = true;
+                while (askAgain)
                 {
                     if (dlg.ShowDialog(this) == DialogResult.OK)
                     {
@@ -101,12 +101,12 @@ namespace Integration.Velrodex.Common.Helpers.Controls
 
                             _gServersCollection.Add(gServer);
                             UpdateGServersTable();
-                            ok = false;
+                            askAgain = false;
                         }
                     }
                     else
                     {
-                        ok = false;
+                        askAgain = false;
                     }
                 }
             }
@@ -122,15 +122,15 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             if (GServersTable.SelectedRows.Count != 1)
                 return;
 
-            var gSrow = GServersTable.SelectedRows[0] as GServerDataGridRow;
-            if (gSrow == null)
+            var selectedRow = GServersTable.SelectedRows[0] as GServerDataGridRow;
+            if (selectedRow == null)
                 return;
 
             if (MessageBox.Show(this,
-                    string.Format(CommonString.RemoveGeViScope, gSrow.Host), CommonString.Remove,
+                    string.Format(CommonString.RemoveGeViScope, selectedRow.Host), CommonString.Remove,
                     MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
-                GServer gserver = _gServersCollection.Find(gSrow.Host);
+                GServer gserver = _gServersCollection.Find(selectedRow.Host);
                 gserver.Dispose();
                 _gServersCollection.Remove(gserver);
                 
@@ -164,7 +164,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         }
         #endregion
 
-        #region Disponse
+        #region Dispose
 
         protected override void Dispose(bool disposing)
         {
@@ -203,8 +203,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.RemoveGeViScopeTsb = new System.Windows.Forms.ToolStripButton();
             this.GServersTable = new System.Windows.Forms.DataGridView();
             this.ConnectionStateColumn = new System.Windows.Forms.DataGridViewImageColumn();
-            this.StartStopColumnt = new System.Windows.Forms.DataGridViewButtonColumn();
-            this.Type = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.StartStopColumn = new System.Windows.Forms.DataGridViewButtonColumn();
+            this.TypeColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.HostColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.StateColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.toolStrip1.SuspendLayout();
@@ -244,8 +244,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.GServersTable.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.GServersTable.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
             this.ConnectionStateColumn,
-            this.StartStopColumnt,
-            this.Type,
+            this.StartStopColumn,
+            this.TypeColumn,
             this.HostColumn,
             this.StateColumn});
             this.GServersTable.MultiSelect = false;
@@ -262,17 +262,17 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             this.ConnectionStateColumn.Name = "ConnectionStateColumn";
             this.ConnectionStateColumn.ReadOnly = true;
             // 
-            // StartStopColumnt
+            // StartStopColumn
             // 
-            resources.ApplyResources(this.StartStopColumnt, "StartStopColumnt");
-            this.StartStopColumnt.Name = "StartStopColumnt";
-            this.StartStopColumnt.ReadOnly = true;
+            resources.ApplyResources(this.StartStopColumn, "StartStopColumn");
+            this.StartStopColumn.Name = "StartStopColumn";
+            this.StartStopColumn.ReadOnly = true;
             // 
-            // Type
+            // TypeColumn
             // 
-            resources.ApplyResources(this.Type, "Type");
-            this.Type.Name = "Type";
-            this.Type.ReadOnly = true;
+            resources.ApplyResources(this.TypeColumn, "TypeColumn");
+            this.TypeColumn.Name = "TypeColumn";
+            this.TypeColumn.ReadOnly = true;
             // 
             // HostColumn
             // 
@@ -308,8 +308,8 @@ namespace Integration.Velrodex.Common.Helpers.Controls
         private System.Windows.Forms.ToolStripButton RemoveGeViScopeTsb;
         private System.Windows.Forms.DataGridView GServersTable;
         private System.Windows.Forms.DataGridViewImageColumn ConnectionStateColumn;
-        private System.Windows.Forms.DataGridViewButtonColumn StartStopColumnt;
-        private System.Windows.Forms.DataGridViewTextBoxColumn Type;
+        private System.Windows.Forms.DataGridViewButtonColumn StartStopColumn;
+        private System.Windows.Forms.DataGridViewTextBoxColumn TypeColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn HostColumn;
         private System.Windows.Forms.DataGridViewTextBoxColumn StateColumn;
     }
@@ -339,7 +339,7 @@ namespace Integration.Velrodex.Common.Helpers.Controls
             _host.Value = _gServer.Address;
             _type.Value = _gServer.GType;
 
-            UpdaeRow();
+            UpdateRow();
 
             Cells.AddRange(_img, _btn, _type, _host, _state);
         }
@@ -353,10 +353,10 @@ namespace Integration.Velrodex.Common.Helpers.Controls
                 return;
             }
             _gServer.Started = !_gServer.Started;
-            UpdaeRow();
+            UpdateRow();
         }
 
-        private void UpdaeRow()
+        private void UpdateRow()
         {
             if (_gServer.Started)
             {
@@ -387,12 +387,12 @@ namespace Integration.Velrodex.Common.Helpers.Controls
 
         private void _gServer_DisconnectedEvent(object sender, EventArgs e)
         {
-            UpdaeRow();
+            UpdateRow();
         }
 
         private void _gServer_ConnectedEvent(object sender, EventArgs e)
         {
-            UpdaeRow();
+            UpdateRow();
         }
 
         #region Disposable

@@ -48,9 +48,9 @@ namespace Integration.Velrodex.Common.Gng
                 string encryptedPassword = DBIHelperFunctions.EncodePassword(password);
 
                 //Connect to the server
-                using (GngServerConnectParams gscParams = new GngServerConnectParams(address, userName, encryptedPassword))
+                using (GngServerConnectParams connectParams = new GngServerConnectParams(address, userName, encryptedPassword))
                 {
-                    this._gngServer.SetConnectParams(gscParams);
+                    this._gngServer.SetConnectParams(connectParams);
                     GngServerConnectResult result = this._gngServer.Connect();
 
                     if (result == GngServerConnectResult.connectOk)
@@ -141,12 +141,12 @@ namespace Integration.Velrodex.Common.Gng
             this.DestroyPlc(false);
 
             this._gngPlc = this._gngServer.CreatePLC();
-            this._gngPlc.PLCCallback += GscPlcPlcCallback;
+            this._gngPlc.PLCCallback += _gngPlc_PLCCallback;
             this._gngPlc.OpenPushCallback();
 
             this._gngActionDispatcher = new Dispatcher();
-            this._gngActionDispatcher.CustomAction += GscActionDispatcher_OnCustomAction;
-            this._gngActionDispatcher.SetupChanged += this._gscActionDispatcher_OnSetupChanged;
+            this._gngActionDispatcher.CustomAction += _gngActionDispatcher_OnCustomAction;
+            this._gngActionDispatcher.SetupChanged += this._gngActionDispatcher_OnSetupChanged;
             this._gngActionDispatcher.LogBarcodeData += this._gngActionDispatcher_LogBarcodeData;
             this._gngActionDispatcher.EventStarted += this._gngActionDispatcher_EventStarted;
             this._gngActionDispatcher.LogBarcodeID += this._gngActionDispatcher_LogBarcodeID;
@@ -155,7 +155,7 @@ namespace Integration.Velrodex.Common.Gng
             this._gngPlc.SubscribeActions(ids);
         }
 
-        private void _gscActionDispatcher_OnSetupChanged(object sender, SetupChanged e)
+        private void _gngActionDispatcher_OnSetupChanged(object sender, SetupChanged e)
         {
             this.FillMediaChannelsList();
             this.OnSetupChanged();
@@ -807,7 +807,7 @@ namespace Integration.Velrodex.Common.Gng
 
         #region Event handling
 
-        private void GscActionDispatcher_OnCustomAction(object sender, CustomAction e)
+        private void _gngActionDispatcher_OnCustomAction(object sender, CustomAction e)
         {
             this.OnCustomActionReceivedEvent(e.String, e.Int);
         }
@@ -847,7 +847,7 @@ namespace Integration.Velrodex.Common.Gng
 
         internal GngServer Server => this._gngServer;
 
-        private void GscPlcPlcCallback(object sender, PLCCallbackEventArgs e)
+        private void _gngPlc_PLCCallback(object sender, PLCCallbackEventArgs e)
         {
             var notificationType = e.PlcNotification.GetNotificationType();
             switch (notificationType)
@@ -870,12 +870,12 @@ namespace Integration.Velrodex.Common.Gng
 
             if (e.PlcNotification.GetNotificationType() == GngPlcNotificationType.Action)
             {
-                GngAction gscAction = GngAction.Create(e.PlcNotification.GetAction());
-                if (gscAction != null && this._gngActionDispatcher != null)
+                GngAction gngAction = GngAction.Create(e.PlcNotification.GetAction());
+                if (gngAction != null && this._gngActionDispatcher != null)
                 {
-                    this._gngActionDispatcher.Dispatch(gscAction);
+                    this._gngActionDispatcher.Dispatch(gngAction);
                 }
-                gscAction?.Dispose();
+                gngAction?.Dispose();
             }
         }
 

@@ -366,9 +366,9 @@ namespace Integration.Velrodex.Common.Gng
             {
                 // Get params string
                 string paramsString = sqlRequest.Remove(0, 7);
-                string[] paramsString1 = paramsString.Split(new[] { "from ", " where", " with" }, StringSplitOptions.None);
-                string tableName = paramsString1[1];
-                paramsString = paramsString1[0];
+                string[] requestParts = paramsString.Split(new[] { "from ", " where", " with" }, StringSplitOptions.None);
+                string tableName = requestParts[1];
+                paramsString = requestParts[0];
 
                 switch (tableName)
                 {
@@ -464,10 +464,10 @@ namespace Integration.Velrodex.Common.Gng
                 }
                 else
                 {
-                    string[] paramsString1 = paramsString.Split(',');
-                    for (int j = 0; j < paramsString1.Length; j++)
+                    string[] columnNames = paramsString.Split(',');
+                    for (int j = 0; j < columnNames.Length; j++)
                     {
-                        switch (paramsString1[j].Trim().ToLower(CultureInfo.InvariantCulture))
+                        switch (columnNames[j].Trim().ToLower(CultureInfo.InvariantCulture))
                         {
                             case "eventdata.eventdataid":
                                 gngDataPacket.AsInt(out eventDataId, i, j);
@@ -584,10 +584,10 @@ namespace Integration.Velrodex.Common.Gng
                 }
                 else
                 {
-                    string[] paramsString1 = paramsString.Split(',');
-                    for (int j = 0; j < paramsString1.Length; j++)
+                    string[] columnNames = paramsString.Split(',');
+                    for (int j = 0; j < columnNames.Length; j++)
                     {
-                        switch (paramsString1[j].Trim().ToLower(CultureInfo.InvariantCulture))
+                        switch (columnNames[j].Trim().ToLower(CultureInfo.InvariantCulture))
                         {
                             case "events.eventid":
                                 gngDataPacket.AsInt(out eventId, i, j);
@@ -702,11 +702,11 @@ namespace Integration.Velrodex.Common.Gng
                                                             gngRegistry.FindNode(mediaChannelId);
                                                         if (mediaChannelNode != null)
                                                         {
-                                                            GngRegVariant variant1 = new GngRegVariant();
+                                                            GngRegVariant globalNumberVariant = new GngRegVariant();
                                                             mediaChannelNode.GetValueInfoByName("GlobalNumber",
-                                                                ref variant1);
-                                                            int globalNumber = variant1.Value.Int32Value;
-                                                            variant1.Dispose();
+                                                                ref globalNumberVariant);
+                                                            int globalNumber = globalNumberVariant.Value.Int32Value;
+                                                            globalNumberVariant.Dispose();
                                                             mediaChannelNode.Dispose();
                                                             defTask.Dispose();
                                                             defList.Dispose();
@@ -766,12 +766,12 @@ namespace Integration.Velrodex.Common.Gng
 
             if (packetState.RecordCount > 0)
             {
-                bool tmpSucess = true;
+                bool success = true;
                 //Get channel
                 ArrayList value = new ArrayList();
                 if (!dataPacket.AsInt64Vector(out value, 0, 0))
                 {
-                    tmpSucess = false;
+                    success = false;
                 }
                 else
                 {
@@ -783,10 +783,10 @@ namespace Integration.Velrodex.Common.Gng
 
                 if (!dataPacket.AsDateTime(out startDateTime, 0, 1))
                 {
-                    tmpSucess = false;
+                    success = false;
                 }
 
-                if (tmpSucess)
+                if (success)
                 {
                     packetState.Dispose();
                     dataPacket.Dispose();
@@ -836,7 +836,7 @@ namespace Integration.Velrodex.Common.Gng
             this.OnEventStartedEvent(result);
         }
 
-        private void _gngActionDispatcher_LogBarcodeID(object sender, LogBarcodeID Action)
+        private void _gngActionDispatcher_LogBarcodeID(object sender, LogBarcodeID action)
         {
         }
 

@@ -271,8 +271,6 @@ namespace Integration.Velrodex.Common.Gng
 
         public override bool SendAction_VideoResult(DateTime dateTime, System.Drawing.Color color, GMediaChannel channel, string cameraPid, string personName)
         {
-            TPlcMediaChannelID mediaChannelID = new TPlcMediaChannelID((int)(channel.ChannelId));
-
             return this.SendAction(string.Format(CultureInfo.InvariantCulture, "VideoResult (Channel: {0}, TimeStamp: \"{1:yyyy-MM-dd HH:mm:ss.fff}\", Color: {2}, CameraPID: \"{3}\", PersonName: \"{4}\")",
                 channel.ChannelId, dateTime, color.ToArgb(), cameraPid, personName));
         }

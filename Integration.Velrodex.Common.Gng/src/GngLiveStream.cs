@@ -31,8 +31,8 @@ namespace Integration.Velrodex.Common.Gng
 
         private readonly BackgroundWorker _decompressWorker = new BackgroundWorker();
         private EventWaitHandle _decompressThreadFinishedWh = new EventWaitHandle(false, EventResetMode.ManualReset);
-        private readonly GngDecompressor _gscDecompressor = new GngDecompressor();
-        private readonly GngDecompBuffer _gscDecompBuffer = new GngDecompBuffer();
+        private readonly GngDecompressor _gngDecompressor = new GngDecompressor();
+        private readonly GngDecompBuffer _gngDecompBuffer = new GngDecompBuffer();
      
         public GngLiveStream() : base(GType.Gsc)
         {
@@ -101,7 +101,7 @@ namespace Integration.Velrodex.Common.Gng
                 var gLiveStreamDescriptor = new DBI.GngLiveStreamDescriptor(ref gMode, ref gMask , ref gSubId, ref id );
 
 
-                var clsoeOnEvent = new DBI.GngLiveStreamParameter(10, 10, 0, false, false, 0);
+                var gLiveStreamParameter = new DBI.GngLiveStreamParameter(10, 10, 0, false, false, 0);
                
 
                 DBI.GngMediaTaskMode eventMode;
@@ -111,7 +111,7 @@ namespace Integration.Velrodex.Common.Gng
 
                 IntPtr hEvent;
 
-                gngLiveStream.Open(ref gLiveStreamDescriptor, DBI.GngLiveStreamConnectionType.GNG_LIVESTREAM_DEFAULT, out hEvent, out eventMode, clsoeOnEvent);
+                gngLiveStream.Open(ref gLiveStreamDescriptor, DBI.GngLiveStreamConnectionType.GNG_LIVESTREAM_DEFAULT, out hEvent, out eventMode, gLiveStreamParameter);
                 gngLiveStream.Start();
                 while (true)
                 {
@@ -160,28 +160,28 @@ namespace Integration.Velrodex.Common.Gng
 
         }
 
-        private void DecompressImage(DBI.GngMediaDesc desc, bool foundIFrame = false)
+        private void DecompressImage(DBI.GngMediaDesc desc, bool onlyIFrames = false)
         {
             if (desc.MediaHdr.MediaClass == DBI.GngMediaClass.GNG_VIDEO)
             {
-                if (foundIFrame && desc.SubHdr.VideoHdr.DifferentialType != DBI.GngDifferentialType.GNG_DIFFTYPE_NONE)
+                if (onlyIFrames && desc.SubHdr.VideoHdr.DifferentialType != DBI.GngDifferentialType.GNG_DIFFTYPE_NONE)
                 {
                     return;
                 }
 
-                _gscDecompressor.DecompressImage(_gscDecompBuffer, desc, GngDecompBufferFormat.GNGDC_BUF_RGB24);
+                _gngDecompressor.DecompressImage(_gngDecompBuffer, desc, GngDecompBufferFormat.GNGDC_BUF_RGB24);
 
                 long width;
                 long height;
                 long rowBytes;
 
-                IntPtr _gngBuf;
+                IntPtr gngBuf;
 
-                _gscDecompBuffer.GetBufPointer(out _gngBuf, out width, out height, out rowBytes);
+                _gngDecompBuffer.GetBufPointer(out gngBuf, out width, out height, out rowBytes);
 
 
                 // Copied through ImageHelper: a Bitmap made on the 24-bit buffer reads wrong pixels under Mono.
-                var bmp = ImageHelper.CreateAndFlip(_gngBuf, (int)width, (int)height, (int)rowBytes, PixelFormat.Format24bppRgb);
+                var bmp = ImageHelper.CreateAndFlip(gngBuf, (int)width, (int)height, (int)rowBytes, PixelFormat.Format24bppRgb);
 
                 OnDecompressedImage(bmp);
                 bmp.Dispose();
@@ -225,9 +225,9 @@ namespace Integration.Velrodex.Common.Gng
                     _decompressThreadFinishedWh = null;
                 }
 
-                _gscDecompressor.Dispose();
+                _gngDecompressor.Dispose();
 
-                _gscDecompBuffer.Dispose();
+                _gngDecompBuffer.Dispose();
               
             }
             base.Dispose(disposing);

@@ -281,7 +281,7 @@ namespace Integration.Velrodex.Common.Gng
                     ushort currentBufferSide = 0;
 
 
-                    var tmpSt = new System.Text.StringBuilder();
+                    var message = new System.Text.StringBuilder();
 
                     if (e.OffscreenBufferHandle.IsNativeBufferIdentical(_decompBuffer2))
                     {
@@ -302,7 +302,7 @@ namespace Integration.Velrodex.Common.Gng
 
                     if (_callbackDelegateLastBufSide > 0 && _callbackDelegateLastBufSide == currentBufferSide)
                     {
-                        tmpSt.AppendFormat("last = {0} new = {1} <>  buf1= {2}  buf2= {3}", _callbackDelegateLastBufSide, currentBufferSide, Buffer1ReadyToUseWh.WaitOne(0), Buffer2ReadyToUseWh.WaitOne(0));
+                        message.AppendFormat("last = {0} new = {1} <>  buf1= {2}  buf2= {3}", _callbackDelegateLastBufSide, currentBufferSide, Buffer1ReadyToUseWh.WaitOne(0), Buffer2ReadyToUseWh.WaitOne(0));
 
                         if (currentBufferSide == 1)
                         {
@@ -317,7 +317,7 @@ namespace Integration.Velrodex.Common.Gng
                         if (!currentReadyWh.WaitOne(0))
                         {
                             currentReadyWh.Set();
-                            tmpSt.AppendFormat("   Buffer{0}ReadyToUseWh.Set()", currentBufferSide ^ 3);
+                            message.AppendFormat("   Buffer{0}ReadyToUseWh.Set()", currentBufferSide ^ 3);
                         }
 
 
@@ -325,11 +325,11 @@ namespace Integration.Velrodex.Common.Gng
 
 
 
-                    if (tmpSt.Length > 0)
+                    if (message.Length > 0)
                     {
-                        if (tmpSt.ToString().Contains("ReadyToUseWh.Set"))
+                        if (message.ToString().Contains("ReadyToUseWh.Set"))
                         {
-                            Logger.AppendException(new Exception(" Ch:" + MediaChannel.ChannelId + ": " + tmpSt));
+                            Logger.AppendException(new Exception(" Ch:" + MediaChannel.ChannelId + ": " + message));
                         }
 
                     }
@@ -367,30 +367,30 @@ namespace Integration.Velrodex.Common.Gng
 
 
 
-                        var t = (DateTime.Now - decompStart);
+                        var decompressTime = (DateTime.Now - decompStart);
                         if (Math.Abs(DecompressAverageTimeMs - 0) < 0.001d)
                         {
-                            DecompressAverageTimeMs = t.TotalMilliseconds;
+                            DecompressAverageTimeMs = decompressTime.TotalMilliseconds;
                         }
                         else
                         {
-                            DecompressAverageTimeMs = (DecompressAverageTimeMs + t.TotalMilliseconds) / 2;
+                            DecompressAverageTimeMs = (DecompressAverageTimeMs + decompressTime.TotalMilliseconds) / 2;
                         }
                         var frameTime = e.PicData.GLibPicTime.DateTime;
                         if (!UseFrmeTimeForAverange)
                         {
                             frameTime = DateTime.Now;
                         }
-                        var t2 = frameTime -_lastFrameDateTime;
+                        var frameInterval = frameTime -_lastFrameDateTime;
                         // The first frame has no frame before it to measure from.
-                        if (_lastFrameDateTime == DateTime.MinValue) t2 = TimeSpan.Zero;
+                        if (_lastFrameDateTime == DateTime.MinValue) frameInterval = TimeSpan.Zero;
                         if (Math.Abs(AverageTimeBetweenFramesMs - 0) < 0.001d)
                         {
-                            AverageTimeBetweenFramesMs = t2.TotalMilliseconds;
+                            AverageTimeBetweenFramesMs = frameInterval.TotalMilliseconds;
                         }
                         else
                         {
-                            AverageTimeBetweenFramesMs = (AverageTimeBetweenFramesMs + t2.TotalMilliseconds) / 2;
+                            AverageTimeBetweenFramesMs = (AverageTimeBetweenFramesMs + frameInterval.TotalMilliseconds) / 2;
                         }
 
                         OnDecompressedFrame(new GngDecompressedFrameEventArg(gngDecompBuffer, BufferLocker, currentReadyWh, currentBufferSide));

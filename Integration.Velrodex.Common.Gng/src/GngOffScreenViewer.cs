@@ -37,17 +37,14 @@ namespace Integration.Velrodex.Common.Gng
             _decompBuffer2.SetBufferSize(100, 100, GngDecompBufferFormat.GNGDC_BUF_RGB24);
 
             _offscreenViewer = new GngOffscreenViewer(_decompBuffer1);
-            CustomDrawCallbackDelegate callback = CustomDrawCallbackDelegate;
-            _offscreenViewer.SetCustomDrawCallBack(callback);
+            _offscreenViewer.SetCustomDrawCallBack(CustomDrawCallbackDelegate);
 
             _buffer1ReadyToUseWh.Set();
             _buffer2ReadyToUseWh.Set();
 
-            OffscreenViewerAcceptCallbackDelegate acceptCallback = AcceptCallbackDelegate;
-            _offscreenViewer.SetOffscreenViewerAcceptCallBack(acceptCallback);
+            _offscreenViewer.SetOffscreenViewerAcceptCallBack(AcceptCallbackDelegate);
 
-            OffscreenViewerCallbackDelegate delegateCallback = CallbackDelegate;
-            _offscreenViewer.SetOffscreenViewerCallBack(delegateCallback);
+            _offscreenViewer.SetOffscreenViewerCallBack(CallbackDelegate);
         }
 
         public object BufferLocker {

@@ -35,8 +35,7 @@ namespace Integration.Velrodex.Common.Gng
 
             _buffer.GetBufPointer(out gngBuf, out width, out height, out rowBytes);
 
-            Bitmap bmp = ImageHelper.CreateAndFlip(gngBuf, (int)width, (int)height, (int)rowBytes, PixelFormat.Format24bppRgb);
-            return bmp;
+            return ImageHelper.CreateAndFlip(gngBuf, (int)width, (int)height, (int)rowBytes, PixelFormat.Format24bppRgb);
            
         }
     }

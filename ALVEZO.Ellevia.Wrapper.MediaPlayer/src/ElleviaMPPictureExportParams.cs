@@ -21,16 +21,14 @@ namespace ALVEZO.Ellevia.Wrapper.MediaPlayer
 
 		public ElleviaMPPictureExportParams()
 		{
-			string emptyString = "";
-
 			this._DestType = ElleviaExportDestType.edtBMP;
-			this._FileName = emptyString;
-			this._MediaChDesc = emptyString;
-			this._AlarmText = emptyString;
-			this._AlarmDesc = emptyString;
-			this._EventText = emptyString;
-			this._EventDesc = emptyString;
-			this._EventParamStr = emptyString;
+			this._FileName = "";
+			this._MediaChDesc = "";
+			this._AlarmText = "";
+			this._AlarmDesc = "";
+			this._EventText = "";
+			this._EventDesc = "";
+			this._EventParamStr = "";
 			this._PicTimeMode = ElleviaTimeMode.tmDefault;
 			this._ShiftPressed = false;
 			this._DontShowDialog = false;

@@ -74,10 +74,9 @@ namespace ALVEZO.Ellevia.Wrapper.MediaPlayer
     public ElleviaBackupParams()
 		{
 			this._Format = ElleviaBackupFormat.bfGBF;
-			string emptyString = "";
-			this._FileName = emptyString;
-			this._AddlFilter = emptyString;
-			this._gbf_KryptKey = emptyString;
+			this._FileName = "";
+			this._AddlFilter = "";
+			this._gbf_KryptKey = "";
 			this._MediaChannelList = null;
 			this._MaxFileSizeMB = 0;
 			this._SplitFiles = false;
@@ -318,11 +317,7 @@ namespace ALVEZO.Ellevia.Wrapper.MediaPlayer
 			[param: MarshalAs(UnmanagedType.U1)]
 			set 
 			{
-				ElleviaInsertTextOpt opt;
-
-				opt = value ? ElleviaInsertTextOpt.TInsAlarmAndEvent : ElleviaInsertTextOpt.TInsNone;
-
-				this._mpg_InsertText = opt;
+				this._mpg_InsertText = value ? ElleviaInsertTextOpt.TInsAlarmAndEvent : ElleviaInsertTextOpt.TInsNone;
 			} // set
 		}  // mpg_InsertText
 

@@ -39,8 +39,7 @@ namespace ALVEZO.Ellevia.Wrapper.MediaPlayer
 			this._Connection = IntPtr.Zero;
 			this._EventID = 0;
 			this._EventTypeID = 0;
-			DateTimeOffset now = DateTimeOffset.Now;
-			this._EventHintTime = now;
+			this._EventHintTime = DateTimeOffset.Now;
 			this._IncludeEventData = false;
 			this._ChannelID = 0;
 			return;

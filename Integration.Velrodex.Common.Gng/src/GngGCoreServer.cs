@@ -896,7 +896,7 @@ namespace Integration.Velrodex.Common.Gng
             }
             base.Dispose(disposing);
         }
-    }
 
         #endregion
+    }
 }

@@ -48,9 +48,9 @@ namespace Integration.Velrodex.Common.Gng
                 string encryptedPassword = DBIHelperFunctions.EncodePassword(password);
 
                 //Connect to the server
-                using (GngServerConnectParams gscParams = new GngServerConnectParams(address, userName, encryptedPassword))
+                using (GngServerConnectParams connectParams = new GngServerConnectParams(address, userName, encryptedPassword))
                 {
-                    this._gngServer.SetConnectParams(gscParams);
+                    this._gngServer.SetConnectParams(connectParams);
                     GngServerConnectResult result = this._gngServer.Connect();
 
                     if (result == GngServerConnectResult.connectOk)
@@ -141,12 +141,12 @@ namespace Integration.Velrodex.Common.Gng
             this.DestroyPlc(false);
 
             this._gngPlc = this._gngServer.CreatePLC();
-            this._gngPlc.PLCCallback += GscPlcPlcCallback;
+            this._gngPlc.PLCCallback += _gngPlc_PLCCallback;
             this._gngPlc.OpenPushCallback();
 
             this._gngActionDispatcher = new Dispatcher();
-            this._gngActionDispatcher.CustomAction += GscActionDispatcher_OnCustomAction;
-            this._gngActionDispatcher.SetupChanged += this._gscActionDispatcher_OnSetupChanged;
+            this._gngActionDispatcher.CustomAction += _gngActionDispatcher_OnCustomAction;
+            this._gngActionDispatcher.SetupChanged += this._gngActionDispatcher_OnSetupChanged;
             this._gngActionDispatcher.LogBarcodeData += this._gngActionDispatcher_LogBarcodeData;
             this._gngActionDispatcher.EventStarted += this._gngActionDispatcher_EventStarted;
             this._gngActionDispatcher.LogBarcodeID += this._gngActionDispatcher_LogBarcodeID;
@@ -155,7 +155,7 @@ namespace Integration.Velrodex.Common.Gng
             this._gngPlc.SubscribeActions(ids);
         }
 
-        private void _gscActionDispatcher_OnSetupChanged(object sender, SetupChanged e)
+        private void _gngActionDispatcher_OnSetupChanged(object sender, SetupChanged e)
         {
             this.FillMediaChannelsList();
             this.OnSetupChanged();
@@ -271,8 +271,6 @@ namespace Integration.Velrodex.Common.Gng
 
         public override bool SendAction_VideoResult(DateTime dateTime, System.Drawing.Color color, GMediaChannel channel, string cameraPid, string personName)
         {
-            TPlcMediaChannelID mediaChannelID = new TPlcMediaChannelID((int)(channel.ChannelId));
-
             return this.SendAction(string.Format(CultureInfo.InvariantCulture, "VideoResult (Channel: {0}, TimeStamp: \"{1:yyyy-MM-dd HH:mm:ss.fff}\", Color: {2}, CameraPID: \"{3}\", PersonName: \"{4}\")",
                 channel.ChannelId, dateTime, color.ToArgb(), cameraPid, personName));
         }
@@ -366,9 +364,9 @@ namespace Integration.Velrodex.Common.Gng
             {
                 // Get params string
                 string paramsString = sqlRequest.Remove(0, 7);
-                string[] paramsString1 = paramsString.Split(new[] { "from ", " where", " with" }, StringSplitOptions.None);
-                string tableName = paramsString1[1];
-                paramsString = paramsString1[0];
+                string[] requestParts = paramsString.Split(new[] { "from ", " where", " with" }, StringSplitOptions.None);
+                string tableName = requestParts[1];
+                paramsString = requestParts[0];
 
                 switch (tableName)
                 {
@@ -464,10 +462,10 @@ namespace Integration.Velrodex.Common.Gng
                 }
                 else
                 {
-                    string[] paramsString1 = paramsString.Split(',');
-                    for (int j = 0; j < paramsString1.Length; j++)
+                    string[] columnNames = paramsString.Split(',');
+                    for (int j = 0; j < columnNames.Length; j++)
                     {
-                        switch (paramsString1[j].Trim().ToLower(CultureInfo.InvariantCulture))
+                        switch (columnNames[j].Trim().ToLower(CultureInfo.InvariantCulture))
                         {
                             case "eventdata.eventdataid":
                                 gngDataPacket.AsInt(out eventDataId, i, j);
@@ -584,10 +582,10 @@ namespace Integration.Velrodex.Common.Gng
                 }
                 else
                 {
-                    string[] paramsString1 = paramsString.Split(',');
-                    for (int j = 0; j < paramsString1.Length; j++)
+                    string[] columnNames = paramsString.Split(',');
+                    for (int j = 0; j < columnNames.Length; j++)
                     {
-                        switch (paramsString1[j].Trim().ToLower(CultureInfo.InvariantCulture))
+                        switch (columnNames[j].Trim().ToLower(CultureInfo.InvariantCulture))
                         {
                             case "events.eventid":
                                 gngDataPacket.AsInt(out eventId, i, j);
@@ -702,11 +700,11 @@ namespace Integration.Velrodex.Common.Gng
                                                             gngRegistry.FindNode(mediaChannelId);
                                                         if (mediaChannelNode != null)
                                                         {
-                                                            GngRegVariant variant1 = new GngRegVariant();
+                                                            GngRegVariant globalNumberVariant = new GngRegVariant();
                                                             mediaChannelNode.GetValueInfoByName("GlobalNumber",
-                                                                ref variant1);
-                                                            int globalNumber = variant1.Value.Int32Value;
-                                                            variant1.Dispose();
+                                                                ref globalNumberVariant);
+                                                            int globalNumber = globalNumberVariant.Value.Int32Value;
+                                                            globalNumberVariant.Dispose();
                                                             mediaChannelNode.Dispose();
                                                             defTask.Dispose();
                                                             defList.Dispose();
@@ -766,12 +764,12 @@ namespace Integration.Velrodex.Common.Gng
 
             if (packetState.RecordCount > 0)
             {
-                bool tmpSucess = true;
+                bool success = true;
                 //Get channel
                 ArrayList value = new ArrayList();
                 if (!dataPacket.AsInt64Vector(out value, 0, 0))
                 {
-                    tmpSucess = false;
+                    success = false;
                 }
                 else
                 {
@@ -783,10 +781,10 @@ namespace Integration.Velrodex.Common.Gng
 
                 if (!dataPacket.AsDateTime(out startDateTime, 0, 1))
                 {
-                    tmpSucess = false;
+                    success = false;
                 }
 
-                if (tmpSucess)
+                if (success)
                 {
                     packetState.Dispose();
                     dataPacket.Dispose();
@@ -807,7 +805,7 @@ namespace Integration.Velrodex.Common.Gng
 
         #region Event handling
 
-        private void GscActionDispatcher_OnCustomAction(object sender, CustomAction e)
+        private void _gngActionDispatcher_OnCustomAction(object sender, CustomAction e)
         {
             this.OnCustomActionReceivedEvent(e.String, e.Int);
         }
@@ -836,7 +834,7 @@ namespace Integration.Velrodex.Common.Gng
             this.OnEventStartedEvent(result);
         }
 
-        private void _gngActionDispatcher_LogBarcodeID(object sender, LogBarcodeID Action)
+        private void _gngActionDispatcher_LogBarcodeID(object sender, LogBarcodeID action)
         {
         }
 
@@ -847,7 +845,7 @@ namespace Integration.Velrodex.Common.Gng
 
         internal GngServer Server => this._gngServer;
 
-        private void GscPlcPlcCallback(object sender, PLCCallbackEventArgs e)
+        private void _gngPlc_PLCCallback(object sender, PLCCallbackEventArgs e)
         {
             var notificationType = e.PlcNotification.GetNotificationType();
             switch (notificationType)
@@ -870,12 +868,12 @@ namespace Integration.Velrodex.Common.Gng
 
             if (e.PlcNotification.GetNotificationType() == GngPlcNotificationType.Action)
             {
-                GngAction gscAction = GngAction.Create(e.PlcNotification.GetAction());
-                if (gscAction != null && this._gngActionDispatcher != null)
+                GngAction gngAction = GngAction.Create(e.PlcNotification.GetAction());
+                if (gngAction != null && this._gngActionDispatcher != null)
                 {
-                    this._gngActionDispatcher.Dispatch(gscAction);
+                    this._gngActionDispatcher.Dispatch(gngAction);
                 }
-                gscAction?.Dispose();
+                gngAction?.Dispose();
             }
         }
 
@@ -898,7 +896,7 @@ namespace Integration.Velrodex.Common.Gng
             }
             base.Dispose(disposing);
         }
-    }
 
         #endregion
+    }
 }

@@ -79,11 +79,11 @@ namespace Logistream.Integration.MobileCam.VideoClient
             PollFailLimit = 3;
             PollInterval = 1000;
 
-            _packetSendThread = new Thread(FrameDrawThreadFunc) { IsBackground = true };
+            _packetSendThread = new Thread(PacketSendThreadFunc) { IsBackground = true };
             _packetSendThread.Start(_packetSendThreadCancellationTokenSource.Token);
 
-            ConnectedEvent += ExternalNetworkReceiverClient_ConnectedEvent;
-            DisconnectedEvent += ExternalNetworkReceiverClient_DisconnectedEvent;
+            ConnectedEvent += MobileCamVideoClient_ConnectedEvent;
+            DisconnectedEvent += MobileCamVideoClient_DisconnectedEvent;
             ReadBufferSize = 512000;
 
             ClientName = "Client name";
@@ -92,7 +92,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
             _statisticThread.Start(_statisticThreadCancellationTokenSource.Token);
         }
 
-        void ExternalNetworkReceiverClient_DisconnectedEvent(object sender, EventArgs e)
+        void MobileCamVideoClient_DisconnectedEvent(object sender, EventArgs e)
         {
             _frameTimeInternal = new DateTime();
             _frameGmt0TimeInternal = new DateTime();
@@ -105,14 +105,14 @@ namespace Logistream.Integration.MobileCam.VideoClient
             VideoFrameRate = 0;
             _audioFrameRateInternal = 0;
             AudioFrameRate = 0;
-            _audioCodecInternal = 0;
-            AudioCodec = 0;
-            _videoCodecInternal = 0;
-            VideoCodec = 0;
+            _audioCodecInternal = FrameType.Unknown;
+            AudioCodec = FrameType.Unknown;
+            _videoCodecInternal = FrameType.Unknown;
+            VideoCodec = FrameType.Unknown;
             IsDeviceConnected = false;
         }
 
-        void ExternalNetworkReceiverClient_ConnectedEvent(object sender, ConnectionEventArgs e)
+        void MobileCamVideoClient_ConnectedEvent(object sender, ConnectionEventArgs e)
         {
             _readBufferList.Clear();
             _bytesToRead = PacketFabric.HeaderLength;
@@ -493,8 +493,8 @@ namespace Logistream.Integration.MobileCam.VideoClient
                     {
                         VideoFrameRate = 0;
                         AudioFrameRate = 0;
-                        VideoCodec = 0;
-                        AudioCodec = 0;
+                        VideoCodec = FrameType.Unknown;
+                        AudioCodec = FrameType.Unknown;
                     }
                     else
                     {
@@ -525,7 +525,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
             _statisticThreadFinishedWaitHandle.Set();
         }
 
-        void FrameDrawThreadFunc(object o)
+        void PacketSendThreadFunc(object o)
         {
             var cancellationToken = (CancellationToken)o;
             while (true)
@@ -603,8 +603,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
         /// <returns></returns>
         protected override bool Poll()
         {
-            ResultCode res = SendPoll();
-            return res == ResultCode.Ok;
+            return SendPoll() == ResultCode.Ok;
             
         }
 
@@ -674,8 +673,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
         ResultCode SendPoll()
         {
             RespondBase respond;
-            var res = ExecCmd(typeof(PollCommand), new object[] { ClientName }, out respond);
-            return res;
+            return ExecCmd(typeof(PollCommand), new object[] { ClientName }, out respond);
         }
 
         /// <summary>
@@ -686,8 +684,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
         public ResultCode StartFrameStream(string cameraId)
         {
             RespondBase respond;
-            var res = ExecCmd(typeof(StartFrameStreamCommand), new object[] { cameraId }, out respond);
-            return res;
+            return ExecCmd(typeof(StartFrameStreamCommand), new object[] { cameraId }, out respond);
         }
 
         /// <summary>
@@ -703,10 +700,10 @@ namespace Logistream.Integration.MobileCam.VideoClient
             VideoFrameRate = 0;
             _audioFrameRateInternal = 0;
             AudioFrameRate = 0;
-            _audioCodecInternal = 0;
-            AudioCodec = 0;
-            _videoCodecInternal = 0;
-            VideoCodec = 0;
+            _audioCodecInternal = FrameType.Unknown;
+            AudioCodec = FrameType.Unknown;
+            _videoCodecInternal = FrameType.Unknown;
+            VideoCodec = FrameType.Unknown;
             IsDeviceConnected = false;
 
             _frameTimeInternal = new DateTime();
@@ -768,9 +765,8 @@ namespace Logistream.Integration.MobileCam.VideoClient
 
         bool SendCommandData(byte[] array)
         {
-            var namedPipe = PacketFabric.CreatePacket(array, PacketType.Command);
-            var b = SendData(namedPipe);
-            return b;
+            var packet = PacketFabric.CreatePacket(array, PacketType.Command);
+            return SendData(packet);
         }
 
         #region [Public events]
@@ -832,7 +828,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
                     if (_packetSendThread.IsAlive)
                     {
                         _packetSendThreadCancellationTokenSource.Cancel();
-                        _packetSendThreadFinishedWaitHandle.WaitOne(-1);
+                        _packetSendThreadFinishedWaitHandle.WaitOne(System.Threading.Timeout.Infinite);
                     }
                 }
                 _packetSendThreadCancellationTokenSource.Dispose();
@@ -843,7 +839,7 @@ namespace Logistream.Integration.MobileCam.VideoClient
                     if (_statisticThread.IsAlive)
                     {
                         _statisticThreadCancellationTokenSource.Cancel();
-                        _statisticThreadFinishedWaitHandle.WaitOne(-1);
+                        _statisticThreadFinishedWaitHandle.WaitOne(System.Threading.Timeout.Infinite);
                     }
                 }
                 _statisticThreadCancellationTokenSource.Dispose();

@@ -239,20 +239,20 @@ namespace Logistream.Integration.MobileCam.VideoServer
 
         public bool SendFrame(string deviceId, Frame frame)
         {
-            bool sucess = false;
+            bool success = false;
             if (ConnectedClients.Count > 0)
             {
-                foreach (var communicationsEndpointData in ConnectedClients)
+                foreach (var endpointData in ConnectedClients)
                 {
-                    if (deviceId == communicationsEndpointData.DeviceId)
+                    if (deviceId == endpointData.DeviceId)
                     {
-                        communicationsEndpointData.Enqueue(frame);
-                        sucess = true;
+                        endpointData.Enqueue(frame);
+                        success = true;
                     }
                 }
             }
 
-            return sucess;
+            return success;
         }
 
         public void SendDeviceConnectedEvent(string deviceId)
@@ -262,12 +262,12 @@ namespace Logistream.Integration.MobileCam.VideoServer
                 if (ConnectedClients.Count > 0)
                 {
                     var connectedEvent = new CameraConnectedEvent(deviceId);
-                    foreach (var communicationsEndpointData in ConnectedClients)
+                    foreach (var endpointData in ConnectedClients)
                     {
-                        if (deviceId == communicationsEndpointData.DeviceId)
+                        if (deviceId == endpointData.DeviceId)
                         {
-                            communicationsEndpointData.IsCameraConnected = true;
-                            SendEventData(communicationsEndpointData, connectedEvent.AsArray());
+                            endpointData.IsCameraConnected = true;
+                            SendEventData(endpointData, connectedEvent.AsArray());
                         }
                     }
                 }
@@ -281,12 +281,12 @@ namespace Logistream.Integration.MobileCam.VideoServer
                 if (ConnectedClients.Count > 0)
                 {
                     var disconnectedEvent = new CameraDisconnectedEvent(deviceId);
-                    foreach (var communicationsEndpointData in ConnectedClients)
+                    foreach (var endpointData in ConnectedClients)
                     {
-                        if (deviceId == communicationsEndpointData.DeviceId)
+                        if (deviceId == endpointData.DeviceId)
                         {
-                            communicationsEndpointData.IsCameraConnected = false;
-                            SendEventData(communicationsEndpointData, disconnectedEvent.AsArray());
+                            endpointData.IsCameraConnected = false;
+                            SendEventData(endpointData, disconnectedEvent.AsArray());
                         }
                     }
                 }
@@ -433,7 +433,7 @@ namespace Logistream.Integration.MobileCam.VideoServer
 
                     case CommandCode.GetIsFrameStreamStarted:
                     {
-                        var getIsFrameReceiveEnabledCommand = CommandBase.FromArray<GetIsFrameStreamStartedCommand>(data);
+                        var getIsFrameStreamStartedCommand = CommandBase.FromArray<GetIsFrameStreamStartedCommand>(data);
                         respond = new GetIsFrameStreamStartedRespond(endPointData.IsStreamStarted, ResultCode.NoError);
                             break;
                     }
@@ -451,8 +451,7 @@ namespace Logistream.Integration.MobileCam.VideoServer
 
                 if (respond != null)
                 {
-                    var respondData = respond.AsArray();
-                    SendRespondData(endPointData, respondData);
+                    SendRespondData(endPointData, respond.AsArray());
 
                     if (respond.Code == CommandCode.StartFrameStream)
                     {

@@ -120,7 +120,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Client
             if (_dataTransferDriver is null)
                 return;
 
-            var parnetObject = new JObject
+            var parentObject = new JObject
             {
                 {"Guid", new JValue(Guid)},
             };
@@ -155,9 +155,9 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Client
             }
 
             if (jsonToken is not null)
-                parnetObject.Add(propertyName, jsonToken);
+                parentObject.Add(propertyName, jsonToken);
 
-            var json = parnetObject.ToString(Formatting.Indented);
+            var json = parentObject.ToString(Formatting.Indented);
 
             _dataTransferDriver.SendPluginChanges(json);
         }

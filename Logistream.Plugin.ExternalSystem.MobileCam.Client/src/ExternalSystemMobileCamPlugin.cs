@@ -46,7 +46,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Client
 
         protected override ContentControl InternalGetControl(object instance)
         {
-            _userControl.HardwareProvider = (ExternalSystemMobileCam)instance;
+            _userControl.ExternalSystem = (ExternalSystemMobileCam)instance;
             return _userControl;
         }
 

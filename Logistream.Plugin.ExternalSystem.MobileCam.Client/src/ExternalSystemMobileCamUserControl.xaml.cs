@@ -14,19 +14,19 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Client
 {
     public partial class ExternalSystemMobileCamUserControl : UserControl
     {
-        private ExternalSystemMobileCam? _hardwareProvider;
+        private ExternalSystemMobileCam? _externalSystem;
 
         public ExternalSystemMobileCamUserControl()
         {
             InitializeComponent();
         }
 
-        public ExternalSystemMobileCam? HardwareProvider
+        public ExternalSystemMobileCam? ExternalSystem
         {
-            get => _hardwareProvider;
+            get => _externalSystem;
             set
             {
-                _hardwareProvider = value;
+                _externalSystem = value;
                 DataContext = value;
                 if (value is null)
                     return;
@@ -42,13 +42,13 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Client
             }
         }
 
-        private void MobileCamServerStart_Click(object sender, RoutedEventArgs e) => HardwareProvider?.MobileCamServerStart();
+        private void MobileCamServerStart_Click(object sender, RoutedEventArgs e) => ExternalSystem?.MobileCamServerStart();
 
-        private void MobileCamServerStop_Click(object sender, RoutedEventArgs e) => HardwareProvider?.MobileCamServerStop();
+        private void MobileCamServerStop_Click(object sender, RoutedEventArgs e) => ExternalSystem?.MobileCamServerStop();
 
-        private void VideoServerStart_Click(object sender, RoutedEventArgs e) => HardwareProvider?.VideoServerStart();
+        private void VideoServerStart_Click(object sender, RoutedEventArgs e) => ExternalSystem?.VideoServerStart();
 
-        private void VideoServerStop_Click(object sender, RoutedEventArgs e) => HardwareProvider?.VideoServerStop();
+        private void VideoServerStop_Click(object sender, RoutedEventArgs e) => ExternalSystem?.VideoServerStop();
 
         private void IpList_DropDownOpened(object sender, EventArgs e)
         {
@@ -102,13 +102,13 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Client
 
         private void SendEvent_Click(object sender, RoutedEventArgs e)
         {
-            if (HardwareProvider is null)
+            if (ExternalSystem is null)
                 return;
 
             try
             {
                 var operatorSettings = CbEventOperator.SelectedItem as MobileCamOperatorSettings;
-                HardwareProvider.SendEvent(uint.Parse(TbEventId.Text, CultureInfo.InvariantCulture), TbEventDeviceId.Text, TbEventLogin.Text,
+                ExternalSystem.SendEvent(uint.Parse(TbEventId.Text, CultureInfo.InvariantCulture), TbEventDeviceId.Text, TbEventLogin.Text,
                     operatorSettings?.Operator ?? Guid.Empty, TbEventType.Text, TbEventName.Text, TbEventValue.Text, DateTime.Now,
                     ParseFloat(TbEventLongitude), ParseFloat(TbEventLatitude), ParseFloat(TbEventAltitude),
                     ParseFloat(TbEventVertical), ParseFloat(TbEventBearing), ParseFloat(TbEventSpeed));

@@ -1094,7 +1094,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                 nodes.Add(jValue);
                 break;
               case EventType.Choice:
-                JToken jValue1 = AddEventChoiсeToSend(eventNode);
+                JToken jValue1 = AddEventChoiceToSend(eventNode);
                 if (jValue1 == null) continue;
                 nodes.Add(jValue1);
                 break;
@@ -1125,7 +1125,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
       return null;
     }
 
-    private JToken AddEventChoiсeToSend(Event menu)
+    private JToken AddEventChoiceToSend(Event menu)
     {
       if (menu != null)
       {

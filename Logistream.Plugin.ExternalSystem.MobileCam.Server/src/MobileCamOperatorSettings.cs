@@ -354,7 +354,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                     else if (ev.Type == EventType.Choice)
                     {
                         var evChoice = new Logistream.Integration.MobileCam.Json.EventChoice();
-                        this.UpdateEventChoiсe(evChoice, ev);
+                        this.UpdateEventChoice(evChoice, ev);
 
                         me.list.Add(evChoice);
                     }
@@ -404,7 +404,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         /// <summary>
         /// Same mapping as UpdateEventSimple, plus a copy of the choice texts into a new list.
         /// </summary>
-        private void UpdateEventChoiсe(Logistream.Integration.MobileCam.Json.EventChoice ev, Event menu)
+        private void UpdateEventChoice(Logistream.Integration.MobileCam.Json.EventChoice ev, Event menu)
         {
             ev.name = menu.Name;
             ev.type = string.Empty;

@@ -60,16 +60,16 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
       PropertyChanged += ExternalSystemMobileCam_PropertyChanged;
       IsEnabled = MobileCamIntegration.Instance.IsEnabled;
 
-      string logisteamBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
+      string logistreamBaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
       // check that the directory is logistream config or server to store local file
-      if (logisteamBaseDirectory.ToLower().Contains("test") || logisteamBaseDirectory.ToLower().Contains("dotnet"))
-        logisteamBaseDirectory = Path.GetTempPath();
+      if (logistreamBaseDirectory.ToLower().Contains("test") || logistreamBaseDirectory.ToLower().Contains("dotnet"))
+        logistreamBaseDirectory = Path.GetTempPath();
 
-      if (logisteamBaseDirectory[logisteamBaseDirectory.Length - 1] != Path.DirectorySeparatorChar)
-        logisteamBaseDirectory += Path.DirectorySeparatorChar;
+      if (logistreamBaseDirectory[logistreamBaseDirectory.Length - 1] != Path.DirectorySeparatorChar)
+        logistreamBaseDirectory += Path.DirectorySeparatorChar;
 
-      string localFilePath = logisteamBaseDirectory + "Data" + Path.DirectorySeparatorChar + "MobileCamIntegration" + Path.DirectorySeparatorChar +
+      string localFilePath = logistreamBaseDirectory + "Data" + Path.DirectorySeparatorChar + "MobileCamIntegration" + Path.DirectorySeparatorChar +
                              "ExternalSystemMobileCam";
 
       Serializers.Add(new ExternalSystemMobileCamSerializerXml(this, localFilePath));
@@ -441,18 +441,18 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
     private void MobileCamIntegrationServer_MediaFrameEvent(object sender, NewFrameEventArgs e)
     {
-      Guid reciverGuid = Guid.Empty;
+      Guid receiverGuid = Guid.Empty;
       bool isEnabled = false;
-      foreach (var acc in MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts)
+      foreach (var account in MobileCamIntegration.Instance.MobileCamIntegrationServer.Accounts)
       {
-        if (Equals(acc.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address,
-            e.RemoteEndPoint.Address) && acc.Value.Login == e.AccountData.Login)
+        if (Equals(account.Value.EndpointData?.ControlProtocolEndpointData?.RemoteIpEndPoint?.Address,
+            e.RemoteEndPoint.Address) && account.Value.Login == e.AccountData.Login)
           foreach (MobileCamOperatorSettings operatorSettings in OperatorSettingsCollection.AsReadOnly())
           {
-            if (operatorSettings.AccountData.Login == acc.Value.Login &&
-                operatorSettings.AccountData.Password == acc.Value.Password)
+            if (operatorSettings.AccountData.Login == account.Value.Login &&
+                operatorSettings.AccountData.Password == account.Value.Password)
             {
-              reciverGuid = operatorSettings.Operator;
+              receiverGuid = operatorSettings.Operator;
               isEnabled = operatorSettings.AccountData.IsEnabled;
             }
           }
@@ -467,12 +467,12 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
           return;
         }
 
-        if (!isEnabled && reciverGuid != Guid.Empty)
+        if (!isEnabled && receiverGuid != Guid.Empty)
         {
           return;
         }
 
-        if (reciverGuid == Guid.Empty)
+        if (receiverGuid == Guid.Empty)
         {
           AppendLogMessage(
               new LogRecord(DateTime.Now, new List<string> {$"{this}: Can't find operator with name {e.AccountData.Login}"}, LogRecordLevel.Error));
@@ -486,15 +486,15 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
         var eventFrame = (EventFrame)e.Frame;
 
-        if (CollectionsHolder.OperatorCollection.ContainsKey(reciverGuid))
+        if (CollectionsHolder.OperatorCollection.ContainsKey(receiverGuid))
         {
-          string reciverName = CollectionsHolder.OperatorCollection[reciverGuid].Name;
+          string receiverName = CollectionsHolder.OperatorCollection[receiverGuid].Name;
           if (isEnabled)
           {
             _videoServer.SendFrame(e.DeviceId,
               new EventFrame(eventFrame.TimeGmt0, eventFrame.GmtOffset, eventFrame.Id, eventFrame.DeviceId,
                   eventFrame.PayloadData, eventFrame.EventType, eventFrame.EventName, eventFrame.EventValue,
-                  reciverName));
+                  receiverName));
           }
         }
         else
@@ -884,11 +884,11 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
       _dataTransferDriver = dataTransferDriver;
       _dataTransferDriver.PluginChangedEvent += _dataTransferDriver_PluginChangedEvent;
 
-      PropertyChanged += ExternalSystemMobileCam_PropertyChanged1;
+      PropertyChanged += SendChangedProperty;
       _sendTelemetryThread.Start(_cancellationTokenSource.Token);
     }
 
-    private void ExternalSystemMobileCam_PropertyChanged1(object sender, PropertyChangedEventArgs e)
+    private void SendChangedProperty(object sender, PropertyChangedEventArgs e)
     {
       SendProperty(e.PropertyName);
     }
@@ -1089,14 +1089,14 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             {
               case EventType.Simple:
               case EventType.Comment:
-                JToken jValue = AddEventSimpleToSend(eventNode);
-                if (jValue == null) continue;
-                nodes.Add(jValue);
+                JToken simpleEventJo = AddEventSimpleToSend(eventNode);
+                if (simpleEventJo == null) continue;
+                nodes.Add(simpleEventJo);
                 break;
               case EventType.Choice:
-                JToken jValue1 = AddEventChoiceToSend(eventNode);
-                if (jValue1 == null) continue;
-                nodes.Add(jValue1);
+                JToken choiceEventJo = AddEventChoiceToSend(eventNode);
+                if (choiceEventJo == null) continue;
+                nodes.Add(choiceEventJo);
                 break;
             }
             continue;
@@ -1110,32 +1110,30 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         return jo;
     }
 
-    private JToken AddEventSimpleToSend(Event menu)
+    private JToken AddEventSimpleToSend(Event eventNode)
     {
-      if (menu != null)
+      if (eventNode != null)
       {
-        Event e = menu;
         JObject jo = new JObject();
         jo.Add("MenuType", "Event");
-        jo.Add("Name", new JValue(e.Name));
-        jo.Add("Id", new JValue(e.Id));
-        jo.Add(nameof(e.Type), new JValue(e.Type));
+        jo.Add("Name", new JValue(eventNode.Name));
+        jo.Add("Id", new JValue(eventNode.Id));
+        jo.Add(nameof(eventNode.Type), new JValue(eventNode.Type));
         return jo;
       }
       return null;
     }
 
-    private JToken AddEventChoiceToSend(Event menu)
+    private JToken AddEventChoiceToSend(Event eventNode)
     {
-      if (menu != null)
+      if (eventNode != null)
       {
-        Event e = menu;
         JObject jo = new JObject();
         jo.Add("MenuType", "Event");
-        jo.Add("Name", new JValue(e.Name));
-        jo.Add("Id", new JValue(e.Id));
-        jo.Add(nameof(e.Type), new JValue(e.Type));
-        jo.Add(nameof(e.ChoiceList), new JArray(e.ChoiceList));
+        jo.Add("Name", new JValue(eventNode.Name));
+        jo.Add("Id", new JValue(eventNode.Id));
+        jo.Add(nameof(eventNode.Type), new JValue(eventNode.Type));
+        jo.Add(nameof(eventNode.ChoiceList), new JArray(eventNode.ChoiceList));
 
         return jo;
       }
@@ -1232,9 +1230,9 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
           if (endpoint == null) return;
 
           if (!jo.ContainsKey(nameof(MobileCamMediaProtocolEndpointData.SaveRawFrames))) return;
-          bool SaveRawFrames = (bool)jo.GetValue(nameof(MobileCamMediaProtocolEndpointData.SaveRawFrames));
+          bool saveRawFrames = (bool)jo.GetValue(nameof(MobileCamMediaProtocolEndpointData.SaveRawFrames));
           if (endpoint.MediaProtocolEndpointData != null)
-            endpoint.MediaProtocolEndpointData.SaveRawFrames = SaveRawFrames;
+            endpoint.MediaProtocolEndpointData.SaveRawFrames = saveRawFrames;
         }
 
         if (itemName == nameof(MobileCamOperatorSettings))
@@ -1249,23 +1247,19 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
           if (jo.ContainsKey(nameof(operatorSettings.IsAdmin)))
           {
-            bool IsAdmin = (bool)jo.GetValue(nameof(operatorSettings.IsAdmin));
-            operatorSettings.IsAdmin = IsAdmin;
+            operatorSettings.IsAdmin = (bool)jo.GetValue(nameof(operatorSettings.IsAdmin));
           }
           if (jo.ContainsKey(nameof(operatorSettings.Login)))
           {
-            string Login = (string)jo.GetValue(nameof(operatorSettings.Login));
-            operatorSettings.Login = Login;
+            operatorSettings.Login = (string)jo.GetValue(nameof(operatorSettings.Login));
           }
           if (jo.ContainsKey(nameof(operatorSettings.Password)))
           {
-            string Password = (string)jo.GetValue(nameof(operatorSettings.Password));
-            operatorSettings.Password = Password;
+            operatorSettings.Password = (string)jo.GetValue(nameof(operatorSettings.Password));
           }
           if (jo.ContainsKey(nameof(operatorSettings.BarcodeString)))
           {
-            string BarcodeString = (string)jo.GetValue(nameof(operatorSettings.BarcodeString));
-            operatorSettings.BarcodeString = BarcodeString;
+            operatorSettings.BarcodeString = (string)jo.GetValue(nameof(operatorSettings.BarcodeString));
           }
           if (jo.ContainsKey(nameof(Buttons.Binding)))
           {
@@ -1500,7 +1494,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
     private void UpdateEvent(JObject eventJo, Menu parent, MobileCamOperatorSettings operatorSettings)
     {
-      Event events = null;
+      Event eventNode = null;
 
       if (!eventJo.ContainsKey("Name")) return;
       if (!eventJo.ContainsKey("Id")) return;
@@ -1516,33 +1510,33 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         if (foundEvent != null && foundEvent.Id == id)
         {
           exist = true;
-          events = foundEvent;
+          eventNode = foundEvent;
           break;
         }
       }
 
       if (!exist)
       {
-        events = new Event(parent, operatorSettings) { Id = id };
-        parent.Nodes.Add(events);
+        eventNode = new Event(parent, operatorSettings) { Id = id };
+        parent.Nodes.Add(eventNode);
       }
 
-      events.Name = name;
-      events.Type = (EventType)type;
+      eventNode.Name = name;
+      eventNode.Type = (EventType)type;
 
       if (type == (int)EventType.Choice)
       {
         var newChoice = eventJo.GetValue(nameof(Event.ChoiceList)).Values<string>();
         foreach (string choice in newChoice)
         {
-          if (!events.ChoiceList.Contains(choice))
+          if (!eventNode.ChoiceList.Contains(choice))
           {
-            events.ChoiceList.Add(choice);
+            eventNode.ChoiceList.Add(choice);
           }
         }
 
         var forDelete = new List<string>();
-        foreach (string choice in events.ChoiceList.AsReadOnly())
+        foreach (string choice in eventNode.ChoiceList.AsReadOnly())
         {
           if (!newChoice.Contains(choice))
           {
@@ -1552,7 +1546,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
         foreach (string choice in forDelete)
         {
-          events.ChoiceList.Remove(choice);
+          eventNode.ChoiceList.Remove(choice);
         }
       }
     }

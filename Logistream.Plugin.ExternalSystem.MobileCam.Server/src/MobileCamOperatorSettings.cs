@@ -328,13 +328,13 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         /// Builds the JSON tree recursively. Each list is a List&lt;object&gt; because it mixes
         /// child menus, simple events and choice events, kept in node order.
         /// </summary>
-        private void UpdateMenu(Logistream.Integration.MobileCam.Json.Menu me, Menu menu)
+        private void UpdateMenu(Logistream.Integration.MobileCam.Json.Menu jsonMenu, Menu menu)
         {
-            me.name = menu.Name;
+            jsonMenu.name = menu.Name;
 
 
 
-            me.list = new List<object>();
+            jsonMenu.list = new List<object>();
 
             foreach (var node in menu.Nodes)
             {
@@ -348,7 +348,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                         var evSimple = new Logistream.Integration.MobileCam.Json.EventSimple();
                         this.UpdateEventSimple(evSimple, ev);
 
-                        me.list.Add(evSimple);
+                        jsonMenu.list.Add(evSimple);
                     }
 
                     else if (ev.Type == EventType.Choice)
@@ -356,15 +356,15 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                         var evChoice = new Logistream.Integration.MobileCam.Json.EventChoice();
                         this.UpdateEventChoice(evChoice, ev);
 
-                        me.list.Add(evChoice);
+                        jsonMenu.list.Add(evChoice);
                     }
                 }
                 else if (node != null)
                 {
-                    Menu menuBranch = (Menu)node;
+                    Menu menuBranch = node;
                     var menuChild = new Logistream.Integration.MobileCam.Json.Menu();
                     this.UpdateMenu(menuChild, menuBranch);
-                    me.list.Add(menuChild);
+                    jsonMenu.list.Add(menuChild);
                 }
             }
         }
@@ -373,17 +373,16 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         /// The id defaults to -1 and the type to an empty string; both are replaced from the
         /// event's own Id and Type.
         /// </summary>
-        private void UpdateEventSimple(Logistream.Integration.MobileCam.Json.EventSimple ev, Event menu)
+        private void UpdateEventSimple(Logistream.Integration.MobileCam.Json.EventSimple ev, Event eventNode)
         {
-            ev.name = menu.Name;
+            ev.name = eventNode.Name;
             ev.type = string.Empty;
             ev.id = -1;
 
-            if (menu != null)
+            if (eventNode != null)
             {
-                var menuEvent = menu as Event;
                 // Maps the enum to lowercase strings. An unlisted type keeps the empty string.
-                switch (menuEvent.Type)
+                switch (eventNode.Type)
                 {
                     case EventType.Simple:
                         ev.type = "simple";
@@ -397,25 +396,24 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                     default:
                         break;
                 }
-                ev.id = menuEvent.Id;
+                ev.id = eventNode.Id;
             }
         }
 
         /// <summary>
         /// Same mapping as UpdateEventSimple, plus a copy of the choice texts into a new list.
         /// </summary>
-        private void UpdateEventChoice(Logistream.Integration.MobileCam.Json.EventChoice ev, Event menu)
+        private void UpdateEventChoice(Logistream.Integration.MobileCam.Json.EventChoice ev, Event eventNode)
         {
-            ev.name = menu.Name;
+            ev.name = eventNode.Name;
             ev.type = string.Empty;
             ev.id = -1;
 
             ev.choice = new List<string>();
 
-            if (menu != null)
+            if (eventNode != null)
             {
-                var menuEvent = menu as Event;
-                switch (menuEvent.Type)
+                switch (eventNode.Type)
                 {
                     case EventType.Simple:
                         ev.type = "simple";
@@ -429,15 +427,14 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                     default:
                         break;
                 }
-                ev.id = menuEvent.Id;
+                ev.id = eventNode.Id;
             }
 
-            if (menu != null)
+            if (eventNode != null)
             {
-                Event menuEvent = menu as Event;
                 // The choices are copied in their stored order, so the phone shows them in that
                 // order.
-                foreach (string choice in menuEvent.ChoiceList)
+                foreach (string choice in eventNode.ChoiceList)
                 {
                     ev.choice.Add(choice);
                 }
@@ -451,13 +448,13 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         /// </summary>
         internal int GenerateIdForEvent()
         {
-            bool id_is_found = true;
+            bool idIsFound = true;
             int id = 0;
 
-            while (id_is_found)
+            while (idIsFound)
             {
                 id++;
-                id_is_found = FoundIdInMenu(Menu, id);
+                idIsFound = FoundIdInMenu(Menu, id);
             }
             return id;
         }
@@ -479,8 +476,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             {
                 if (node != null)
                 {
-                    var menuBranch = node;
-                    if (FoundIdInMenu(menuBranch, id))
+                    if (FoundIdInMenu(node, id))
                         return true;
                 }
                 //Event

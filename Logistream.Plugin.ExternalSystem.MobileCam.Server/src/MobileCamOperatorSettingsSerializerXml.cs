@@ -43,22 +43,22 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         /// </summary>
         public override void InternalSerialize()
         {
-            XmlElement XmlLogin = this.XmlDocument.CreateElement("Login");
-            XmlLogin.InnerText = this.SerializableObject.Login;
-            this.XmlRoot.AppendChild(XmlLogin);
+            XmlElement xmlElement = this.XmlDocument.CreateElement("Login");
+            xmlElement.InnerText = this.SerializableObject.Login;
+            this.XmlRoot.AppendChild(xmlElement);
 
-            XmlLogin = this.XmlDocument.CreateElement("Password");
-            XmlLogin.InnerText = this.SerializableObject.Password;
-            this.XmlRoot.AppendChild(XmlLogin);
+            xmlElement = this.XmlDocument.CreateElement("Password");
+            xmlElement.InnerText = this.SerializableObject.Password;
+            this.XmlRoot.AppendChild(xmlElement);
 
-            XmlLogin = this.XmlDocument.CreateElement("IsAdmin");
+            xmlElement = this.XmlDocument.CreateElement("IsAdmin");
             // bool.ToString writes "True" or "False", which bool.TryParse reads back.
-            XmlLogin.InnerText = this.SerializableObject.IsAdmin.ToString();
-            this.XmlRoot.AppendChild(XmlLogin);
+            xmlElement.InnerText = this.SerializableObject.IsAdmin.ToString();
+            this.XmlRoot.AppendChild(xmlElement);
 
-            XmlLogin = this.XmlDocument.CreateElement("BarcodeString");
-            XmlLogin.InnerText = this.SerializableObject.BarcodeString;
-            this.XmlRoot.AppendChild(XmlLogin);
+            xmlElement = this.XmlDocument.CreateElement("BarcodeString");
+            xmlElement.InnerText = this.SerializableObject.BarcodeString;
+            this.XmlRoot.AppendChild(xmlElement);
 
             SerializeButtonsSettings(this.XmlRoot, this.SerializableObject.Buttons);
 
@@ -68,9 +68,8 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
         }
 
         /// <summary>
-        /// Each state is written as its enum name, for example &lt;Flash&gt;Visible&lt;/Flash&gt;
-        /// if ButtonState has such a member, so the enum names must stay stable for old files to
-        /// load.
+        /// Each state is written as its enum name, for example &lt;Flash&gt;Screen&lt;/Flash&gt;,
+        /// so the enum names must stay stable for old files to load.
         /// </summary>
         private void SerializeButtonsSettings(XmlElement root, Buttons buttons)
         {
@@ -237,7 +236,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                 // menu gets its enclosing menu as parent.
                 if (xmlNode.Name == "Menu")
                 {
-                    this.SerializableObject.Menu = (Menu)this.DeserializeMenu(xmlNode, this.SerializableObject, this.SerializableObject);
+                    this.SerializableObject.Menu = this.DeserializeMenu(xmlNode, this.SerializableObject, this.SerializableObject);
                 }
 
             }

@@ -54,7 +54,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
         public override void InternalDeserialize()
         {
-            var tmpLvL = SerializableObject.LogLevel;
+            var oldLevel = SerializableObject.LogLevel;
             SerializableObject.IsNotifyPropertyChangedEnabled = false;
             SerializableObject.LogLevel = LogRecordLevel.Off;
             foreach (XmlElement childNode in XmlRoot.ChildNodes)
@@ -73,7 +73,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             }
 
             SerializableObject.IsNotifyPropertyChangedEnabled = true;
-            SerializableObject.LogLevel = tmpLvL;
+            SerializableObject.LogLevel = oldLevel;
         }
     }
 }

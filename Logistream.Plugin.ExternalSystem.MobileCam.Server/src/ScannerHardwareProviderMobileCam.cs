@@ -42,7 +42,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             ParentScanner = scanner;
 
             MobileCamIntegration.Instance.MobileCamIntegrationServer.ScannedDataEvent += MobileCamIntegrationServer_ScannedDataEvent;
-            MobileCamIntegration.Instance.PropertyChanged += MobileCamIntegrationServer_PropertyChanged;
+            MobileCamIntegration.Instance.PropertyChanged += MobileCamIntegration_PropertyChanged;
             PropertyChanged += ScannerHardwareProvider_PropertyChanged;
             IsEnabled = MobileCamIntegration.Instance.IsEnabled;
 
@@ -58,7 +58,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                         $@"MobileCamIntegration{Path.DirectorySeparatorChar}" +
                         $@"ScannerHardwareProviderMobileCam";
 
-                Serializers.Add(new ScannerHardwareProviderGrabberSerializerXml(this, path));
+                Serializers.Add(new ScannerHardwareProviderMobileCamSerializerXml(this, path));
             }
 
             _sendTelemetryThread = new Thread(SendTelemetryThreadFunc);
@@ -70,13 +70,13 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
         private void SendTelemetryThreadFunc(object o)
         {
-            CancellationToken ct = (CancellationToken)o;
+            CancellationToken cancellationToken = (CancellationToken)o;
             for (; ; )
             {
                 try
                 {
                     Thread.Sleep(1000);
-                    ct.ThrowIfCancellationRequested();
+                    cancellationToken.ThrowIfCancellationRequested();
 
                     SendProperty(nameof(ConnectedDevices));
 
@@ -102,12 +102,12 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             _dataTransferDriver = dataTransferDriver;
             _dataTransferDriver.PluginChangedEvent += _dataTransferDriver_PluginChangedEvent;
 
-            PropertyChanged += ScannerHardwareProviderEmulator_PropertyChanged;
+            PropertyChanged += SendChangedProperty;
 
             _sendTelemetryThread.Start(_cancellationTokenSource.Token);
         }
 
-        private void ScannerHardwareProviderEmulator_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void SendChangedProperty(object sender, PropertyChangedEventArgs e)
         {
             SendProperty(e.PropertyName);
         }
@@ -124,18 +124,18 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                 case nameof(IsEnabled):
                 case nameof(DeviceId):
                     {
-                        PropertyInfo pi = GetType().GetProperty(propertyName);
-                        value = pi == null ? null : new JValue(pi.GetValue(this));
+                        PropertyInfo propertyInfo = GetType().GetProperty(propertyName);
+                        value = propertyInfo == null ? null : new JValue(propertyInfo.GetValue(this));
                         break;
                     }
                 case nameof(ConnectedDevices):
                     {
-                        JArray ja = new JArray();
+                        JArray deviceIds = new JArray();
                         foreach (var device in ConnectedDevices)
                         {
-                            ja.Add(device.DeviceId);
+                            deviceIds.Add(device.DeviceId);
                         }
-                        value = ja;
+                        value = deviceIds;
                     }
                     break;
 
@@ -146,7 +146,6 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                 json.Add(propertyName, value);
             }
 
-            // Finalize
             string jsonString = json.ToString(Formatting.Indented);
             _dataTransferDriver.SendPluginChanges(jsonString);
         }
@@ -194,16 +193,16 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
                 if (e.DeviceId == DeviceId)
                 {
                     // Send signal to cloud
-                    Logistream.Common.Location lsLoc;
-                    if (e.Location == null) { lsLoc = null; }
-                    else { lsLoc = new Logistream.Common.Location(e.Location.DateTime, e.Location.Longitude, e.Location.Latitude, e.Location.Altitude, e.Location.Vertical, e.Location.Bearing, e.Location.Speed); }
+                    Logistream.Common.Location location;
+                    if (e.Location == null) { location = null; }
+                    else { location = new Logistream.Common.Location(e.Location.DateTime, e.Location.Longitude, e.Location.Latitude, e.Location.Altitude, e.Location.Vertical, e.Location.Bearing, e.Location.Speed); }
 
-                        SendNewScannedDataInternal(e.Data, e.Id, e.DeviceId, lsLoc);
+                        SendNewScannedDataInternal(e.Data, e.Id, e.DeviceId, location);
 
                     // Wait for scanner events
-                    EventStartedWaiter esw = new EventStartedWaiter();
+                    EventStartedWaiter waiter = new EventStartedWaiter();
                     AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Wait for event from {e.DeviceId} with ID {e.Id}" }, LogRecordLevel.Debug));
-                    esw.WaitForEvent(e.DeviceId, e.Id, MobileCamIntegration.Instance.EventSyncTimeoutMs);
+                    waiter.WaitForEvent(e.DeviceId, e.Id, MobileCamIntegration.Instance.EventSyncTimeoutMs);
                     AppendLogMessage(new LogRecord(DateTime.Now, new List<string>() { $"{this}: Wait of {e.DeviceId} with ID {e.Id} finished" }, LogRecordLevel.Debug));
                 }
             }
@@ -224,7 +223,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             }
         }
 
-        private void MobileCamIntegrationServer_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void MobileCamIntegration_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == nameof(MobileCamIntegration.Instance.IsEnabled))
             {
@@ -252,7 +251,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             if (disposing)
             {
                 MobileCamIntegration.Instance.MobileCamIntegrationServer.ScannedDataEvent -= MobileCamIntegrationServer_ScannedDataEvent;
-                MobileCamIntegration.Instance.PropertyChanged -= MobileCamIntegrationServer_PropertyChanged;
+                MobileCamIntegration.Instance.PropertyChanged -= MobileCamIntegration_PropertyChanged;
                 if (_dataTransferDriver != null)
                     _dataTransferDriver.PluginChangedEvent -= _dataTransferDriver_PluginChangedEvent;
 

@@ -43,8 +43,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
                 if (o is Guid)
                 {
-                    Guid g = (Guid)o;
-                    deviceGuid = g;
+                    deviceGuid = (Guid)o;
                 }
             }
 

@@ -8,9 +8,9 @@ using Flekosoft.Common.Serialization.Xml;
 
 namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 {
-    internal sealed class ScannerHardwareProviderGrabberSerializerXml : SerializerXml<ScannerHardwareProviderMobileCam>
+    internal sealed class ScannerHardwareProviderMobileCamSerializerXml : SerializerXml<ScannerHardwareProviderMobileCam>
     {
-        public ScannerHardwareProviderGrabberSerializerXml(ScannerHardwareProviderMobileCam serialisableObject, string path) : base(serialisableObject, "ScannerHardwareProviderMobileCam", path, serialisableObject.ParentScanner.Guid.ToString())
+        public ScannerHardwareProviderMobileCamSerializerXml(ScannerHardwareProviderMobileCam serialisableObject, string path) : base(serialisableObject, "ScannerHardwareProviderMobileCam", path, serialisableObject.ParentScanner.Guid.ToString())
         {
             Deserialize();
             if (!CheckFileExist()) Serialize();
@@ -29,15 +29,15 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
 
         public override void InternalDeserialize()
         {
-            var tmpLvL = SerializableObject.LogLevel;
+            var oldLevel = SerializableObject.LogLevel;
             SerializableObject.IsNotifyPropertyChangedEnabled = false;
             SerializableObject.LogLevel = LogRecordLevel.Off;
             foreach (XmlElement childNode in XmlRoot.ChildNodes)
             {
                 if (childNode.Name == nameof(SerializableObject.IsEnabled))
                 {
-                    if (bool.TryParse(childNode.InnerText, out bool b))
-                        SerializableObject.IsEnabled = b;
+                    if (bool.TryParse(childNode.InnerText, out bool isEnabled))
+                        SerializableObject.IsEnabled = isEnabled;
                     else
                         Logger.Instance.AppendLog(new LogRecord(DateTime.Now, new List<string>() { $"Can't load value of {SerializableObject}.{nameof(SerializableObject.IsEnabled)}" }, LogRecordLevel.Error));
                 }
@@ -49,7 +49,7 @@ namespace Logistream.Plugin.ExternalSystem.MobileCam.Server
             }
 
             SerializableObject.IsNotifyPropertyChangedEnabled = true;
-            SerializableObject.LogLevel = tmpLvL;
+            SerializableObject.LogLevel = oldLevel;
         }
     }
 }

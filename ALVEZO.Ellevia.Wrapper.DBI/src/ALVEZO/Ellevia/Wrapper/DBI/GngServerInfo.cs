@@ -668,10 +668,8 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 		{
 			// UUID.FromNativeGuid yields a System.Guid, a value type, so the field holds its own
 			// copy.
-			Guid guid4 = UUID.FromNativeGuid(initNativeServerInfo->DatabaseGUID);
-			this._DatabaseGUID = guid4;
-			Guid guid = UUID.FromNativeGuid(initNativeServerInfo->ServerGUID);
-			this._ServerGUID = guid;
+			this._DatabaseGUID = UUID.FromNativeGuid(initNativeServerInfo->DatabaseGUID);
+			this._ServerGUID = UUID.FromNativeGuid(initNativeServerInfo->ServerGUID);
 			// A nonzero native value becomes true. For example, 2 and 255 both read as true, and
 			// only 0 reads as false.
 			this._ExportProhibited = (initNativeServerInfo->ExportProhibited != 0);
@@ -708,49 +706,34 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 			this._OSVersionInfo_PlatformId = initNativeServerInfo->OSVersionInfo_PlatformId;
 			// new string(char*) copies characters up to the first null character, so the native
 			// buffer must be null-terminated.
-			string text = new string(initNativeServerInfo->OSVersionInfo_CSDVersion);
-			this._OSVersionInfo_CSDVersion = text;
+			this._OSVersionInfo_CSDVersion = new string(initNativeServerInfo->OSVersionInfo_CSDVersion);
 			this._OSVersionInfo_ServicePackMajor = initNativeServerInfo->OSVersionInfo_ServicePackMajor;
 			this._OSVersionInfo_ServicePackMinor = initNativeServerInfo->OSVersionInfo_ServicePackMinor;
 			this._OSVersionInfo_SuiteMask = initNativeServerInfo->OSVersionInfo_SuiteMask;
 			this._OSVersionInfo_ProductType = initNativeServerInfo->OSVersionInfo_ProductType;
 			// Each part is kept in a local, so the same value feeds both its field and the
 			// formatted string below.
-			ushort uShort = initNativeServerInfo->FileVersionMS_Hi;
-			this._FileVersionMS_Hi = uShort;
-			ushort uShort2 = initNativeServerInfo->FileVersionMS_Lo;
-			this._FileVersionMS_Lo = uShort2;
-			ushort uShort3 = initNativeServerInfo->FileVersionLS_Hi;
-			this._FileVersionLS_Hi = uShort3;
-			ushort uShort4 = initNativeServerInfo->FileVersionLS_Lo;
-			this._FileVersionLS_Lo = uShort4;
-			object[] array = new object[]
-			{
-				uShort,
-				uShort2,
-				uShort3,
-				uShort4
-			};
+			ushort fileVersionMsHi = initNativeServerInfo->FileVersionMS_Hi;
+			this._FileVersionMS_Hi = fileVersionMsHi;
+			ushort fileVersionMsLo = initNativeServerInfo->FileVersionMS_Lo;
+			this._FileVersionMS_Lo = fileVersionMsLo;
+			ushort fileVersionLsHi = initNativeServerInfo->FileVersionLS_Hi;
+			this._FileVersionLS_Hi = fileVersionLsHi;
+			ushort fileVersionLsLo = initNativeServerInfo->FileVersionLS_Lo;
+			this._FileVersionLS_Lo = fileVersionLsLo;
 			// Format adds no padding, so each part prints as a plain number from 0 to 65535.
-			this._FileVersion = string.Format("{0}.{1}.{2}.{3}", array);
-			ushort uShort5 = initNativeServerInfo->ProductVersionMS_Hi;
-			this._ProductVersionMS_Hi = uShort5;
-			ushort uShort6 = initNativeServerInfo->ProductVersionMS_Lo;
-			this._ProductVersionMS_Lo = uShort6;
-			ushort uShort7 = initNativeServerInfo->ProductVersionLS_Hi;
-			this._ProductVersionLS_Hi = uShort7;
-			ushort uShort8 = initNativeServerInfo->ProductVersionLS_Lo;
-			this._ProductVersionLS_Lo = uShort8;
+			this._FileVersion = string.Format("{0}.{1}.{2}.{3}", fileVersionMsHi, fileVersionMsLo, fileVersionLsHi, fileVersionLsLo);
+			ushort productVersionMsHi = initNativeServerInfo->ProductVersionMS_Hi;
+			this._ProductVersionMS_Hi = productVersionMsHi;
+			ushort productVersionMsLo = initNativeServerInfo->ProductVersionMS_Lo;
+			this._ProductVersionMS_Lo = productVersionMsLo;
+			ushort productVersionLsHi = initNativeServerInfo->ProductVersionLS_Hi;
+			this._ProductVersionLS_Hi = productVersionLsHi;
+			ushort productVersionLsLo = initNativeServerInfo->ProductVersionLS_Lo;
+			this._ProductVersionLS_Lo = productVersionLsLo;
 			// Uses the same formatting as FileVersion, with the ProductVersion parts in the same
 			// order.
-			object[] array2 = new object[]
-			{
-				uShort5,
-				uShort6,
-				uShort7,
-				uShort8
-			};
-			this._ProductVersion = string.Format("{0}.{1}.{2}.{3}", array2);
+			this._ProductVersion = string.Format("{0}.{1}.{2}.{3}", productVersionMsHi, productVersionMsLo, productVersionLsHi, productVersionLsLo);
 		}
 	}
 }

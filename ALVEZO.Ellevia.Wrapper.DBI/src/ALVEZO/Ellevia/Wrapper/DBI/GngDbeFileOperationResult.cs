@@ -36,8 +36,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 			this._DatabaseSize = NativeFileOperationResult->DatabaseSize;
 			this._LicencedDbSize = NativeFileOperationResult->LicencedDbSize;
 			this._MaxRecommendedDatabaseSize = NativeFileOperationResult->MaxRecommendedDatabaseSize;
-			Guid guid = UUID.FromNativeGuid(NativeFileOperationResult->ActiveDatabase);
-			this._ActiveDatabase = guid;
+			this._ActiveDatabase = UUID.FromNativeGuid(NativeFileOperationResult->ActiveDatabase);
 		}
 
 		public GngDbeFileOperationResult()

@@ -72,8 +72,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 			this._DriveSize = initNativeVolumeInfo->DriveSize;
 			this._DriveFree = initNativeVolumeInfo->DriveFree;
 			this._DatabaseFileSize = initNativeVolumeInfo->DatabaseFileSize;
-			Guid guid2 = UUID.FromNativeGuid(initNativeVolumeInfo->DatabaseSerialNo);
-			this._DatabaseSerialNo = guid2;
+			this._DatabaseSerialNo = UUID.FromNativeGuid(initNativeVolumeInfo->DatabaseSerialNo);
 			// Any nonzero native value gives true.
 			this._IsSystemVolume = (initNativeVolumeInfo->IsSystemVolume != 0);
 			this._VolumeSerialNumber = (uint)initNativeVolumeInfo->VolumeSerialNumber;
@@ -81,12 +80,9 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 			this._FileSystemFlags = (uint)initNativeVolumeInfo->FileSystemFlags;
 			// new string(char*) copies up to the first null character, so each native buffer must
 			// be null-terminated.
-			string text = new string(initNativeVolumeInfo->FileSystemName);
-			this._FileSystemName = text;
-			string text2 = new string(initNativeVolumeInfo->VolumeName);
-			this._VolumeName = text2;
-			string text3 = new string(initNativeVolumeInfo->VolumeMountPoints);
-			this._VolumeMountPoints = text3;
+			this._FileSystemName = new string(initNativeVolumeInfo->FileSystemName);
+			this._VolumeName = new string(initNativeVolumeInfo->VolumeName);
+			this._VolumeMountPoints = new string(initNativeVolumeInfo->VolumeMountPoints);
 			this._VolumeLabel = string.Empty;
 		}
 		public uint DriveType

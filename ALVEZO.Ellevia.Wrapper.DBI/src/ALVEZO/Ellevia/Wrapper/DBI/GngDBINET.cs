@@ -148,8 +148,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 
     public unsafe IntPtr GetNativeMediaDescPointer()
     {
-      IntPtr NativeMediaDescPointer = (System.IntPtr)((void*)m_NativeMediaDesc);
-      return NativeMediaDescPointer;
+      return (System.IntPtr)m_NativeMediaDesc;
     }
 
     #endregion
@@ -230,8 +229,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
       this.m_NativeMediaHdr = initNativeMediaHdr;
       this._SubClass = *((Byte*)initNativeMediaHdr + 9);
-      System.IntPtr NativeMediaHdrHandle = (System.IntPtr)((void*)initNativeMediaHdr);
-      this._NativeMediaHdrHandle = NativeMediaHdrHandle;
+      this._NativeMediaHdrHandle = (System.IntPtr)initNativeMediaHdr;
     }
 
     #endregion
@@ -243,7 +241,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     }
     internal unsafe global::Gng.TMediaHdr* ToNative()
     {
-      return ((global::Gng.TMediaHdr*)((System.IntPtr)this._NativeMediaHdrHandle).ToPointer());
+      return ((global::Gng.TMediaHdr*)this._NativeMediaHdrHandle.ToPointer());
     }
 
     #endregion
@@ -398,9 +396,9 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
       this._VideoHdr = null;
       this._VideoHdrMpeg = null;
       this._AudioHdr = null;
-      global::Gng.TMediaHdr* MediaHdr2 = (global::Gng.TMediaHdr*)MediaHdr.ToPointer();
-      void* MediaSubHdr2 = (void*)MediaSubHdr.ToPointer();
-      Byte mediaClass = *((Byte*)MediaHdr2 + 8);
+      global::Gng.TMediaHdr* nativeMediaHdr = (global::Gng.TMediaHdr*)MediaHdr.ToPointer();
+      void* nativeMediaSubHdr = MediaSubHdr.ToPointer();
+      Byte mediaClass = *((Byte*)nativeMediaHdr + 8);
       switch (mediaClass)
       {
         case 0:
@@ -416,45 +414,45 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
           this._isAudioHdr = true;
           break;
       }
-      Byte mediaSubClass = *((Byte*)MediaHdr2 + 9);
-      Boolean flag;
+      Byte mediaSubClass = *((Byte*)nativeMediaHdr + 9);
+      Boolean isExtendedVideoHdr;
       switch (mediaSubClass)
       {
         case 4:
         case 9:
         case 11:
-          flag = true;
+          isExtendedVideoHdr = true;
           break;
         default:
-          flag = false;
+          isExtendedVideoHdr = false;
           break;
       }
-      if (!flag)
+      if (!isExtendedVideoHdr)
       {
         switch (mediaSubClass)
         {
           case 7:
           case 8:
           case 10:
-            flag = true;
+            isExtendedVideoHdr = true;
             break;
         }
       }
-      this._isExtendedVideoHdr = flag;
+      this._isExtendedVideoHdr = isExtendedVideoHdr;
       if (this._isVideoHdr)
       {
-        GngVideoHdr GngVideoHdr = new GngVideoHdr((global::Gng.TVideoHdr*)MediaSubHdr2);
-        this._VideoHdr = GngVideoHdr;
+        GngVideoHdr videoHdr = new GngVideoHdr((global::Gng.TVideoHdr*)nativeMediaSubHdr);
+        this._VideoHdr = videoHdr;
         if (this._isExtendedVideoHdr)
         {
-          this._VideoHdrMpeg = new GngVideoHdrMpeg(GngVideoHdr, (global::Gng.TVideoHdrMpeg*)MediaSubHdr2);
+          this._VideoHdrMpeg = new GngVideoHdrMpeg(videoHdr, (global::Gng.TVideoHdrMpeg*)nativeMediaSubHdr);
         }
       }
       else
       {
         if (this._isAudioHdr)
         {
-          this._AudioHdr = new GngAudioHdr((global::Gng.TAudioHdr*)MediaSubHdr2);
+          this._AudioHdr = new GngAudioHdr((global::Gng.TAudioHdr*)nativeMediaSubHdr);
         }
       }
     }
@@ -467,18 +465,15 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
       if (this._isAudioHdr)
       {
-        GngAudioHdr GngAudioHdr = this._AudioHdr;
-        *((void**)nativeMediaSubHdr) = GngAudioHdr.GetNativeAudioHdrHandle();
+        *((void**)nativeMediaSubHdr) = this._AudioHdr.GetNativeAudioHdrHandle();
       }
       else if (this._isVideoHdr)
       {
-        GngVideoHdr GngVideoHdr = this._VideoHdr;
-        *((void**)nativeMediaSubHdr) = GngVideoHdr.GetNativeVideoHdrHandle();
+        *((void**)nativeMediaSubHdr) = this._VideoHdr.GetNativeVideoHdrHandle();
       }
       else if (this._isExtendedVideoHdr)
       {
-        GngVideoHdrMpeg GngVideoHdrMpeg = this._VideoHdrMpeg;
-        *((void**)nativeMediaSubHdr) = GngVideoHdrMpeg.GetNativeVideoHdrMpegHandle();
+        *((void**)nativeMediaSubHdr) = this._VideoHdrMpeg.GetNativeVideoHdrMpegHandle();
       }
       return nativeMediaSubHdr;
     }
@@ -724,8 +719,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
       get
       {
-        IntPtr NativePointer = (System.IntPtr)((void*)m_NativeVideoHdr);
-        return NativePointer;
+        return (System.IntPtr)m_NativeVideoHdr;
       }
     }
     #endregion
@@ -792,9 +786,9 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
       this.disposed = false;
     }
-    internal unsafe GngVideoHdrMpeg(GngVideoHdr GngVideoHdr, global::Gng.TVideoHdrMpeg* initNativeVideoHdrMpeg)
+    internal unsafe GngVideoHdrMpeg(GngVideoHdr videoHdr, global::Gng.TVideoHdrMpeg* initNativeVideoHdrMpeg)
     {
-      this._videoHdr = GngVideoHdr;
+      this._videoHdr = videoHdr;
       this.m_NativeVideoHdrMpeg = initNativeVideoHdrMpeg;
     }
 
@@ -848,8 +842,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
       get
       {
-        IntPtr NativePointer = (System.IntPtr)((void*)m_NativeVideoHdrMpeg);
-        return NativePointer;
+        return (System.IntPtr)m_NativeVideoHdrMpeg;
       }
     }
     #endregion
@@ -910,8 +903,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     internal unsafe GngAudioHdr(global::Gng.TAudioHdr* initNativeAudioHdr)
     {
       this.m_NativeAudioHdr = initNativeAudioHdr;
-      GngCombinedAudioLevel GngCombinedAudioLevel = new GngCombinedAudioLevel((global::Gng.TCombinedAudioLevel*)((Byte*)initNativeAudioHdr + 28));
-      this._Audio = GngCombinedAudioLevel;
+      this._Audio = new GngCombinedAudioLevel((global::Gng.TCombinedAudioLevel*)((Byte*)initNativeAudioHdr + 28));
     }
 
     #endregion
@@ -993,8 +985,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     {
       get
       {
-        IntPtr NativePointer = (System.IntPtr)((void*)m_NativeAudioHdr);
-        return NativePointer;
+        return (System.IntPtr)m_NativeAudioHdr;
       }
     }
     #endregion
@@ -1055,8 +1046,7 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
     internal unsafe GngCombinedAudioLevel(global::Gng.TCombinedAudioLevel* initNativeCombinedAudioLevel)
     {
       this.m_NativeCombinedAudioLevel = initNativeCombinedAudioLevel;
-      GngAudioLevel GngAudioLevel = new GngAudioLevel((global::Gng.TAudioLevel*)initNativeCombinedAudioLevel);
-      this._Level = GngAudioLevel;
+      this._Level = new GngAudioLevel((global::Gng.TAudioLevel*)initNativeCombinedAudioLevel);
     }
 
     #endregion

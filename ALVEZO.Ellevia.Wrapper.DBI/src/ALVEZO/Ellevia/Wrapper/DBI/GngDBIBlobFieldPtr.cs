@@ -44,11 +44,11 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 		/// Size is narrowed to int, so values above int.MaxValue wrap. The IntPtr.Zero set by the
 		/// constructor is written as a null pointer.
 		/// </summary>
-		internal unsafe TDBIBlobFieldPtr* ToNative(TDBIBlobFieldPtr* e)
+		internal unsafe TDBIBlobFieldPtr* ToNative(TDBIBlobFieldPtr* nativeBlobField)
 		{
-			e->Data = this._Data.ToPointer();
-			e->Size = (int)this._Size;
-			return e;
+			nativeBlobField->Data = this._Data.ToPointer();
+			nativeBlobField->Size = (int)this._Size;
+			return nativeBlobField;
 		}
 		[HandleProcessCorruptedStateExceptions]
 		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

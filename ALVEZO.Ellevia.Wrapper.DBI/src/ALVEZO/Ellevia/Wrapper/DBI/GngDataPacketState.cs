@@ -22,14 +22,14 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 		/// FetchState is written as its int enum value, and the direction flag is written as a
 		/// bool. The method returns the pointer it received, so the call can be used inline.
 		/// </summary>
-		internal unsafe TDataPacketState* ToNative(TDataPacketState* e)
+		internal unsafe TDataPacketState* ToNative(TDataPacketState* nativePacketState)
 		{
-			e->FetchState = (int)this._FetchState;
-			e->RecordCount = this._RecordCount;
-			e->FieldCount = this._FieldCount;
-			e->StepWidth = this._StepWidth;
-			e->FetchDirectionBackwards = this._FetchDirectionBackwards;
-			return e;
+			nativePacketState->FetchState = (int)this._FetchState;
+			nativePacketState->RecordCount = this._RecordCount;
+			nativePacketState->FieldCount = this._FieldCount;
+			nativePacketState->StepWidth = this._StepWidth;
+			nativePacketState->FetchDirectionBackwards = this._FetchDirectionBackwards;
+			return nativePacketState;
 		}
 
 		private void InternalManagedDispose()

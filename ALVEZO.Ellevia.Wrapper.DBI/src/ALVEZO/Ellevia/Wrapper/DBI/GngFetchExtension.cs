@@ -33,17 +33,17 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 		/// settings reach the native struct changed. The method returns the pointer it was given,
 		/// so the call can be used inline.
 		/// </summary>
-		internal unsafe TGngFetchExtension* ToNative(TGngFetchExtension* e)
+		internal unsafe TGngFetchExtension* ToNative(TGngFetchExtension* nativeFetchExtension)
 		{
-			e->Size = (int)this._Size;
-			e->MaxRecordCount = (uint)this._MaxRecordCount;
-			e->MaxTransferSize = (uint)this._MaxTransferSize;
-			e->MaxTransferTimeout = (uint)this._MaxTransferTimeout;
-			e->MinRecordCount = (uint)this._MinRecordCount;
-			e->MinTransferSize = (uint)this._MinTransferSize;
-			e->MinTransferTimeout = (uint)this._MinTransferTimeout;
-			e->StepWidth = (uint)this._StepWidth;
-			return e;
+			nativeFetchExtension->Size = (int)this._Size;
+			nativeFetchExtension->MaxRecordCount = (uint)this._MaxRecordCount;
+			nativeFetchExtension->MaxTransferSize = (uint)this._MaxTransferSize;
+			nativeFetchExtension->MaxTransferTimeout = (uint)this._MaxTransferTimeout;
+			nativeFetchExtension->MinRecordCount = (uint)this._MinRecordCount;
+			nativeFetchExtension->MinTransferSize = (uint)this._MinTransferSize;
+			nativeFetchExtension->MinTransferTimeout = (uint)this._MinTransferTimeout;
+			nativeFetchExtension->StepWidth = (uint)this._StepWidth;
+			return nativeFetchExtension;
 		}
 
 		public GngFetchExtension()

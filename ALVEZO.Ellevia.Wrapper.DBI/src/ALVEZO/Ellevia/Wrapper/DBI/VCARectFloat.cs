@@ -29,13 +29,13 @@ namespace ALVEZO.Ellevia.Wrapper.DBI
 			this.Right = InitValueForAll;
 			this.Bottom = InitValueForAll;
 		}
-		internal unsafe TVCARectFloat* ToNative(TVCARectFloat* e)
+		internal unsafe TVCARectFloat* ToNative(TVCARectFloat* nativeRect)
 		{
-			e->Left = this.Left;
-			e->Top = this.Top;
-			e->Right = this.Right;
-			e->Bottom = this.Bottom;
-			return e;
+			nativeRect->Left = this.Left;
+			nativeRect->Top = this.Top;
+			nativeRect->Right = this.Right;
+			nativeRect->Bottom = this.Bottom;
+			return nativeRect;
 		}
 	}
 }

@@ -43,7 +43,7 @@ namespace Logistream.Integration.MobileCam
         public DateTime Gmt0Time { get; protected set; }
         public TimeSpan GmtOffset { get; protected set; }
         public MediaPacketType PacketType { get; protected set; }
-        public bool IsH264СonfigFrame { get; protected set; }
+        public bool IsH264ConfigFrame { get; protected set; }
         public bool IsKeyFrame { get; protected set; }
         public DateTime GetLocalTime()
         {
@@ -62,20 +62,20 @@ namespace Logistream.Integration.MobileCam
             H264ConfigFrame.Clear();
             PhotoEventFrame.Clear();
 
-            byte[] array = _buffer.GetRange(0, 4).ToArray();
-            Array.Reverse(array);
-            Length = BitConverter.ToUInt32(array, 0);
+            byte[] fieldBytes = _buffer.GetRange(0, 4).ToArray();
+            Array.Reverse(fieldBytes);
+            Length = BitConverter.ToUInt32(fieldBytes, 0);
             if (Length < 17 || Length > (uint)buffer.Length)
             {
                 throw new ArgumentException("Media packet length does not match the buffer size.", nameof(buffer));
             }
-            array = _buffer.GetRange(4, 4).ToArray();
-            Array.Reverse(array);
-            Number = BitConverter.ToUInt32(array, 0);
-            array = _buffer.GetRange(8, 8).ToArray();
-            Array.Reverse(array);
-            long milliseconds = BitConverter.ToInt64(array, 0);
-            Gmt0Time = (new DateTime(1970, 1, 1, 0, 0, 0)).AddMilliseconds(milliseconds / 1000d);
+            fieldBytes = _buffer.GetRange(4, 4).ToArray();
+            Array.Reverse(fieldBytes);
+            Number = BitConverter.ToUInt32(fieldBytes, 0);
+            fieldBytes = _buffer.GetRange(8, 8).ToArray();
+            Array.Reverse(fieldBytes);
+            long microseconds = BitConverter.ToInt64(fieldBytes, 0);
+            Gmt0Time = (new DateTime(1970, 1, 1, 0, 0, 0)).AddMilliseconds(microseconds / 1000d);
             GmtOffset = TimeSpan.FromMilliseconds(gmtOffsetMs);
             TimeSpan timeSpan = Gmt0Time.Subtract(new DateTime(1970, 1, 1, 0, 0, 0));
             byte[] bytes = BitConverter.GetBytes((long)timeSpan.TotalMilliseconds * 1000);
@@ -91,13 +91,13 @@ namespace Logistream.Integration.MobileCam
 
             List<byte> frameTypeBytes = _buffer.GetRange(16, 1);
             PacketType = (MediaPacketType)(frameTypeBytes[0] & 15);
-            IsH264СonfigFrame = (frameTypeBytes[0] & 16) == 16;
+            IsH264ConfigFrame = (frameTypeBytes[0] & 16) == 16;
             IsKeyFrame = (frameTypeBytes[0] & 32) == 32;
             _frameBodyBuffer.AddRange(_buffer.GetRange(17, (int)Length - 17));
             switch (PacketType)
             {
                 case MediaPacketType.H264:
-                    if (IsH264СonfigFrame)
+                    if (IsH264ConfigFrame)
                     {
                         H264ConfigFrame.ParseBuffer(_frameBodyBuffer.ToArray());
                     }
@@ -107,7 +107,7 @@ namespace Logistream.Integration.MobileCam
                 case MediaPacketType.Event:
                 case MediaPacketType.Scan:
                 case MediaPacketType.Nfc:
-                    if (IsH264СonfigFrame)
+                    if (IsH264ConfigFrame)
                     {
                         PhotoEventFrame.ParseBuffer(_frameBodyBuffer.ToArray());
                     }

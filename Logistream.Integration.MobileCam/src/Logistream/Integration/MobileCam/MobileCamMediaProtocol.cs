@@ -441,7 +441,7 @@ namespace Logistream.Integration.MobileCam {
                                 endpointData.MediaProtocolEndpointData.VideoFrameRateInternal++;
                                 endpointData.MediaProtocolEndpointData.VideoCodec = mediaPacket.PacketType;
 
-                                if (mediaPacket.IsH264СonfigFrame) {
+                                if (mediaPacket.IsH264ConfigFrame) {
                                     endpointData.MediaProtocolEndpointData.H264ConfigFrame = new MediaPacket(packetBuffer, endpointData.GmtOffsetMs);
                                     frame = new H264ConfigFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.H264ConfigFrame.Pps.ToList().AsReadOnly(), mediaPacket.H264ConfigFrame.Sps.ToList().AsReadOnly());
                                 } else {
@@ -471,7 +471,7 @@ namespace Logistream.Integration.MobileCam {
                             case MediaPacketType.Event:
                                 try {
                                     string eventBody;
-                                    if (mediaPacket.IsH264СonfigFrame) {
+                                    if (mediaPacket.IsH264ConfigFrame) {
                                         eventBody = Encoding.UTF8.GetString(mediaPacket.PhotoEventFrame.EventBody);
                                     } else {
                                         eventBody = Encoding.UTF8.GetString(mediaPacket.FrameBody);
@@ -521,7 +521,7 @@ namespace Logistream.Integration.MobileCam {
                                                 break;
                                         }
 
-                                        if (mediaPacket.IsH264СonfigFrame) {
+                                        if (mediaPacket.IsH264ConfigFrame) {
                                             frame = new EventFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.PhotoEventFrame.PhotoBody.ToList().AsReadOnly(), myEvent.type, myEvent.name, answer);
                                         } else {
                                             frame = new EventFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, myEvent.type, myEvent.name, answer);
@@ -547,7 +547,7 @@ namespace Logistream.Integration.MobileCam {
                                     var scanVertical = float.Epsilon;
                                     var scanBearing = float.Epsilon;
                                     var scanSpeed = float.Epsilon;
-                                    if (mediaPacket.IsH264СonfigFrame) {
+                                    if (mediaPacket.IsH264ConfigFrame) {
                                         var scanBytes = new List<byte>(mediaPacket.FrameBody);
 
                                         var photoLenBytes = scanBytes.GetRange(0, 4).ToArray();
@@ -624,7 +624,7 @@ namespace Logistream.Integration.MobileCam {
                                     var scanVertical = float.Epsilon;
                                     var scanBearing = float.Epsilon;
                                     var scanSpeed = float.Epsilon;
-                                    if (mediaPacket.IsH264СonfigFrame) {
+                                    if (mediaPacket.IsH264ConfigFrame) {
                                         var scanBytes = new List<byte>(mediaPacket.FrameBody);
 
                                         var photoLenBytes = scanBytes.GetRange(0, 4).ToArray();

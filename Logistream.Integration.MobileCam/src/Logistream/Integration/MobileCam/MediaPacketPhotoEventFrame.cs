@@ -31,9 +31,9 @@ namespace Logistream.Integration.MobileCam
             {
                 throw new ArgumentException("Photo event frame is too short.", nameof(buffer));
             }
-            byte[] xx = eventAndPhotoFrameBuffer.GetRange(position, 4).ToArray();
-            Array.Reverse(xx);
-            uint eventLength = BitConverter.ToUInt32(xx, 0);
+            byte[] lengthBytes = eventAndPhotoFrameBuffer.GetRange(position, 4).ToArray();
+            Array.Reverse(lengthBytes);
+            uint eventLength = BitConverter.ToUInt32(lengthBytes, 0);
             position += 4;
             if (eventLength > (uint)(eventAndPhotoFrameBuffer.Count - position))
             {
@@ -45,9 +45,9 @@ namespace Logistream.Integration.MobileCam
             {
                 throw new ArgumentException("Photo event frame is too short.", nameof(buffer));
             }
-            xx = eventAndPhotoFrameBuffer.GetRange(position, 4).ToArray();
-            Array.Reverse(xx);
-            uint photoLength = BitConverter.ToUInt32(xx, 0);
+            lengthBytes = eventAndPhotoFrameBuffer.GetRange(position, 4).ToArray();
+            Array.Reverse(lengthBytes);
+            uint photoLength = BitConverter.ToUInt32(lengthBytes, 0);
             position += 4;
             if (photoLength > (uint)(eventAndPhotoFrameBuffer.Count - position))
             {

@@ -24,13 +24,13 @@ namespace Logistream.Integration.MobileCam {
     /// </summary>
     /// <seealso cref="T:Logistream.Integration.MobileCam.MobileCamProtocol" />
     internal class MobileCamMediaProtocol : MobileCamProtocol {
-        private readonly CancellationTokenSource _sndThreadCancellationTokenSource = new CancellationTokenSource();
-        private readonly EventWaitHandle _sndThreadFinishedWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset);
+        private readonly CancellationTokenSource _statisticUpdateThreadCancellationTokenSource = new CancellationTokenSource();
+        private readonly EventWaitHandle _statisticUpdateThreadFinishedWaitHandle = new EventWaitHandle(false, EventResetMode.ManualReset);
 
         /// <summary>
-        /// The snd thread
+        /// The statistic update thread
         /// </summary>
-        private readonly Thread _sndThread;
+        private readonly Thread _statisticUpdateThread;
 
         /// <summary>
         /// The connect process endpoints
@@ -70,10 +70,10 @@ namespace Logistream.Integration.MobileCam {
         /// <param name="serverCertificate">The server certificate.</param>
         public MobileCamMediaProtocol(MobileCamIntegrationServer mobileCamIntegration, X509Certificate serverCertificate)
             : base(mobileCamIntegration, "SmartphoneConnect media server", new MobileCamTcpProtocolServer(serverCertificate)) {
-            var currentModule = AppDomain.CurrentDomain.BaseDirectory;
+            var baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
-            if (currentModule != null) {
-                this._rawFramesDataPath = Path.Combine(currentModule, @"RawFrames") + Path.DirectorySeparatorChar;
+            if (baseDirectory != null) {
+                this._rawFramesDataPath = Path.Combine(baseDirectory, @"RawFrames") + Path.DirectorySeparatorChar;
             }
 
             this.Port = "8081";
@@ -81,10 +81,10 @@ namespace Logistream.Integration.MobileCam {
             this.ConnectedEvent += this.MobileCamMediaProtocol_ConnectedEvent;
             this.DisconnectedEvent += this.MobileCamMediaProtocol_DisconnectedEvent;
 
-            this._sndThread = new Thread(this.StatisticUpdateThread) {
+            this._statisticUpdateThread = new Thread(this.StatisticUpdateThread) {
                 Name = nameof(MobileCamMediaProtocol) + "_" + nameof(this.StatisticUpdateThread)
             };
-            this._sndThread.Start(this._sndThreadCancellationTokenSource.Token);
+            this._statisticUpdateThread.Start(this._statisticUpdateThreadCancellationTokenSource.Token);
 
             this.PollFailLimit = 3;
             this.PollWaitTimeoutMs = 1000;
@@ -217,10 +217,10 @@ namespace Logistream.Integration.MobileCam {
                             continue;
                         }
 
-                        var sendData1 = BitConverter.GetBytes(endpoint.MediaProtocolEndpointData.LastFrameNum);
-                        Array.Reverse(sendData1);
+                        var lastFrameNumBytes = BitConverter.GetBytes(endpoint.MediaProtocolEndpointData.LastFrameNum);
+                        Array.Reverse(lastFrameNumBytes);
 
-                        this.SendData(sendData1, connectProcessEndpoint.LocalEndpoint, connectProcessEndpoint.RemoteEndpoint);
+                        this.SendData(lastFrameNumBytes, connectProcessEndpoint.LocalEndpoint, connectProcessEndpoint.RemoteEndpoint);
                     }
 
                     Thread.Sleep(500);
@@ -243,10 +243,10 @@ namespace Logistream.Integration.MobileCam {
 
                         var endpointData = endpoint.MediaProtocolEndpointData;
 
-                        var sendData2 = BitConverter.GetBytes(endpointData.LastFrameNum);
-                        Array.Reverse(sendData2);
+                        var lastFrameNumBytes = BitConverter.GetBytes(endpointData.LastFrameNum);
+                        Array.Reverse(lastFrameNumBytes);
 
-                        this.SendData(sendData2, connectProcessEndpoint.LocalEndpoint, connectProcessEndpoint.RemoteEndpoint);
+                        this.SendData(lastFrameNumBytes, connectProcessEndpoint.LocalEndpoint, connectProcessEndpoint.RemoteEndpoint);
 
                         endpointData.VideoFrameRate = endpointData.VideoFrameRateInternal;
                         endpointData.VideoFrameRateInternal = 0;
@@ -263,7 +263,7 @@ namespace Logistream.Integration.MobileCam {
                 }
             }
 
-            this._sndThreadFinishedWaitHandle.Set();
+            this._statisticUpdateThreadFinishedWaitHandle.Set();
         }
 
         /// <summary>
@@ -497,15 +497,15 @@ namespace Logistream.Integration.MobileCam {
                                     }
 
                                     this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} Message: Id: {commandEvent.id} Comment: {commandEvent.comment} Choise: {commandEvent.choice}");
-                                    var gmt0Time = mediaPacket.GetLocalTime();
+                                    var localTime = mediaPacket.GetLocalTime();
 
-                                    var myEvent = this.FindEvent(accountData.Menu.list, commandEvent.id);
+                                    var menuEvent = this.FindEvent(accountData.Menu.list, commandEvent.id);
 
-                                    if (myEvent != null) {
+                                    if (menuEvent != null) {
                                         var answer = string.Empty;
-                                        switch (myEvent.type) {
+                                        switch (menuEvent.type) {
                                             case "choice":
-                                                var eventChoice = (EventChoice)myEvent;
+                                                var eventChoice = (EventChoice)menuEvent;
                                                 if (commandEvent.choice >= eventChoice.choice.Count) {
                                                     break;
                                                 }
@@ -522,12 +522,12 @@ namespace Logistream.Integration.MobileCam {
                                         }
 
                                         if (mediaPacket.IsH264ConfigFrame) {
-                                            frame = new EventFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.PhotoEventFrame.PhotoBody.ToList().AsReadOnly(), myEvent.type, myEvent.name, answer);
+                                            frame = new EventFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.PhotoEventFrame.PhotoBody.ToList().AsReadOnly(), menuEvent.type, menuEvent.name, answer);
                                         } else {
-                                            frame = new EventFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, myEvent.type, myEvent.name, answer);
+                                            frame = new EventFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, menuEvent.type, menuEvent.name, answer);
                                         }
 
-                                        this.OnEventEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, myEvent.name, myEvent.type, answer, commandDt, commandLongitude, commandLatitude, commandAltitude, commandVertical, commandBearing, commandSpeed);
+                                        this.OnEventEvent(localTime, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, menuEvent.name, menuEvent.type, answer, commandDt, commandLongitude, commandLatitude, commandAltitude, commandVertical, commandBearing, commandSpeed);
                                     }
                                 } catch (Exception ex) {
                                     Console.WriteLine(ex);
@@ -538,7 +538,7 @@ namespace Logistream.Integration.MobileCam {
 
                             case MediaPacketType.Scan:
                                 try {
-                                    var gmt0Time = mediaPacket.GetLocalTime();
+                                    var localTime = mediaPacket.GetLocalTime();
 
                                     DateTime scanDt = DateTime.MinValue;
                                     var scanLatitude = float.Epsilon;
@@ -550,11 +550,11 @@ namespace Logistream.Integration.MobileCam {
                                     if (mediaPacket.IsH264ConfigFrame) {
                                         var scanBytes = new List<byte>(mediaPacket.FrameBody);
 
-                                        var photoLenBytes = scanBytes.GetRange(0, 4).ToArray();
-                                        Array.Reverse(photoLenBytes);
-                                        var photoBytesLen = BitConverter.ToUInt32(photoLenBytes, 0);
+                                        var jsonLengthBytes = scanBytes.GetRange(0, 4).ToArray();
+                                        Array.Reverse(jsonLengthBytes);
+                                        var jsonLength = BitConverter.ToUInt32(jsonLengthBytes, 0);
 
-                                        var commandScan = JsonConvert.DeserializeObject<CommandScan>(Encoding.UTF8.GetString(scanBytes.GetRange(4, (int)photoBytesLen).ToArray()));
+                                        var commandScan = JsonConvert.DeserializeObject<CommandScan>(Encoding.UTF8.GetString(scanBytes.GetRange(4, (int)jsonLength).ToArray()));
                                         if (commandScan?.location != null) {
                                             DateTime.TryParse(commandScan?.location.time, out scanDt);
                                             scanLongitude = commandScan.location.longitude;
@@ -569,7 +569,7 @@ namespace Logistream.Integration.MobileCam {
                                             this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} Scan: {commandScan.parsed}");
 
                                             frame = new ScanFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.PhotoEventFrame.PhotoBody.ToList().AsReadOnly());
-                                            this.OnScannedDataEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.BarQrCode, commandScan.parsed, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
+                                            this.OnScannedDataEvent(localTime, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.BarQrCode, commandScan.parsed, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
                                         }
                                     } else {
                                         var commandScan = JsonConvert.DeserializeObject<CommandScan>(Encoding.UTF8.GetString(mediaPacket.FrameBody));
@@ -588,7 +588,7 @@ namespace Logistream.Integration.MobileCam {
                                             this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} Scan: {commandScan.parsed}");
 
                                             frame = new ScanFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId);
-                                            this.OnScannedDataEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.BarQrCode, commandScan.parsed, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
+                                            this.OnScannedDataEvent(localTime, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.BarQrCode, commandScan.parsed, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
                                         }
                                     }
                                 } catch (Exception ex) {
@@ -600,11 +600,11 @@ namespace Logistream.Integration.MobileCam {
 
                             case MediaPacketType.Location:
                                 try {
-                                    var gmt0Time = mediaPacket.GetLocalTime();
+                                    var localTime = mediaPacket.GetLocalTime();
                                     var location = JsonConvert.DeserializeObject<Json.Location>(Encoding.UTF8.GetString(mediaPacket.FrameBody));
                                     if (location != null) {
                                         DateTime.TryParse(location?.time, out DateTime locationDt);
-                                        this.OnLocationEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, locationDt, location.longitude, location.latitude, location.altitude, location.vertical, location.bearing, location.speed);
+                                        this.OnLocationEvent(localTime, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, locationDt, location.longitude, location.latitude, location.altitude, location.vertical, location.bearing, location.speed);
                                     }
                                 } catch (Exception ex) {
                                     Console.WriteLine(ex);
@@ -615,7 +615,7 @@ namespace Logistream.Integration.MobileCam {
 
                             case MediaPacketType.Nfc:
                                 try {
-                                    var gmt0Time = mediaPacket.GetLocalTime();
+                                    var localTime = mediaPacket.GetLocalTime();
 
                                     DateTime scanDt = DateTime.MinValue;
                                     var scanLatitude = float.Epsilon;
@@ -627,11 +627,11 @@ namespace Logistream.Integration.MobileCam {
                                     if (mediaPacket.IsH264ConfigFrame) {
                                         var scanBytes = new List<byte>(mediaPacket.FrameBody);
 
-                                        var photoLenBytes = scanBytes.GetRange(0, 4).ToArray();
-                                        Array.Reverse(photoLenBytes);
-                                        var photoBytesLen = BitConverter.ToUInt32(photoLenBytes, 0);
+                                        var jsonLengthBytes = scanBytes.GetRange(0, 4).ToArray();
+                                        Array.Reverse(jsonLengthBytes);
+                                        var jsonLength = BitConverter.ToUInt32(jsonLengthBytes, 0);
 
-                                        var commandNfc = JsonConvert.DeserializeObject<CommandNfc>(Encoding.UTF8.GetString(scanBytes.GetRange(4, (int)photoBytesLen).ToArray()));
+                                        var commandNfc = JsonConvert.DeserializeObject<CommandNfc>(Encoding.UTF8.GetString(scanBytes.GetRange(4, (int)jsonLength).ToArray()));
                                         if (commandNfc?.location != null) {
                                             DateTime.TryParse(commandNfc?.location.time, out scanDt);
                                             scanLongitude = commandNfc.location.longitude;
@@ -646,7 +646,7 @@ namespace Logistream.Integration.MobileCam {
                                             this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} NFC: {commandNfc.nfc_id}");
 
                                             frame = new ScanFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId, mediaPacket.PhotoEventFrame.PhotoBody.ToList().AsReadOnly());
-                                            this.OnScannedDataEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.Nfc, commandNfc.nfc_id, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
+                                            this.OnScannedDataEvent(localTime, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.Nfc, commandNfc.nfc_id, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
                                         }
                                     } else {
                                         var commandNfc = JsonConvert.DeserializeObject<CommandNfc>(Encoding.UTF8.GetString(mediaPacket.FrameBody));
@@ -665,7 +665,7 @@ namespace Logistream.Integration.MobileCam {
                                             this.AppendDebugLogMessage($"{this.InstanceName}: {e.RemoteEndPoint} NFC: {commandNfc.nfc_id}");
 
                                             frame = new ScanFrame(mediaPacket.Gmt0Time, mediaPacket.GmtOffset, mediaPacket.Number, endpointData.DeviceId);
-                                            this.OnScannedDataEvent(gmt0Time, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.Nfc, commandNfc.nfc_id, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
+                                            this.OnScannedDataEvent(localTime, string.Empty, accountData.Login, e.RemoteEndPoint, mediaPacket.Number, endpointData.DeviceId, ScannedDataType.Nfc, commandNfc.nfc_id, scanDt, scanLongitude, scanLatitude, scanAltitude, scanVertical, scanBearing, scanSpeed);
                                         }
                                     }
                                 } catch (Exception ex) {
@@ -718,13 +718,13 @@ namespace Logistream.Integration.MobileCam {
             if (disposing) {
                 this.NewFrameEvent = null;
 
-                if (this._sndThread != null && this._sndThread.IsAlive) {
-                    this._sndThreadCancellationTokenSource.Cancel();
-                    this._sndThreadFinishedWaitHandle.WaitOne(-1);
+                if (this._statisticUpdateThread != null && this._statisticUpdateThread.IsAlive) {
+                    this._statisticUpdateThreadCancellationTokenSource.Cancel();
+                    this._statisticUpdateThreadFinishedWaitHandle.WaitOne(-1);
                 }
 
-                this._sndThreadCancellationTokenSource.Dispose();
-                this._sndThreadFinishedWaitHandle?.Dispose();
+                this._statisticUpdateThreadCancellationTokenSource.Dispose();
+                this._statisticUpdateThreadFinishedWaitHandle?.Dispose();
 
                 if (this._pollCheckThread != null && this._pollCheckThread.IsAlive) {
                     this._pollCheckThreadCancellationTokenSource.Cancel();

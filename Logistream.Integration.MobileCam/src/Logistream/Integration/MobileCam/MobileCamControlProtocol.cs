@@ -373,7 +373,7 @@ namespace Logistream.Integration.MobileCam
                 if (_mediaStreamCheckThread != null && _mediaStreamCheckThread.IsAlive)
                 {
                     _cancellationTokenSource.Cancel();
-                    _threadFinishedWaitHandle.WaitOne(-1);
+                    _threadFinishedWaitHandle.WaitOne(Timeout.Infinite);
                 }
 
                 _cancellationTokenSource.Dispose();

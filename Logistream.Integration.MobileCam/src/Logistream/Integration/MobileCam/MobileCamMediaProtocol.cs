@@ -720,7 +720,7 @@ namespace Logistream.Integration.MobileCam {
 
                 if (this._statisticUpdateThread != null && this._statisticUpdateThread.IsAlive) {
                     this._statisticUpdateThreadCancellationTokenSource.Cancel();
-                    this._statisticUpdateThreadFinishedWaitHandle.WaitOne(-1);
+                    this._statisticUpdateThreadFinishedWaitHandle.WaitOne(Timeout.Infinite);
                 }
 
                 this._statisticUpdateThreadCancellationTokenSource.Dispose();
@@ -728,7 +728,7 @@ namespace Logistream.Integration.MobileCam {
 
                 if (this._pollCheckThread != null && this._pollCheckThread.IsAlive) {
                     this._pollCheckThreadCancellationTokenSource.Cancel();
-                    this._pollCheckThreadFinishedWaitHandle.WaitOne(-1);
+                    this._pollCheckThreadFinishedWaitHandle.WaitOne(Timeout.Infinite);
                 }
 
                 this._pollCheckThreadCancellationTokenSource.Dispose();

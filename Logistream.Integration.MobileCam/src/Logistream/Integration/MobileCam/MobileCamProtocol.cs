@@ -21,7 +21,7 @@ namespace Logistream.Integration.MobileCam
 		private readonly MobileCamProtocolServer _server;
 		private string _address = "127.0.0.1";
 		private int _pollFailLimit;
-		private int _pollWaitTimeout;
+		private int _pollWaitTimeoutMs;
 		private string _port = "8080";
 		private readonly Thread _parseReceivedDataThread;
 		private readonly ConcurrentQueue<NetworkDataEventArgs> _receivedDataQueue = new ConcurrentQueue<NetworkDataEventArgs>();
@@ -33,7 +33,7 @@ namespace Logistream.Integration.MobileCam
 			Parent = mobileCamIntegration;
 
 			//Starting service through thread to avoid blocking the connection thread
-			_parseReceivedDataThread = new Thread(SendFrameThreadFunc);
+			_parseReceivedDataThread = new Thread(ParseReceivedDataThreadFunc);
 			_parseReceivedDataThread.Start(_cancellationTokenSource.Token);
 
 			_server = server;
@@ -76,7 +76,7 @@ namespace Logistream.Integration.MobileCam
 			_receivedDataQueue.Enqueue(e);
 		}
 
-		private void SendFrameThreadFunc(object o)
+		private void ParseReceivedDataThreadFunc(object o)
 		{
 			var ct = (CancellationToken)o;
 
@@ -241,13 +241,13 @@ namespace Logistream.Integration.MobileCam
 
 		public int PollWaitTimeoutMs
 		{
-			get => _pollWaitTimeout;
+			get => _pollWaitTimeoutMs;
 			set
 			{
-				if (_pollWaitTimeout == value)
+				if (_pollWaitTimeoutMs == value)
 					return;
 
-				_pollWaitTimeout = value;
+				_pollWaitTimeoutMs = value;
 				_server.SetPollIntervalMs(value);
 				OnPropertyChanged();
 			}

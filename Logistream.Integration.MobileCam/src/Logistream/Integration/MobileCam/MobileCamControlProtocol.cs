@@ -113,9 +113,9 @@ namespace Logistream.Integration.MobileCam
             {
                 foreach (var connectProcessEndpoint in _connectProcessEndpoints.Values)
                 {
-                    var commandString2 = JsonConvert.SerializeObject(new CommandGCore(false));
-                    var data2 = Encoding.UTF8.GetBytes(commandString2);
-                    SendData(data2, (IPEndPoint)connectProcessEndpoint.LocalEndpoint, (IPEndPoint)connectProcessEndpoint.RemoteEndpoint);
+                    var commandGCoreString = JsonConvert.SerializeObject(new CommandGCore(false));
+                    var dataGCore = Encoding.UTF8.GetBytes(commandGCoreString);
+                    SendData(dataGCore, (IPEndPoint)connectProcessEndpoint.LocalEndpoint, (IPEndPoint)connectProcessEndpoint.RemoteEndpoint);
                     SendData(data, localEndPoint: (IPEndPoint)connectProcessEndpoint.LocalEndpoint, remoteEndPoint: (IPEndPoint)connectProcessEndpoint.RemoteEndpoint);
                 }
             }
@@ -196,15 +196,15 @@ namespace Logistream.Integration.MobileCam
         {
             // Get associated random string (has to be done otherwise the other user could send another auth command
             // to other users with their login credentials to cause an user to logout)
-            var connectProcessEndpointString = string.Empty;
+            var randomString = string.Empty;
             lock (_connectProcessEndpointsLockObject)
             {
                 if (_connectProcessEndpoints.ContainsKey(e.RemoteEndPoint))
                 {
-                    connectProcessEndpointString = _connectProcessEndpoints[e.RemoteEndPoint].RandomString;
+                    randomString = _connectProcessEndpoints[e.RemoteEndPoint].RandomString;
                 }
             }
-            if (string.IsNullOrEmpty(connectProcessEndpointString))
+            if (string.IsNullOrEmpty(randomString))
             {
                 // Error
                 if (accountData != null)
@@ -228,7 +228,7 @@ namespace Logistream.Integration.MobileCam
                 SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
                 return;
             }
-            if (!string.Equals(GetStraightHashString(connectProcessEndpointString, account.Password), commandAuth.sign))
+            if (!string.Equals(GetStraightHashString(randomString, account.Password), commandAuth.sign))
             {
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("Incorrect password"));
                 var data = Encoding.UTF8.GetBytes(commandString);
@@ -250,7 +250,7 @@ namespace Logistream.Integration.MobileCam
                 }
             }
 
-            var reverseHashString = GetReverseHashString(connectProcessEndpointString, account.Password);
+            var reverseHashString = GetReverseHashString(randomString, account.Password);
 
             var commandLogin = new CommandLogin(false, account.IsAdmin);
             commandLogin.events = account.Menu != null ? account.Menu : new Menu();

@@ -214,7 +214,7 @@ namespace Logistream.Integration.MobileCam
 
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("internal connection error"));
                 var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
 
@@ -225,14 +225,14 @@ namespace Logistream.Integration.MobileCam
             {
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("User doesn't exist"));
                 var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
             if (!string.Equals(GetStraightHashString(randomString, account.Password), commandAuth.sign))
             {
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("Incorrect password"));
                 var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
             if(account.IsLoggedOn)
@@ -245,7 +245,7 @@ namespace Logistream.Integration.MobileCam
                 {
                     var commandString = JsonConvert.SerializeObject(new CommandLoginError("Already logged on on other device"));
                     var data = Encoding.UTF8.GetBytes(commandString);
-                    SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                    SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                     return;
                 }
             }
@@ -276,7 +276,7 @@ namespace Logistream.Integration.MobileCam
 
             var commandLoginString = JsonConvert.SerializeObject(commandLogin);
             var dataLogin = Encoding.UTF8.GetBytes(commandLoginString);
-            SendData(dataLogin, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+            SendData(dataLogin, e.LocalEndPoint, e.RemoteEndPoint);
 
             var connection = Parent.GetOrAddDevice(commandAuth.username, commandAuth.device_id, e.LocalEndPoint, e.RemoteEndPoint, null, null);
 
@@ -294,7 +294,7 @@ namespace Logistream.Integration.MobileCam
         {
             var commandSetBindString = JsonConvert.SerializeObject(new CommandSetBind(accountData.BarcodeString, endpointData.ControlProtocolEndpointData.Request, false, string.Empty));
             var data = Encoding.UTF8.GetBytes(commandSetBindString);
-            SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+            SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
 
             endpointData.ControlProtocolEndpointData.Request++;
 
@@ -319,7 +319,7 @@ namespace Logistream.Integration.MobileCam
 
             var commandGCoreString = JsonConvert.SerializeObject(new CommandGCore(endpointData.MediaProtocolEndpointData.HasVideoStreamReceiver));
             var dataGCore = Encoding.UTF8.GetBytes(commandGCoreString);
-            SendData(dataGCore, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+            SendData(dataGCore, e.LocalEndPoint, e.RemoteEndPoint);
         }
         private void ProcessError(AccountData accountData, EndpointData endpointData, NetworkDataEventArgs e, string json)
         {

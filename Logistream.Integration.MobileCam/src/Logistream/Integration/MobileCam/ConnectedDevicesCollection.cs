@@ -50,15 +50,15 @@ namespace Logistream.Integration.MobileCam
         {
             lock (_lockObject)
             {
-                foreach (EndpointData option in _internalCollection.AsReadOnly())
+                foreach (EndpointData endpointData in _internalCollection.AsReadOnly())
                 {
-                    if (option.ControlProtocolEndpointData.RemoteIpEndPoint != null && option.ControlProtocolEndpointData.RemoteIpEndPoint.Equals(remoteEndPoint))
+                    if (endpointData.ControlProtocolEndpointData.RemoteIpEndPoint != null && endpointData.ControlProtocolEndpointData.RemoteIpEndPoint.Equals(remoteEndPoint))
                     {
-                        return option;
+                        return endpointData;
                     }
-                    if (option.MediaProtocolEndpointData.RemoteIpEndPoint != null && option.MediaProtocolEndpointData.RemoteIpEndPoint.Equals(remoteEndPoint))
+                    if (endpointData.MediaProtocolEndpointData.RemoteIpEndPoint != null && endpointData.MediaProtocolEndpointData.RemoteIpEndPoint.Equals(remoteEndPoint))
                     {
-                        return option;
+                        return endpointData;
                     }
                 }
                 return null;

@@ -101,7 +101,7 @@ namespace Melbevik.Integration.MobileCam.Alvezo.Managed
         public bool CheckAddressAndPort()
         {
             var ipValid = System.Net.IPAddress.TryParse(MobileCamVideoClient.RemoteTcpAddress, out var _);
-            var portValid = MobileCamVideoClient.RemoteTcpPort >= 0 && MobileCamVideoClient.RemoteTcpPort <= 65535;
+            var portValid = MobileCamVideoClient.RemoteTcpPort >= System.Net.IPEndPoint.MinPort && MobileCamVideoClient.RemoteTcpPort <= System.Net.IPEndPoint.MaxPort;
             return ipValid && portValid;
         }
 

@@ -113,9 +113,9 @@ namespace Logistream.Integration.MobileCam
             {
                 foreach (var connectProcessEndpoint in _connectProcessEndpoints.Values)
                 {
-                    var commandString2 = JsonConvert.SerializeObject(new CommandGCore(false));
-                    var data2 = Encoding.UTF8.GetBytes(commandString2);
-                    SendData(data2, (IPEndPoint)connectProcessEndpoint.LocalEndpoint, (IPEndPoint)connectProcessEndpoint.RemoteEndpoint);
+                    var commandGCoreString = JsonConvert.SerializeObject(new CommandGCore(false));
+                    var dataGCore = Encoding.UTF8.GetBytes(commandGCoreString);
+                    SendData(dataGCore, (IPEndPoint)connectProcessEndpoint.LocalEndpoint, (IPEndPoint)connectProcessEndpoint.RemoteEndpoint);
                     SendData(data, localEndPoint: (IPEndPoint)connectProcessEndpoint.LocalEndpoint, remoteEndPoint: (IPEndPoint)connectProcessEndpoint.RemoteEndpoint);
                 }
             }
@@ -196,15 +196,15 @@ namespace Logistream.Integration.MobileCam
         {
             // Get associated random string (has to be done otherwise the other user could send another auth command
             // to other users with their login credentials to cause an user to logout)
-            var connectProcessEndpointString = string.Empty;
+            var randomString = string.Empty;
             lock (_connectProcessEndpointsLockObject)
             {
                 if (_connectProcessEndpoints.ContainsKey(e.RemoteEndPoint))
                 {
-                    connectProcessEndpointString = _connectProcessEndpoints[e.RemoteEndPoint].RandomString;
+                    randomString = _connectProcessEndpoints[e.RemoteEndPoint].RandomString;
                 }
             }
-            if (string.IsNullOrEmpty(connectProcessEndpointString))
+            if (string.IsNullOrEmpty(randomString))
             {
                 // Error
                 if (accountData != null)
@@ -214,7 +214,7 @@ namespace Logistream.Integration.MobileCam
 
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("internal connection error"));
                 var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
 
@@ -225,14 +225,14 @@ namespace Logistream.Integration.MobileCam
             {
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("User doesn't exist"));
                 var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
-            if (!string.Equals(GetStraightHashString(connectProcessEndpointString, account.Password), commandAuth.sign))
+            if (!string.Equals(GetStraightHashString(randomString, account.Password), commandAuth.sign))
             {
                 var commandString = JsonConvert.SerializeObject(new CommandLoginError("Incorrect password"));
                 var data = Encoding.UTF8.GetBytes(commandString);
-                SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                 return;
             }
             if(account.IsLoggedOn)
@@ -245,12 +245,12 @@ namespace Logistream.Integration.MobileCam
                 {
                     var commandString = JsonConvert.SerializeObject(new CommandLoginError("Already logged on on other device"));
                     var data = Encoding.UTF8.GetBytes(commandString);
-                    SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+                    SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
                     return;
                 }
             }
 
-            var reverseHashString = GetReverseHashString(connectProcessEndpointString, account.Password);
+            var reverseHashString = GetReverseHashString(randomString, account.Password);
 
             var commandLogin = new CommandLogin(false, account.IsAdmin);
             commandLogin.events = account.Menu != null ? account.Menu : new Menu();
@@ -276,7 +276,7 @@ namespace Logistream.Integration.MobileCam
 
             var commandLoginString = JsonConvert.SerializeObject(commandLogin);
             var dataLogin = Encoding.UTF8.GetBytes(commandLoginString);
-            SendData(dataLogin, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+            SendData(dataLogin, e.LocalEndPoint, e.RemoteEndPoint);
 
             var connection = Parent.GetOrAddDevice(commandAuth.username, commandAuth.device_id, e.LocalEndPoint, e.RemoteEndPoint, null, null);
 
@@ -294,7 +294,7 @@ namespace Logistream.Integration.MobileCam
         {
             var commandSetBindString = JsonConvert.SerializeObject(new CommandSetBind(accountData.BarcodeString, endpointData.ControlProtocolEndpointData.Request, false, string.Empty));
             var data = Encoding.UTF8.GetBytes(commandSetBindString);
-            SendData(data, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+            SendData(data, e.LocalEndPoint, e.RemoteEndPoint);
 
             endpointData.ControlProtocolEndpointData.Request++;
 
@@ -319,7 +319,7 @@ namespace Logistream.Integration.MobileCam
 
             var commandGCoreString = JsonConvert.SerializeObject(new CommandGCore(endpointData.MediaProtocolEndpointData.HasVideoStreamReceiver));
             var dataGCore = Encoding.UTF8.GetBytes(commandGCoreString);
-            SendData(dataGCore, (IPEndPoint)e.LocalEndPoint, (IPEndPoint)e.RemoteEndPoint);
+            SendData(dataGCore, e.LocalEndPoint, e.RemoteEndPoint);
         }
         private void ProcessError(AccountData accountData, EndpointData endpointData, NetworkDataEventArgs e, string json)
         {
@@ -373,7 +373,7 @@ namespace Logistream.Integration.MobileCam
                 if (_mediaStreamCheckThread != null && _mediaStreamCheckThread.IsAlive)
                 {
                     _cancellationTokenSource.Cancel();
-                    _threadFinishedWaitHandle.WaitOne(-1);
+                    _threadFinishedWaitHandle.WaitOne(Timeout.Infinite);
                 }
 
                 _cancellationTokenSource.Dispose();

@@ -1,25 +1,25 @@
 using System.Runtime.InteropServices;
 
 internal partial class Module1 {
-    internal unsafe static uint ecw(ElleviaPLC.zz* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(ElleviaPLC.zz* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         return edn(Message, Buffer, 0);
     }
-    internal unsafe static uint ecw(ElleviaPLC.aaa* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(ElleviaPLC.aaa* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         return edo(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(std.zx* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(std.zx* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         return edp(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(std.zy* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(std.zy* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         return edq(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(ElleviaPLC.zz* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(ElleviaPLC.zz* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         return edr(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(ElleviaPLC.aaa* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(ElleviaPLC.aaa* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         return eds(Message, Buffer, 0);
     }
-    internal unsafe static std.eg* ecw(std.eg* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static std.eg* StoreMessage(std.eg* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = edt(Message, Buffer, 0);
@@ -34,7 +34,7 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static std.er* ecw(std.er* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static std.er* StoreMessage(std.er* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = edu(Message, Buffer, 0);
@@ -49,7 +49,7 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static std.eg* ecx(std.eg* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static std.eg* StoreMessageAsPlainText(std.eg* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = edv(Message, Buffer, 0);
@@ -64,7 +64,7 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static std.er* ecx(std.er* Buffer, ElleviaPLC.TElleviaMessage* Message) {
+    internal unsafe static std.er* StoreMessageAsPlainText(std.er* Buffer, ElleviaPLC.TElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = edw(Message, Buffer, 0);
@@ -79,25 +79,25 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** ecy(std.eg* Buffer, ElleviaPLC.TElleviaMessage** Message) {
-        return edx(Buffer, Message);
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBuffer(std.eg* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+        return CreateMessageFromString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** ecy(std.er* Buffer, ElleviaPLC.TElleviaMessage** Message) {
-        return edy(Buffer, Message);
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBuffer(std.er* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+        return CreateMessageFromWString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** ecy(std.eg* Buffer, ElleviaPLC.TElleviaAction** Message) {
-        return edz(Buffer, Message);
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateMessageFromBuffer(std.eg* Buffer, ElleviaPLC.TElleviaAction** Message) {
+        return CreateActionFromString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** ecy(std.er* Buffer, ElleviaPLC.TElleviaAction** Message) {
-        return eea(Buffer, Message);
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateMessageFromBuffer(std.er* Buffer, ElleviaPLC.TElleviaAction** Message) {
+        return CreateActionFromWString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** ecy(std.eg* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
-        return eeb(Buffer, Message);
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMessageFromBuffer(std.eg* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+        return CreateMatchActionFromString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** ecy(std.er* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
-        return eec(Buffer, Message);
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMessageFromBuffer(std.er* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+        return CreateMatchActionFromWString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** ecy(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBuffer(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -105,7 +105,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 0, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** ecy(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBuffer(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -113,7 +113,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 0, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** ecy(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateMessageFromBuffer(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -121,7 +121,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 3, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** ecy(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateMessageFromBuffer(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -129,7 +129,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 3, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** ecy(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMessageFromBuffer(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -137,7 +137,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 4, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** ecy(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMessageFromBuffer(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -145,7 +145,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 4, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** ecy(std.os* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBuffer(std.os* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         uint tFirstVal;
         void* BufferPtr;
         uint BufferSize;
@@ -155,7 +155,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 0, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** ecy(std.os* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateMessageFromBuffer(std.os* Buffer, ElleviaPLC.TElleviaAction** Message) {
         uint tFirstVal;
         void* BufferPtr;
         uint BufferSize;
@@ -165,7 +165,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 3, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** ecy(std.os* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMessageFromBuffer(std.os* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         uint tFirstVal;
         void* BufferPtr;
         uint BufferSize;
@@ -175,7 +175,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 4, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** ecy(ElleviaPLC.aad* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBuffer(ElleviaPLC.aad* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -183,7 +183,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 0, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** ecy(ElleviaPLC.aad* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateMessageFromBuffer(ElleviaPLC.aad* Buffer, ElleviaPLC.TElleviaAction** Message) {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -191,7 +191,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 3, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** ecy(ElleviaPLC.aad* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMessageFromBuffer(ElleviaPLC.aad* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -199,37 +199,37 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 4, 0);
         return Message;
     }
-    internal unsafe static uint ecw(std.os* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(std.os* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eem(Message, Buffer, 0);
     }
-    internal unsafe static uint ecw(std.zx* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(std.zx* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return een(Message, Buffer, 0);
     }
-    internal unsafe static uint ecw(std.zy* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(std.zy* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eeo(Message, Buffer, 0);
     }
-    internal unsafe static uint ecw(ElleviaPLC.pn* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(ElleviaPLC.pn* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eep(Message, Buffer, 0);
     }
-    internal unsafe static uint ecw(ElleviaPLC.zz* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(ElleviaPLC.zz* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eeq(Message, Buffer, 0);
     }
-    internal unsafe static uint ecw(ElleviaPLC.aaa* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessage(ElleviaPLC.aaa* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eer(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(std.zx* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(std.zx* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return ees(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(std.zy* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(std.zy* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eet(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(ElleviaPLC.zz* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(ElleviaPLC.zz* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eeu(Message, Buffer, 0);
     }
-    internal unsafe static uint ecx(ElleviaPLC.aaa* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static uint StoreMessageAsPlainText(ElleviaPLC.aaa* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         return eev(Message, Buffer, 0);
     }
-    internal unsafe static std.eg* ecw(std.eg* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static std.eg* StoreMessage(std.eg* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = eew(Message, Buffer, 0);
@@ -244,7 +244,7 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static std.er* ecw(std.er* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static std.er* StoreMessage(std.er* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = eex(Message, Buffer, 0);
@@ -259,7 +259,7 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static std.eg* ecx(std.eg* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static std.eg* StoreMessageAsPlainText(std.eg* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = eey(Message, Buffer, 0);
@@ -274,7 +274,7 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static std.er* ecx(std.er* Buffer, ElleviaPLC.CElleviaMessage* Message) {
+    internal unsafe static std.er* StoreMessageAsPlainText(std.er* Buffer, ElleviaPLC.CElleviaMessage* Message) {
         uint iLen;
         uint ecUsed;
         iLen = eez(Message, Buffer, 0);
@@ -289,25 +289,25 @@ internal partial class Module1 {
         }
         return Buffer;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** ecy(std.eg* Buffer, ElleviaPLC.CElleviaMessage** Message) {
-        return efa(Buffer, Message);
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromBuffer(std.eg* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+        return CreateMessageFromString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** ecy(std.er* Buffer, ElleviaPLC.CElleviaMessage** Message) {
-        return efb(Buffer, Message);
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromBuffer(std.er* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+        return CreateMessageFromWString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** ecy(std.eg* Buffer, ElleviaPLC.CElleviaAction** Message) {
-        return efc(Buffer, Message);
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateMessageFromBuffer(std.eg* Buffer, ElleviaPLC.CElleviaAction** Message) {
+        return CreateActionFromString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** ecy(std.er* Buffer, ElleviaPLC.CElleviaAction** Message) {
-        return efd(Buffer, Message);
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateMessageFromBuffer(std.er* Buffer, ElleviaPLC.CElleviaAction** Message) {
+        return CreateActionFromWString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** ecy(std.eg* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
-        return efe(Buffer, Message);
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMessageFromBuffer(std.eg* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+        return CreateMatchActionFromString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** ecy(std.er* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
-        return eff(Buffer, Message);
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMessageFromBuffer(std.er* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+        return CreateMatchActionFromWString(Buffer, Message);
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** ecy(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromBuffer(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -315,7 +315,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** ecy(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromBuffer(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -323,7 +323,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** ecy(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateMessageFromBuffer(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -331,7 +331,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** ecy(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateMessageFromBuffer(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -339,7 +339,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** ecy(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMessageFromBuffer(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -347,7 +347,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** ecy(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMessageFromBuffer(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -355,7 +355,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** ecy(std.os* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromBuffer(std.os* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         uint tFirstVal;
         void* BufferPtr;
         uint BufferSize;
@@ -365,7 +365,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** ecy(std.os* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateMessageFromBuffer(std.os* Buffer, ElleviaPLC.CElleviaAction** Message) {
         uint tFirstVal;
         void* BufferPtr;
         uint BufferSize;
@@ -375,7 +375,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** ecy(std.os* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMessageFromBuffer(std.os* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         uint tFirstVal;
         void* BufferPtr;
         uint BufferSize;
@@ -385,7 +385,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** ecy(ElleviaPLC.aad* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromBuffer(ElleviaPLC.aad* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -393,7 +393,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** ecy(ElleviaPLC.aad* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateMessageFromBuffer(ElleviaPLC.aad* Buffer, ElleviaPLC.CElleviaAction** Message) {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -401,7 +401,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** ecy(ElleviaPLC.aad* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMessageFromBuffer(ElleviaPLC.aad* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -409,16 +409,16 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, 0);
         return Message;
     }
-    internal unsafe static uint ecz(ElleviaPLC.aad* Buffer) {
+    internal unsafe static uint BinaryBufferLength(ElleviaPLC.aad* Buffer) {
         return Buffer->nLen;
     }
-    internal unsafe static byte* eda(ElleviaPLC.aad* Buffer) {
+    internal unsafe static byte* BinaryBufferData(ElleviaPLC.aad* Buffer) {
         return ((byte*)(Buffer->apBits));
     }
-    internal unsafe static void edc(std.qt* e, std.er* _Val) {
-        edd(e, _Val);
+    internal unsafe static void WStringVectorPushBack(std.qt* e, std.er* _Val) {
+        WStringVectorEmplaceBack(e, _Val);
     }
-    internal unsafe static void edd(std.qt* Vector, std.er* Value) {
+    internal unsafe static void WStringVectorEmplaceBack(std.qt* Vector, std.er* Value) {
         uint tHelper;
         bool tBool;
         tHelper = Vector->_Next;
@@ -431,29 +431,29 @@ internal partial class Module1 {
             efr(Vector, tHelper, Value);
         }
     }
-    internal unsafe static void ede(std.qt* Vector, std.er* Value) {
+    internal unsafe static void WStringVectorEmplaceLast(std.qt* Vector, std.er* Value) {
         euy(Vector->_Next, Value);
         Vector->_Next += 24;
     }
-    internal unsafe static void edg(std.wy* e, std.eg* _Val) {
+    internal unsafe static void StringVectorPushBack(std.wy* e, std.eg* _Val) {
         dlq(e, _Val);
     }
-    internal unsafe static std.qv* bhn(std.os* Vector, std.qv* Result) {
+    internal unsafe static std.qv* ByteVectorBegin(std.os* Vector, std.qv* Result) {
         *(uint*)Result = ((uint)(Vector->_First));
         return Result;
     }
-    internal unsafe static void edh(std.qt* Vector, std.er* First, std.er* Last) {
+    internal unsafe static void WStringVectorOrphanRange(std.qt* Vector, std.er* First, std.er* Last) {
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool edi(std.qt* Vector) {
+    internal unsafe static bool WStringVectorHasUnusedCapacity(std.qt* Vector) {
         bool tBool;
         if (Vector->_Next == Vector->_Last) tBool = false; else tBool = true;
         return tBool;
     }
-    internal unsafe static std.er** ewa(std.rk* Pair) {
+    internal unsafe static std.er** WStringVectorLast(std.rk* Pair) {
         return ((std.er**)(((std.rk*)((byte*)Pair + 4))));
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** edx(std.eg* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromString(std.eg* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -469,7 +469,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 0, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** edy(std.er* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromWString(std.er* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -485,7 +485,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 0, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** edz(std.eg* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateActionFromString(std.eg* Buffer, ElleviaPLC.TElleviaAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -501,7 +501,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 3, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** eea(std.er* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateActionFromWString(std.er* Buffer, ElleviaPLC.TElleviaAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -517,7 +517,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 3, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** eeb(std.eg* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMatchActionFromString(std.eg* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -533,7 +533,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 4, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** eec(std.er* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMatchActionFromWString(std.er* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -549,7 +549,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 4, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** eed(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromNarrowText(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -557,7 +557,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 0, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** eee(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromWideText(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -565,7 +565,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 0, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** eef(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateActionFromNarrowText(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -573,7 +573,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 3, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** eeg(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateActionFromWideText(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -581,7 +581,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 3, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** eeh(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMatchActionFromNarrowText(ElleviaPLC.aab* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -589,7 +589,7 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferA(BufferPtr, BufferSize, 4, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** eei(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMatchActionFromWideText(ElleviaPLC.aac* Buffer, ElleviaPLC.TElleviaMatchAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -597,19 +597,19 @@ internal partial class Module1 {
         *Message = GCore_Action_CreateFromTextBufferW(BufferPtr, BufferSize, 4, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMessage** eej(byte* BufferPtr, uint BufferSize, ElleviaPLC.TElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromBinary(byte* BufferPtr, uint BufferSize, ElleviaPLC.TElleviaMessage** Message) {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 0, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaAction** eek(byte* BufferPtr, uint BufferSize, ElleviaPLC.TElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaAction** CreateActionFromBinary(byte* BufferPtr, uint BufferSize, ElleviaPLC.TElleviaAction** Message) {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 3, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.TElleviaMatchAction** eel(byte* BufferPtr, uint BufferSize, ElleviaPLC.TElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.TElleviaMatchAction** CreateMatchActionFromBinary(byte* BufferPtr, uint BufferSize, ElleviaPLC.TElleviaMatchAction** Message) {
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 4, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** efa(std.eg* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromString(std.eg* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -625,7 +625,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** efb(std.er* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromWString(std.er* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -641,7 +641,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** efc(std.eg* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateActionFromString(std.eg* Buffer, ElleviaPLC.CElleviaAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -657,7 +657,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** efd(std.er* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateActionFromWString(std.er* Buffer, ElleviaPLC.CElleviaAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -673,7 +673,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** efe(std.eg* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMatchActionFromString(std.eg* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -689,7 +689,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** eff(std.er* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMatchActionFromWString(std.er* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->ecUsed;
@@ -705,7 +705,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** efg(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromNarrowText(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -713,7 +713,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMessage** efh(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaMessage** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMessage** CreateMessageFromWideText(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaMessage** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -721,7 +721,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** efi(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateActionFromNarrowText(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -729,7 +729,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferA(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaAction** efj(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaAction** CreateActionFromWideText(ElleviaPLC.aac* Buffer, ElleviaPLC.CElleviaAction** Message) {
         char* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
@@ -737,7 +737,7 @@ internal partial class Module1 {
         *Message = ElleviaAct_CreateFromTextBufferW(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, false, 0);
         return Message;
     }
-    internal unsafe static ElleviaPLC.CElleviaMatchAction** efk(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
+    internal unsafe static ElleviaPLC.CElleviaMatchAction** CreateMatchActionFromNarrowText(ElleviaPLC.aab* Buffer, ElleviaPLC.CElleviaMatchAction** Message) {
         sbyte* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;

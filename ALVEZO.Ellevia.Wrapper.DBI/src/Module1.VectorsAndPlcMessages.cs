@@ -724,22 +724,22 @@ internal partial class Module1
 		return (GngPLC.TGngMatchAction*)Module1.GCore_Action_CreateFromTextBufferW(Buffer, BufferSize, 4u, UseUTF8Encoding, ReadChars);
 	}
 
-	internal static unsafe uint AppendMessage(std.os* Buffer, GngPLC.TGngMessage* Message)
+	internal static unsafe uint StoreMessage(std.os* Buffer, GngPLC.TGngMessage* Message)
 	{
 		return Module1.edj(Message, Buffer, 0);
 	}
 
-	internal static unsafe uint AppendMessage(std.zx* Buffer, GngPLC.TGngMessage* Message)
+	internal static unsafe uint StoreMessage(std.zx* Buffer, GngPLC.TGngMessage* Message)
 	{
 		return Module1.edk(Message, Buffer, 0);
 	}
 
-	internal static unsafe uint AppendMessage(std.zy* Buffer, GngPLC.TGngMessage* Message)
+	internal static unsafe uint StoreMessage(std.zy* Buffer, GngPLC.TGngMessage* Message)
 	{
 		return Module1.edl(Message, Buffer, 0);
 	}
 
-	internal static unsafe uint AppendMessage(GngPLC.pn* Buffer, GngPLC.TGngMessage* Message)
+	internal static unsafe uint StoreMessage(GngPLC.pn* Buffer, GngPLC.TGngMessage* Message)
 	{
 		return Module1.edm(Message, Buffer, 0);
 	}

@@ -24,8 +24,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaRegistry** UninitializedCopyRegistryPtrs(Ellevia.TElleviaRegistry** _First, Ellevia.TElleviaRegistry** _Last, Ellevia.TElleviaRegistry** _Dest, std.tc* _Al)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaRegistry**)((int)Count + (nint)_Dest);
     }
 
@@ -46,8 +46,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaRegistry** CopyRegistryPtrsTrivial(Ellevia.TElleviaRegistry** _First, Ellevia.TElleviaRegistry** _Last, Ellevia.TElleviaRegistry** _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaRegistry**)((int)Count + (nint)_Dest);
     }
 
@@ -58,12 +58,12 @@ internal partial class Module1
 
     internal static unsafe int WrappedSearchResultDistance(Ellevia.TConcurrentSearchResult** _First, Ellevia.TConcurrentSearchResult** _Last)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)72;
+        return (*(int*)_Last - *(int*)_First) / 72;
     }
 
     internal static unsafe void AdvanceWrappedSearchResult(Ellevia.TConcurrentSearchResult** _Where, int _Off)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)72;
+        *(int*)_Where = *(int*)_Where + _Off * 72;
     }
 
     internal static unsafe Ellevia.TConcurrentSearchResult* UninitializedCopySearchResults(Ellevia.TConcurrentSearchResult* _First, Ellevia.TConcurrentSearchResult* _Last, Ellevia.TConcurrentSearchResult* _Dest, std._General_ptr_iterator_tag __unnamed003)
@@ -88,8 +88,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaPlcNotification** UninitializedCopyPlcNotificationPtrs(Ellevia.TElleviaPlcNotification** _First, Ellevia.TElleviaPlcNotification** _Last, Ellevia.TElleviaPlcNotification** _Dest, std.ss* _Al)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaPlcNotification**)((int)Count + (nint)_Dest);
     }
 
@@ -110,8 +110,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaPlcNotification** CopyPlcNotificationPtrsTrivial(Ellevia.TElleviaPlcNotification** _First, Ellevia.TElleviaPlcNotification** _Last, Ellevia.TElleviaPlcNotification** _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaPlcNotification**)((int)Count + (nint)_Dest);
     }
 
@@ -122,8 +122,8 @@ internal partial class Module1
 
     internal static unsafe uint* UninitializedCopyUInts(uint* _First, uint* _Last, uint* _Dest, std.qe* _Al)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (uint*)((int)Count + (nint)_Dest);
     }
 
@@ -144,8 +144,8 @@ internal partial class Module1
 
     internal static unsafe uint* CopyUIntsTrivial(uint* _First, uint* _Last, uint* _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (uint*)((int)Count + (nint)_Dest);
     }
 
@@ -156,8 +156,8 @@ internal partial class Module1
 
     internal static unsafe long* UninitializedCopyInt64s(long* _First, long* _Last, long* _Dest, std.qg* _Al)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (long*)((int)Count + (nint)_Dest);
     }
 
@@ -178,8 +178,8 @@ internal partial class Module1
 
     internal static unsafe long* CopyInt64sTrivial(long* _First, long* _Last, long* _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (long*)((int)Count + (nint)_Dest);
     }
 
@@ -190,8 +190,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TDbeGTectFailoverHostState* UninitializedCopyFailoverHostStates(Ellevia.TDbeGTectFailoverHostState* _First, Ellevia.TDbeGTectFailoverHostState* _Last, Ellevia.TDbeGTectFailoverHostState* _Dest, std.sw* _Al)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TDbeGTectFailoverHostState*)((int)Count + (nint)_Dest);
     }
 
@@ -202,7 +202,7 @@ internal partial class Module1
 
     internal static unsafe void AdvanceWrappedFailoverHostState(Ellevia.TDbeGTectFailoverHostState** _Where, int _Off)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)32;
+        *(int*)_Where = *(int*)_Where + _Off * 32;
     }
 
     internal static unsafe std._Really_trivial_ptr_iterator_tag* GetFailoverHostStateMoveCategory(std._Really_trivial_ptr_iterator_tag* result, Ellevia.TDbeGTectFailoverHostState** _0, Ellevia.TDbeGTectFailoverHostState** _1)
@@ -212,8 +212,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TDbeGTectFailoverHostState* CopyFailoverHostStatesTrivial(Ellevia.TDbeGTectFailoverHostState* _First, Ellevia.TDbeGTectFailoverHostState* _Last, Ellevia.TDbeGTectFailoverHostState* _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TDbeGTectFailoverHostState*)((int)Count + (nint)_Dest);
     }
 
@@ -231,12 +231,12 @@ internal partial class Module1
 
     internal static unsafe int WrappedMediaChannelStateDistance(Ellevia.TElleviaMediaChannelState** _First, Ellevia.TElleviaMediaChannelState** _Last)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)48;
+        return (*(int*)_Last - *(int*)_First) / 48;
     }
 
     internal static unsafe void AdvanceWrappedMediaChannelState(Ellevia.TElleviaMediaChannelState** _Where, int _Off)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)48;
+        *(int*)_Where = *(int*)_Where + _Off * 48;
     }
 
     internal static unsafe std._Trivially_copyable_ptr_iterator_tag* GetMediaChannelStateCopyCategory(std._Trivially_copyable_ptr_iterator_tag* result, Ellevia.TElleviaMediaChannelState** _0, Ellevia.TElleviaMediaChannelState** _1)
@@ -246,8 +246,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaMediaChannelState* CopyMediaChannelStatesTrivial(Ellevia.TElleviaMediaChannelState* _First, Ellevia.TElleviaMediaChannelState* _Last, Ellevia.TElleviaMediaChannelState* _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaMediaChannelState*)((int)Count + (nint)_Dest);
     }
 
@@ -258,12 +258,12 @@ internal partial class Module1
 
     internal static unsafe int WrappedRingBufferStatisticsDistance(Ellevia.TDbeRingBufferStatistics** _First, Ellevia.TDbeRingBufferStatistics** _Last)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)24;
+        return (*(int*)_Last - *(int*)_First) / 24;
     }
 
     internal static unsafe void AdvanceWrappedRingBufferStatistics(Ellevia.TDbeRingBufferStatistics** _Where, int _Off)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)24;
+        *(int*)_Where = *(int*)_Where + _Off * 24;
     }
 
     internal static unsafe Ellevia.TDbeRingBufferStatistics* UninitializedCopyRingBufferStatistics(Ellevia.TDbeRingBufferStatistics* _First, Ellevia.TDbeRingBufferStatistics* _Last, Ellevia.TDbeRingBufferStatistics* _Dest, std._General_ptr_iterator_tag __unnamed003)
@@ -288,19 +288,19 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaServerVolumeInfo* UninitializedCopyServerVolumeInfos(Ellevia.TElleviaServerVolumeInfo* _First, Ellevia.TElleviaServerVolumeInfo* _Last, Ellevia.TElleviaServerVolumeInfo* _Dest, std.tp* _Al)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaServerVolumeInfo*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe int WrappedServerVolumeInfoDistance(Ellevia.TElleviaServerVolumeInfo** _First, Ellevia.TElleviaServerVolumeInfo** _Last)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)3704;
+        return (*(int*)_Last - *(int*)_First) / 3704;
     }
 
     internal static unsafe void AdvanceWrappedServerVolumeInfo(Ellevia.TElleviaServerVolumeInfo** _Where, int _Off)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)3704;
+        *(int*)_Where = *(int*)_Where + _Off * 3704;
     }
 
     internal static unsafe std._Really_trivial_ptr_iterator_tag* GetServerVolumeInfoMoveCategory(std._Really_trivial_ptr_iterator_tag* result, Ellevia.TElleviaServerVolumeInfo** _0, Ellevia.TElleviaServerVolumeInfo** _1)
@@ -310,8 +310,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaServerVolumeInfo* CopyServerVolumeInfosTrivial(Ellevia.TElleviaServerVolumeInfo* _First, Ellevia.TElleviaServerVolumeInfo* _Last, Ellevia.TElleviaServerVolumeInfo* _Dest, std._Trivially_copyable_ptr_iterator_tag __unnamed003)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaServerVolumeInfo*)((int)Count + (nint)_Dest);
     }
 
@@ -333,89 +333,89 @@ internal partial class Module1
 
     internal static unsafe char** MoveWCharPtrs(char** _First, char** _Last, char** _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (char**)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe _GUID* MoveGuids(_GUID* _First, _GUID* _Last, _GUID* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (_GUID*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe Ellevia.TElleviaRegistry** MoveRegistryPtrs(Ellevia.TElleviaRegistry** _First, Ellevia.TElleviaRegistry** _Last, Ellevia.TElleviaRegistry** _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaRegistry**)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe void SearchResultVectorEmplaceLast1(std.vh* _This, Ellevia.TConcurrentSearchResult* _Src)
     {
         fag(*(int*)((nint)_This + 4), _Src);
-        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + (int)72;
+        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + 72;
     }
 
     internal static unsafe Ellevia.TElleviaPlcNotification** MovePlcNotificationPtrs(Ellevia.TElleviaPlcNotification** _First, Ellevia.TElleviaPlcNotification** _Last, Ellevia.TElleviaPlcNotification** _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaPlcNotification**)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe uint* MoveUInts(uint* _First, uint* _Last, uint* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (uint*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe long* MoveInt64s(long* _First, long* _Last, long* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (long*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe Ellevia.TDbeGTectFailoverHostState* MoveFailoverHostStates(Ellevia.TDbeGTectFailoverHostState* _First, Ellevia.TDbeGTectFailoverHostState* _Last, Ellevia.TDbeGTectFailoverHostState* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TDbeGTectFailoverHostState*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe void RingBufferStatisticsVectorEmplaceLast1(std.vd* _This, Ellevia.TDbeRingBufferStatistics* _Src)
     {
         fah(*(int*)((nint)_This + 4), _Src);
-        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + (int)24;
+        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + 24;
     }
 
     internal static unsafe Ellevia.TElleviaServerVolumeInfo* MoveServerVolumeInfos(Ellevia.TElleviaServerVolumeInfo* _First, Ellevia.TElleviaServerVolumeInfo* _Last, Ellevia.TElleviaServerVolumeInfo* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaServerVolumeInfo*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe byte* MoveBytes(byte* _First, byte* _Last, byte* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (byte*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe void SearchResultVectorEmplaceLast2(std.vh* _This, Ellevia.TConcurrentSearchResult* _Src)
     {
         cbi(*(int*)((nint)_This + 4), _Src);
-        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + (int)72;
+        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + 72;
     }
 
     internal static unsafe void RingBufferStatisticsVectorEmplaceLast2(std.vd* _This, Ellevia.TDbeRingBufferStatistics* _Src)
     {
         cbm(*(int*)((nint)_This + 4), _Src);
-        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + (int)24;
+        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + 24;
     }
 
     [System.Runtime.CompilerServices.SpecialName()]
@@ -438,8 +438,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaRegistry** UninitializedCopyRegistryPtrsTrivial(Ellevia.TElleviaRegistry** _First, Ellevia.TElleviaRegistry** _Last, Ellevia.TElleviaRegistry** _Dest, std.tc* __unnamed003, std._Really_trivial_ptr_iterator_tag __unnamed004, std.ci __unnamed005)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaRegistry**)((int)Count + (nint)_Dest);
     }
 
@@ -450,19 +450,19 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaRegistry** CopyRegistryPtrsUnchecked(Ellevia.TElleviaRegistry** _First, Ellevia.TElleviaRegistry** _Last, Ellevia.TElleviaRegistry** _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaRegistry**)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe int WrappedSearchResultDistanceRandomAccess(Ellevia.TConcurrentSearchResult** _First, Ellevia.TConcurrentSearchResult** _Last, std.random_access_iterator_tag __unnamed002)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)72;
+        return (*(int*)_Last - *(int*)_First) / 72;
     }
 
     internal static unsafe void AdvanceWrappedSearchResultRandomAccess(Ellevia.TConcurrentSearchResult** _Where, int _Off, std.random_access_iterator_tag __unnamed002)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)72;
+        *(int*)_Where = *(int*)_Where + _Off * 72;
     }
 
     internal static unsafe int WrappedPlcNotificationPtrDistanceRandomAccess(Ellevia.TElleviaPlcNotification*** _First, Ellevia.TElleviaPlcNotification*** _Last, std.random_access_iterator_tag __unnamed002)
@@ -472,8 +472,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaPlcNotification** UninitializedCopyPlcNotificationPtrsTrivial(Ellevia.TElleviaPlcNotification** _First, Ellevia.TElleviaPlcNotification** _Last, Ellevia.TElleviaPlcNotification** _Dest, std.ss* __unnamed003, std._Really_trivial_ptr_iterator_tag __unnamed004, std.ci __unnamed005)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaPlcNotification**)((int)Count + (nint)_Dest);
     }
 
@@ -484,8 +484,8 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TElleviaPlcNotification** CopyPlcNotificationPtrsUnchecked(Ellevia.TElleviaPlcNotification** _First, Ellevia.TElleviaPlcNotification** _Last, Ellevia.TElleviaPlcNotification** _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaPlcNotification**)((int)Count + (nint)_Dest);
     }
 
@@ -496,8 +496,8 @@ internal partial class Module1
 
     internal static unsafe uint* UninitializedCopyUIntsTrivial(uint* _First, uint* _Last, uint* _Dest, std.qe* __unnamed003, std._Really_trivial_ptr_iterator_tag __unnamed004, std.ci __unnamed005)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (uint*)((int)Count + (nint)_Dest);
     }
 
@@ -508,8 +508,8 @@ internal partial class Module1
 
     internal static unsafe uint* CopyUIntsUnchecked(uint* _First, uint* _Last, uint* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (uint*)((int)Count + (nint)_Dest);
     }
 
@@ -520,8 +520,8 @@ internal partial class Module1
 
     internal static unsafe long* UninitializedCopyInt64sTrivial(long* _First, long* _Last, long* _Dest, std.qg* __unnamed003, std._Really_trivial_ptr_iterator_tag __unnamed004, std.ci __unnamed005)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (long*)((int)Count + (nint)_Dest);
     }
 
@@ -532,8 +532,8 @@ internal partial class Module1
 
     internal static unsafe long* CopyInt64sUnchecked(long* _First, long* _Last, long* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (long*)((int)Count + (nint)_Dest);
     }
 
@@ -544,71 +544,71 @@ internal partial class Module1
 
     internal static unsafe Ellevia.TDbeGTectFailoverHostState* UninitializedCopyFailoverHostStatesTrivial(Ellevia.TDbeGTectFailoverHostState* _First, Ellevia.TDbeGTectFailoverHostState* _Last, Ellevia.TDbeGTectFailoverHostState* _Dest, std.sw* __unnamed003, std._Really_trivial_ptr_iterator_tag __unnamed004, std.ci __unnamed005)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TDbeGTectFailoverHostState*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe void AdvanceWrappedFailoverHostStateRandomAccess(Ellevia.TDbeGTectFailoverHostState** _Where, int _Off, std.random_access_iterator_tag __unnamed002)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)32;
+        *(int*)_Where = *(int*)_Where + _Off * 32;
     }
 
     internal static unsafe Ellevia.TDbeGTectFailoverHostState* CopyFailoverHostStatesUnchecked(Ellevia.TDbeGTectFailoverHostState* _First, Ellevia.TDbeGTectFailoverHostState* _Last, Ellevia.TDbeGTectFailoverHostState* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TDbeGTectFailoverHostState*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe int WrappedMediaChannelStateDistanceRandomAccess(Ellevia.TElleviaMediaChannelState** _First, Ellevia.TElleviaMediaChannelState** _Last, std.random_access_iterator_tag __unnamed002)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)48;
+        return (*(int*)_Last - *(int*)_First) / 48;
     }
 
     internal static unsafe void AdvanceWrappedMediaChannelStateRandomAccess(Ellevia.TElleviaMediaChannelState** _Where, int _Off, std.random_access_iterator_tag __unnamed002)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)48;
+        *(int*)_Where = *(int*)_Where + _Off * 48;
     }
 
     internal static unsafe Ellevia.TElleviaMediaChannelState* CopyMediaChannelStatesUnchecked(Ellevia.TElleviaMediaChannelState* _First, Ellevia.TElleviaMediaChannelState* _Last, Ellevia.TElleviaMediaChannelState* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaMediaChannelState*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe int WrappedRingBufferStatisticsDistanceRandomAccess(Ellevia.TDbeRingBufferStatistics** _First, Ellevia.TDbeRingBufferStatistics** _Last, std.random_access_iterator_tag __unnamed002)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)24;
+        return (*(int*)_Last - *(int*)_First) / 24;
     }
 
     internal static unsafe void AdvanceWrappedRingBufferStatisticsRandomAccess(Ellevia.TDbeRingBufferStatistics** _Where, int _Off, std.random_access_iterator_tag __unnamed002)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)24;
+        *(int*)_Where = *(int*)_Where + _Off * 24;
     }
 
     internal static unsafe int WrappedServerVolumeInfoDistanceRandomAccess(Ellevia.TElleviaServerVolumeInfo** _First, Ellevia.TElleviaServerVolumeInfo** _Last, std.random_access_iterator_tag __unnamed002)
     {
-        return (*(int*)_Last - *(int*)_First) / (int)3704;
+        return (*(int*)_Last - *(int*)_First) / 3704;
     }
 
     internal static unsafe Ellevia.TElleviaServerVolumeInfo* UninitializedCopyServerVolumeInfosTrivial(Ellevia.TElleviaServerVolumeInfo* _First, Ellevia.TElleviaServerVolumeInfo* _Last, Ellevia.TElleviaServerVolumeInfo* _Dest, std.tp* __unnamed003, std._Really_trivial_ptr_iterator_tag __unnamed004, std.ci __unnamed005)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaServerVolumeInfo*)((int)Count + (nint)_Dest);
     }
 
     internal static unsafe void AdvanceWrappedServerVolumeInfoRandomAccess(Ellevia.TElleviaServerVolumeInfo** _Where, int _Off, std.random_access_iterator_tag __unnamed002)
     {
-        *(int*)_Where = *(int*)_Where + _Off * (int)3704;
+        *(int*)_Where = *(int*)_Where + _Off * 3704;
     }
 
     internal static unsafe Ellevia.TElleviaServerVolumeInfo* CopyServerVolumeInfosUnchecked(Ellevia.TElleviaServerVolumeInfo* _First, Ellevia.TElleviaServerVolumeInfo* _Last, Ellevia.TElleviaServerVolumeInfo* _Dest)
     {
-        uint Count = (uint)(int)((nint)_Last - (nint)_First);
-        memmove((void*)_Dest, (void*)_First, Count);
+        uint Count = (uint)((nint)_Last - (nint)_First);
+        memmove(_Dest, _First, Count);
         return (Ellevia.TElleviaServerVolumeInfo*)((int)Count + (nint)_Dest);
     }
 
@@ -670,13 +670,13 @@ internal partial class Module1
     internal static unsafe void SearchResultVectorEmplaceLast3(std.vh* _This, Ellevia.TConcurrentSearchResult* _Src)
     {
         cbi(*(int*)((nint)_This + 4), _Src);
-        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + (int)72;
+        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + 72;
     }
 
     internal static unsafe void RingBufferStatisticsVectorEmplaceLast3(std.vd* _This, Ellevia.TDbeRingBufferStatistics* _Src)
     {
         cbm(*(int*)((nint)_This + 4), _Src);
-        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + (int)24;
+        *(int*)((nint)_This + 4) = *(int*)((nint)_This + 4) + 24;
     }
 
     internal static unsafe void InitializeStateE()

@@ -13,19 +13,19 @@ internal partial class Module1
 
     internal static unsafe GngPLC.CGngMessage** CreateMessageFromBinary(byte* BufferPtr, uint BufferSize, GngPLC.CGngMessage** Message)
     {
-        *Message = (GngPLC.CGngMessage*)GngAct_CreateFromBinBuffer((void*)BufferPtr, BufferSize, GngPLC.GngMessageClass.GngUndefinedMessage, 0);
+        *Message = GngAct_CreateFromBinBuffer(BufferPtr, BufferSize, GngPLC.GngMessageClass.GngUndefinedMessage, 0);
         return Message;
     }
 
     internal static unsafe GngPLC.CGngAction** CreateActionFromBinary(byte* BufferPtr, uint BufferSize, GngPLC.CGngAction** Message)
     {
-        *Message = (GngPLC.CGngAction*)GngAct_CreateFromBinBuffer((void*)BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageAction, 0);
+        *Message = (GngPLC.CGngAction*)GngAct_CreateFromBinBuffer(BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageAction, 0);
         return Message;
     }
 
     internal static unsafe GngPLC.CGngMatchAction** CreateMatchActionFromBinary(byte* BufferPtr, uint BufferSize, GngPLC.CGngMatchAction** Message)
     {
-        *Message = (GngPLC.CGngMatchAction*)GngAct_CreateFromBinBuffer((void*)BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageNormal, 0);
+        *Message = (GngPLC.CGngMatchAction*)GngAct_CreateFromBinBuffer(BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageNormal, 0);
         return Message;
     }
 
@@ -103,7 +103,7 @@ internal partial class Module1
         byte* data;
         uint size = (uint)(*(int*)((byte*)Buffer + 4)) - first;
         data = (byte*)first;
-        return GngAct_StoreToBinBuffer(Message, (void*)data, size, Written);
+        return GngAct_StoreToBinBuffer(Message, data, size, Written);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -113,7 +113,7 @@ internal partial class Module1
         byte* data;
         uint size = (uint)(*(int*)((byte*)Buffer + 4)) - first;
         data = (byte*)first;
-        return GCore_Action_StoreToBinBuffer(Message, (void*)data, size, Written);
+        return GCore_Action_StoreToBinBuffer(Message, data, size, Written);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -216,7 +216,7 @@ internal partial class Module1
         byte* ptr;
         uint size = (uint)(*(int*)((byte*)Buffer + 4));
         ptr = (byte*)(*(int*)Buffer);
-        return GngAct_StoreToBinBuffer(Message, (void*)ptr, size, Written);
+        return GngAct_StoreToBinBuffer(Message, ptr, size, Written);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -225,7 +225,7 @@ internal partial class Module1
         byte* ptr;
         uint size = (uint)(*(int*)((byte*)Buffer + 4));
         ptr = (byte*)(*(int*)Buffer);
-        return GCore_Action_StoreToBinBuffer(Message, (void*)ptr, size, Written);
+        return GCore_Action_StoreToBinBuffer(Message, ptr, size, Written);
     }
 
     internal static unsafe void ReserveCharBuffer(GngPLC.zz* Buffer, uint Size)
@@ -846,15 +846,15 @@ internal partial class Module1
 
     internal static unsafe char* CopyWChars(char* _First, char* _Last, char* _Dest, std.hf* _Al)
     {
-        uint num = (uint)(int)((byte*)_Last - (byte*)_First);
-        memmove((void*)_Dest, (void*)_First, num);
+        uint num = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, num);
         return (char*)((byte*)_Dest + (int)num);
     }
 
     internal static unsafe sbyte* CopyChars(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.hk* _Al)
     {
-        uint num = (uint)(int)((byte*)_Last - (byte*)_First);
-        memmove((void*)_Dest, (void*)_First, num);
+        uint num = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, num);
         return (sbyte*)((byte*)_Dest + (int)num);
     }
 
@@ -878,8 +878,8 @@ internal partial class Module1
 
     internal static unsafe char* CopyWCharsTagged(char* _First, char* _Last, char* _Dest, std.hf* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
     {
-        uint num = (uint)(int)((byte*)_Last - (byte*)_First);
-        memmove((void*)_Dest, (void*)_First, num);
+        uint num = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, num);
         return (char*)((byte*)_Dest + (int)num);
     }
 

@@ -25,11 +25,11 @@ internal partial class Module1 {
         iLen = edt(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 czk(Buffer, ecUsed);
             }
             else {
-                czm(Buffer, ecUsed - (uint)(Buffer->ecUsed), 0);
+                czm(Buffer, ecUsed - Buffer->ecUsed, 0);
             }
         }
         return Buffer;
@@ -40,11 +40,11 @@ internal partial class Module1 {
         iLen = edu(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 ebh(Buffer, ecUsed);
             }
             else {
-                ebj(Buffer, ecUsed - (uint)(Buffer->ecUsed), (char)(0));
+                ebj(Buffer, ecUsed - Buffer->ecUsed, (char)(0));
             }
         }
         return Buffer;
@@ -55,11 +55,11 @@ internal partial class Module1 {
         iLen = edv(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 czk(Buffer, ecUsed);
             }
             else {
-                czm(Buffer, ecUsed - (uint)(Buffer->ecUsed), 0);
+                czm(Buffer, ecUsed - Buffer->ecUsed, 0);
             }
         }
         return Buffer;
@@ -70,11 +70,11 @@ internal partial class Module1 {
         iLen = edw(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 ebh(Buffer, ecUsed);
             }
             else {
-                ebj(Buffer, ecUsed - (uint)(Buffer->ecUsed), (char)(0));
+                ebj(Buffer, ecUsed - Buffer->ecUsed, (char)(0));
             }
         }
         return Buffer;
@@ -179,7 +179,7 @@ internal partial class Module1 {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
-        BufferPtr = ((void*)(Buffer->apBits));
+        BufferPtr = Buffer->apBits;
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 0, 0);
         return Message;
     }
@@ -187,7 +187,7 @@ internal partial class Module1 {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
-        BufferPtr = ((void*)(Buffer->apBits));
+        BufferPtr = Buffer->apBits;
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 3, 0);
         return Message;
     }
@@ -195,7 +195,7 @@ internal partial class Module1 {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
-        BufferPtr = ((void*)(Buffer->apBits));
+        BufferPtr = Buffer->apBits;
         *Message = GCore_Action_CreateFromBinBuffer(BufferPtr, BufferSize, 4, 0);
         return Message;
     }
@@ -235,11 +235,11 @@ internal partial class Module1 {
         iLen = eew(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 czk(Buffer, ecUsed);
             }
             else {
-                czm(Buffer, ecUsed - (uint)(Buffer->ecUsed), 0);
+                czm(Buffer, ecUsed - Buffer->ecUsed, 0);
             }
         }
         return Buffer;
@@ -250,11 +250,11 @@ internal partial class Module1 {
         iLen = eex(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 ebh(Buffer, ecUsed);
             }
             else {
-                ebj(Buffer, ecUsed - (uint)(Buffer->ecUsed), (char)(0));
+                ebj(Buffer, ecUsed - Buffer->ecUsed, (char)(0));
             }
         }
         return Buffer;
@@ -265,11 +265,11 @@ internal partial class Module1 {
         iLen = eey(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 czk(Buffer, ecUsed);
             }
             else {
-                czm(Buffer, ecUsed - (uint)(Buffer->ecUsed), 0);
+                czm(Buffer, ecUsed - Buffer->ecUsed, 0);
             }
         }
         return Buffer;
@@ -280,11 +280,11 @@ internal partial class Module1 {
         iLen = eez(Message, Buffer, 0);
         if (0 < iLen) {
             ecUsed = iLen - 1;
-            if (ecUsed <= (uint)(Buffer->ecUsed)) {
+            if (ecUsed <= Buffer->ecUsed) {
                 ebh(Buffer, ecUsed);
             }
             else {
-                ebj(Buffer, ecUsed - (uint)(Buffer->ecUsed), (char)(0));
+                ebj(Buffer, ecUsed - Buffer->ecUsed, (char)(0));
             }
         }
         return Buffer;
@@ -389,7 +389,7 @@ internal partial class Module1 {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
-        BufferPtr = ((void*)(Buffer->apBits));
+        BufferPtr = Buffer->apBits;
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Undefined, 0);
         return Message;
     }
@@ -397,7 +397,7 @@ internal partial class Module1 {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
-        BufferPtr = ((void*)(Buffer->apBits));
+        BufferPtr = Buffer->apBits;
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_Action, 0);
         return Message;
     }
@@ -405,7 +405,7 @@ internal partial class Module1 {
         void* BufferPtr;
         uint BufferSize;
         BufferSize = Buffer->nLen;
-        BufferPtr = ((void*)(Buffer->apBits));
+        BufferPtr = Buffer->apBits;
         *Message = ElleviaAct_CreateFromBinBuffer(BufferPtr, BufferSize, ElleviaPLC.ElleviaMessageClass.cxxx_ElleviaMessageClass_MatchAction, 0);
         return Message;
     }
@@ -451,7 +451,7 @@ internal partial class Module1 {
         return tBool;
     }
     internal unsafe static std.er** WStringVectorLast(std.rk* Pair) {
-        return ((std.er**)(((std.rk*)((byte*)Pair + 4))));
+        return (std.er**)((byte*)Pair + 4);
     }
     internal unsafe static ElleviaPLC.TElleviaMessage** CreateMessageFromString(std.eg* Buffer, ElleviaPLC.TElleviaMessage** Message) {
         sbyte* BufferPtr;
@@ -459,7 +459,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((sbyte*)Buffer);
         bool tBool;
-        if (16 <= (uint)(Buffer->ecRes))
+        if (16 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -475,7 +475,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((char*)Buffer);
         bool tBool;
-        if (8 <= (uint)(Buffer->ecRes))
+        if (8 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -491,7 +491,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((sbyte*)Buffer);
         bool tBool;
-        if (16 <= (uint)(Buffer->ecRes))
+        if (16 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -507,7 +507,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((char*)Buffer);
         bool tBool;
-        if (8 <= (uint)(Buffer->ecRes))
+        if (8 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -523,7 +523,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((sbyte*)Buffer);
         bool tBool;
-        if (16 <= (uint)(Buffer->ecRes))
+        if (16 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -539,7 +539,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((char*)Buffer);
         bool tBool;
-        if (8 <= (uint)(Buffer->ecRes))
+        if (8 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -615,7 +615,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((sbyte*)Buffer);
         bool tBool;
-        if (16 <= (uint)(Buffer->ecRes))
+        if (16 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -631,7 +631,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((char*)Buffer);
         bool tBool;
-        if (8 <= (uint)(Buffer->ecRes))
+        if (8 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -647,7 +647,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((sbyte*)Buffer);
         bool tBool;
-        if (16 <= (uint)(Buffer->ecRes))
+        if (16 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -663,7 +663,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((char*)Buffer);
         bool tBool;
-        if (8 <= (uint)(Buffer->ecRes))
+        if (8 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -679,7 +679,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((sbyte*)Buffer);
         bool tBool;
-        if (16 <= (uint)(Buffer->ecRes))
+        if (16 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;
@@ -695,7 +695,7 @@ internal partial class Module1 {
         BufferSize = Buffer->ecUsed;
         BufferPtr = ((char*)Buffer);
         bool tBool;
-        if (8 <= (uint)(Buffer->ecRes))
+        if (8 <= Buffer->ecRes)
             tBool = true;
         else
             tBool = false;

@@ -24,7 +24,7 @@ internal partial class Module1
     {
         // This is the shortest overload: it stores a single record (count 1) and does not ask for
         // a data ID. The trailing constant 1 is the same in all four overloads.
-        if (!GngServer_StoreVCAData(e, (void*)VCAData, 1u, false, 1))
+        if (!GngServer_StoreVCAData(e, VCAData, 1u, false, 1))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -32,7 +32,7 @@ internal partial class Module1
     {
         // Same single-record store, but the caller chooses whether the native side should produce
         // a data ID.
-        if (!GngServer_StoreVCAData(e, (void*)VCAData, 1u, NeedDataID, 1))
+        if (!GngServer_StoreVCAData(e, VCAData, 1u, NeedDataID, 1))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -40,7 +40,7 @@ internal partial class Module1
     {
         // VCAData must point at VCADataCount contiguous records. A count of zero is passed through
         // without any check here.
-        if (!GngServer_StoreVCAData(e, (void*)VCAData, VCADataCount, false, 1))
+        if (!GngServer_StoreVCAData(e, VCAData, VCADataCount, false, 1))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -52,7 +52,7 @@ internal partial class Module1
     {
         // The full form that the other three overloads narrow. Each one passes the typed record
         // pointer as an untyped pointer.
-        if (!GngServer_StoreVCAData(e, (void*)VCAData, VCADataCount, NeedDataID, 1))
+        if (!GngServer_StoreVCAData(e, VCAData, VCADataCount, NeedDataID, 1))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -908,8 +908,8 @@ internal partial class Module1
         // Bit 0 of flags decides whether the 4-byte wrapper block is freed as well. Without that
         // bit, only the delegate handle is released.
         if ((flags & 1u) != 0u)
-            delete((void*)w, 4u);
-        return (void*)w;
+            delete(w, 4u);
+        return w;
     }
 
     /// <summary>
@@ -938,8 +938,8 @@ internal partial class Module1
         // Works like the device browser version, but the block is 12 bytes: the handle at byte 8
         // plus its 4 bytes.
         if ((flags & 1u) != 0u)
-            delete((void*)w, 12u);
-        return (void*)w;
+            delete(w, 12u);
+        return w;
     }
 
     internal static unsafe void PLCCallbackWrapper_Destroy(PLCCallbackWrapper* w)

@@ -45,8 +45,8 @@ internal partial class Module1
 
 	internal static unsafe _GUID* CopyGuids(_GUID* _First, _GUID* _Last, _GUID* _Dest)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (_GUID*)((int)num + (nint)_Dest);
 	}
 
@@ -67,15 +67,15 @@ internal partial class Module1
 
 	internal static unsafe ushort* CopyWChars(ushort* _First, ushort* _Last, ushort* _Dest)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (ushort*)((int)num + (nint)_Dest);
 	}
 
 	internal static unsafe ushort* MoveWChars(ushort* _First, ushort* _Last, ushort* _Dest)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (ushort*)((int)num + (nint)_Dest);
 	}
 
@@ -166,8 +166,8 @@ internal partial class Module1
 
 	internal static unsafe _GUID* UninitializedCopyGuids(_GUID* _First, _GUID* _Last, _GUID* _Dest, std.ru* _Al)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (_GUID*)((int)num + (nint)_Dest);
 	}
 
@@ -188,8 +188,8 @@ internal partial class Module1
 
 	internal static unsafe _GUID* CopyGuidsTrivial(_GUID* _First, _GUID* _Last, _GUID* _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (_GUID*)((int)num + (nint)_Dest);
 	}
 
@@ -200,8 +200,8 @@ internal partial class Module1
 
 	internal static unsafe ushort* UninitializedCopyWChars(ushort* _First, ushort* _Last, ushort* _Dest, std.tg* _Al)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (ushort*)((int)num + (nint)_Dest);
 	}
 
@@ -222,8 +222,8 @@ internal partial class Module1
 
 	internal static unsafe ushort* CopyWCharsTrivial(ushort* _First, ushort* _Last, ushort* _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (ushort*)((int)num + (nint)_Dest);
 	}
 
@@ -240,8 +240,8 @@ internal partial class Module1
 
 	internal static unsafe _GUID* UninitializedCopyGuidsTrivial(_GUID* _First, _GUID* _Last, _GUID* _Dest, std.ru* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (_GUID*)((int)num + (nint)_Dest);
 	}
 
@@ -252,8 +252,8 @@ internal partial class Module1
 
 	internal static unsafe _GUID* CopyGuidsUnchecked(_GUID* _First, _GUID* _Last, _GUID* _Dest)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (_GUID*)((int)num + (nint)_Dest);
 	}
 
@@ -264,8 +264,8 @@ internal partial class Module1
 
 	internal static unsafe ushort* UninitializedCopyWCharsTrivial(ushort* _First, ushort* _Last, ushort* _Dest, std.tg* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (ushort*)((int)num + (nint)_Dest);
 	}
 
@@ -276,8 +276,8 @@ internal partial class Module1
 
 	internal static unsafe ushort* CopyWCharsUnchecked(ushort* _First, ushort* _Last, ushort* _Dest)
 	{
-		uint num = (uint)(int)((nint)_Last - (nint)_First);
-		Module1.memmove((void*)_Dest, (void*)_First, num);
+		uint num = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, num);
 		return (ushort*)((int)num + (nint)_Dest);
 	}
 
@@ -462,8 +462,7 @@ internal partial class Module1
 			}
 			while (_N > 0u);
 		}
-		char* result = _S;
-		return result;
+		return _S;
 	}
 
 	internal static unsafe void InitializeGuidCopy3()

@@ -180,12 +180,11 @@ internal unsafe partial class Module1
             GLib.GLibException* e
         )
     {
-        std.eg* _Bx = (std.eg*)&e->Mystr;
-        sbyte* result = (sbyte*)_Bx;
+        sbyte* result = (sbyte*)&e->Mystr;
         // A capacity of 16 or more means the text lives at _Bx._Ptr. Below that, for example the
         // capacity of 15 set by InitNarrowString, it sits inline, so the object's own address is
         // returned.
-        if ((uint)e->Mystr._Myres >= 16)
+        if (e->Mystr._Myres >= 16)
         { result = e->Mystr._Bx._Ptr; }
         return result;
     }
@@ -358,7 +357,7 @@ internal unsafe partial class Module1
         )
     {
         sbyte* result = (sbyte*)e;
-        if ((uint)e->_Myres >= 16)
+        if (e->_Myres >= 16)
         { result = e->_Bx._Ptr; }
         return result;
     }
@@ -422,7 +421,7 @@ internal unsafe partial class Module1
         IsLargeWide(
             std.ha* e
         )
-    { return 8 <= (uint)e->_Myres; }
+    { return 8 <= e->_Myres; }
 
     /// <summary>
     /// Returns the heap pointer once the capacity reaches 8, otherwise the inline characters at the
@@ -435,7 +434,7 @@ internal unsafe partial class Module1
         )
     {
         char* result = (char*)e;
-        if ((uint)e->_Myres >= 8)
+        if (e->_Myres >= 8)
         { result = e->_Bx._Ptr; }
         return result;
     }
@@ -498,7 +497,7 @@ internal unsafe partial class Module1
         IsLargeNarrow(
             std.hb* e
         )
-    { return 16 <= (uint)e->_Myres; }
+    { return 16 <= e->_Myres; }
 
     internal static
         sbyte*
@@ -507,7 +506,7 @@ internal unsafe partial class Module1
         )
     {
         sbyte* result = (sbyte*)e;
-        if ((uint)e->_Myres >= 16)
+        if (e->_Myres >= 16)
         { result = e->_Bx._Ptr; }
         return result;
     }
@@ -522,7 +521,7 @@ internal unsafe partial class Module1
         )
     {
         sbyte* result = (sbyte*)e;
-        if ((uint)e->_Myres >= 16)
+        if (e->_Myres >= 16)
         { result = e->_Bx._Ptr; }
         return result;
     }
@@ -1247,7 +1246,7 @@ internal unsafe partial class Module1
         WideStringSize(
             std.er* e
         )
-    { return (uint)e->_Mysize; }
+    { return e->_Mysize; }
 
     /// <summary>
     /// The wide capacity threshold is 8: at or above it the text is at _Bx._Ptr, otherwise inline.
@@ -1259,7 +1258,7 @@ internal unsafe partial class Module1
         )
     {
         char* result = (char*)e;
-        if ((uint)e->_Myres >= 8)
+        if (e->_Myres >= 8)
         { result = e->_Bx._Ptr; }
         return result;
     }
@@ -1271,7 +1270,7 @@ internal unsafe partial class Module1
         )
     {
         char* result = (char*)e;
-        if ((uint)e->_Myres >= 8)
+        if (e->_Myres >= 8)
         { result = e->_Bx._Ptr; }
         return result;
     }

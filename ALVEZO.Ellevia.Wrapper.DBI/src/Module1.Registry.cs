@@ -1,6 +1,5 @@
 internal partial class Module1
 {
-	// -----------------------------------------------------------------
 	internal static unsafe void AssignByteVector(std.os* Vector, byte* First, byte* Last)
 	{
 		// When First is null the first 32-bit field of Vector is copied into the second, so both
@@ -15,7 +14,6 @@ internal partial class Module1
 			cyl(Vector, First, Last, default(std.forward_iterator_tag));
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void AssignGuidVector(std.ow* Vector, _GUID* First, _GUID* Last)
 	{
 		// This follows the same three-way choice as AssignByteVector, but for _GUID elements: a
@@ -29,7 +27,6 @@ internal partial class Module1
 			dvv(Vector, First, Last, default(std.forward_iterator_tag));
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void AssignWideCharVector(std.oz* Vector, ushort* First, ushort* Last)
 	{
 		// This follows the same pattern for 16-bit wide characters: a null First makes the second
@@ -42,7 +39,6 @@ internal partial class Module1
 			dvx(Vector, First, Last, default(std.forward_iterator_tag));
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void WideToAnsi(std.eg* AnsiResult, char* WideString, int WideStringLength)
 	{
 		// WideString and WideStringLength go straight to czc with the constants 0u and 512u, and
@@ -50,7 +46,6 @@ internal partial class Module1
 		czc(AnsiResult, 0u, 512u, WideString, WideStringLength);
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe GLib.TGLibDateTime* RegVariantValueAsDateTime(Ellevia.TElleviaRegVariantValue* Value)
 	{
 		// Nothing is copied here. The returned pointer addresses the same memory as Value, so
@@ -58,7 +53,6 @@ internal partial class Module1
 		return (GLib.TGLibDateTime*)Value;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe Ellevia.TElleviaRegVariant* InitRegVariant(Ellevia.TElleviaRegVariant* Variant)
 	{
 		*(int*)Variant = 0;
@@ -68,7 +62,6 @@ internal partial class Module1
 		return Variant;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void DestroyRegistry(void* Ptr)
 	{
 		// The untyped pointer is cast to a registry without any check, so Ptr must really address
@@ -76,7 +69,6 @@ internal partial class Module1
 		ElleviaRegistry_Destroy((Ellevia.TElleviaRegistry*)Ptr);
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryClear(Ellevia.TElleviaRegistry* Registry, _GUID* RootID)
 	{
 		// The native call reports failure by returning false, and only then is eby called. Every
@@ -85,7 +77,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryReadSetup(Ellevia.TElleviaRegistry* Registry,
 		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool AlsoReadAllTemplates)
 	{
@@ -94,7 +85,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryWriteSetup(Ellevia.TElleviaRegistry* Registry,
 		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool AlsoWriteAllTemplates,
 		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool Reload,
@@ -107,7 +97,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryReadNodes(Ellevia.TElleviaRegistry* Registry,
 		Ellevia.TElleviaSetupReadRequest* ReadRequest, uint RequestCount)
 	{
@@ -117,7 +106,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryWriteNodes(Ellevia.TElleviaRegistry* Registry,
 		Ellevia.TElleviaSetupWriteRequest* WriteRequest, uint RequestCount,
 		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool Reload)
@@ -127,7 +115,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryWriteNodesEx(Ellevia.TElleviaRegistry* Registry, Ellevia.TElleviaWriteNodesEx* Cmd)
 	{
 		// All write options travel in the single Cmd structure rather than as separate arguments.
@@ -135,7 +122,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryCloneByPath(Ellevia.TElleviaRegistry* Registry, Ellevia.TElleviaRegistry* Clone, char* path)
 	{
 		// Both registries are passed as given; Clone is the second argument and path the third.
@@ -143,7 +129,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryGetHardwareInfo(Ellevia.TElleviaRegistry* Registry, Ellevia.THardwareInfoType HardwareInfoType)
 	{
 		// HardwareInfoType is passed through unchanged; the call has no output parameter, so any
@@ -152,7 +137,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryLoadFile(Ellevia.TElleviaRegistry* Registry, char* Filename, uint* RegistryType,
 		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool CheckModified)
 	{
@@ -161,7 +145,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistryLoadCustomFile(Ellevia.TElleviaRegistry* Registry, char* Filename,
 		uint* RegistryKind, uint* RegistryType,
 		[System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)] bool CheckModified)
@@ -172,7 +155,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegistrySaveFile(Ellevia.TElleviaRegistry* Registry, char* Filename, uint RegistryType)
 	{
 		// Unlike the loaders, RegistryType is passed by value here.
@@ -180,7 +162,6 @@ internal partial class Module1
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe _GUID* RegNodeNodeID(Ellevia.TElleviaRegNode* Node, _GUID* NodeIDGUID)
 	{
 		// NodeIDGUID is caller-owned storage that the native call fills.
@@ -191,21 +172,18 @@ internal partial class Module1
 		return NodeIDGUID;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegNodeRenameSubNode(Ellevia.TElleviaRegNode* Node, sbyte* CurNodeName, sbyte* NewNodeName)
 	{
 		if (!ElleviaRegNode_RenameSubNode(Node, CurNodeName, NewNodeName))
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe void RegNodeRenameValue(Ellevia.TElleviaRegNode* Node, sbyte* CurValueName, sbyte* NewValueName)
 	{
 		if (!ElleviaRegNode_RenameValue(Node, CurValueName, NewValueName))
 			eby();
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe Ellevia.TElleviaRegVariant* RegNodeReadVariant(Ellevia.TElleviaRegNode* Node,
 		Ellevia.TElleviaRegVariant* VariantValue, sbyte* ValueName)
 	{
@@ -221,7 +199,6 @@ internal partial class Module1
 		return VariantValue;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe _FILETIME* RegNodeReadFileTime(Ellevia.TElleviaRegNode* Node, _FILETIME* Value, sbyte* ValueName)
 	{
 		// Value is not cleared beforehand, unlike in RegNodeReadVariant and RegNodeReadDateTime.
@@ -232,7 +209,6 @@ internal partial class Module1
 		return Value;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe _FILETIME* RegNodeReadFileTime(Ellevia.TElleviaRegNode* Node, _FILETIME* Value, sbyte* ValueName,
 		_FILETIME* DefaultValue, bool* DefaultValueUsed)
 	{
@@ -244,7 +220,6 @@ internal partial class Module1
 		return Value;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe GLib.TGLibDateTime* RegNodeReadDateTime(Ellevia.TElleviaRegNode* Node,
 		GLib.TGLibDateTime* Value, sbyte* ValueName)
 	{
@@ -257,7 +232,6 @@ internal partial class Module1
 		return Value;
 	}
 
-	// -----------------------------------------------------------------
 	internal static unsafe GLib.TGLibDateTime* RegNodeReadDateTime(Ellevia.TElleviaRegNode* Node,
 		GLib.TGLibDateTime* Value, sbyte* ValueName,
 		GLib.TGLibDateTime* DefaultValue, bool* DefaultValueUsed)
@@ -272,7 +246,6 @@ internal partial class Module1
 		return Value;
 	}
 
-	// -----------------------------------------------------------------
 	/// <summary>
 	/// Erzeugt aus einem unmanaged Handle ein neues ElleviaRegNode-Objekt.
 	/// </summary>

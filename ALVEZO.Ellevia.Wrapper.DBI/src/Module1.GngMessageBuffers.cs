@@ -200,10 +200,10 @@ internal partial class Module1
     {
         if ((uint)(*(int*)((byte*)Buffer + 4)) < Size)
         {
-            uint num = (uint)(*(int*)Buffer);
-            if ((int)num != (int)((byte*)Buffer + 8))
+            uint data = (uint)(*(int*)Buffer);
+            if ((int)data != (int)((byte*)Buffer + 8))
             {
-                emw(num);
+                emw(data);
             }
             *(int*)Buffer = eng(Size);
             *(int*)((byte*)Buffer + 4) = (int)Size;
@@ -232,10 +232,10 @@ internal partial class Module1
     {
         if ((uint)(*(int*)((byte*)Buffer + 4)) < Size)
         {
-            uint num = (uint)(*(int*)Buffer);
-            if ((int)num != (int)((byte*)Buffer + 8))
+            uint data = (uint)(*(int*)Buffer);
+            if ((int)data != (int)((byte*)Buffer + 8))
             {
-                emw(num);
+                emw(data);
             }
             *(int*)Buffer = eng(Size);
             *(int*)((byte*)Buffer + 4) = (int)Size;
@@ -846,16 +846,16 @@ internal partial class Module1
 
     internal static unsafe char* CopyWChars(char* _First, char* _Last, char* _Dest, std.hf* _Al)
     {
-        uint num = (uint)((byte*)_Last - (byte*)_First);
-        memmove(_Dest, _First, num);
-        return (char*)((byte*)_Dest + (int)num);
+        uint count = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, count);
+        return (char*)((byte*)_Dest + (int)count);
     }
 
     internal static unsafe sbyte* CopyChars(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.hk* _Al)
     {
-        uint num = (uint)((byte*)_Last - (byte*)_First);
-        memmove(_Dest, _First, num);
-        return (sbyte*)((byte*)_Dest + (int)num);
+        uint count = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, count);
+        return (sbyte*)((byte*)_Dest + (int)count);
     }
 
     internal static unsafe void DestroyWCharRangeTagged(char* first, char* last, std.hf* allocator, std.ci tag)
@@ -878,9 +878,9 @@ internal partial class Module1
 
     internal static unsafe char* CopyWCharsTagged(char* _First, char* _Last, char* _Dest, std.hf* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
     {
-        uint num = (uint)((byte*)_Last - (byte*)_First);
-        memmove(_Dest, _First, num);
-        return (char*)((byte*)_Dest + (int)num);
+        uint count = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, count);
+        return (char*)((byte*)_Dest + (int)count);
     }
 
     internal static unsafe void SeekWCharIterator(char** _It, char* _UIt)

@@ -228,15 +228,15 @@ internal partial class Module1
     {
         // The vector is read as two 32-bit addresses, begin at offset 0 and end at offset 4, which
         // relies on a 32-bit process.
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
         // An empty vector, where begin equals end, is passed as a null pointer together with a
         // count of 0.
-        uint* Subscriptions1 = num1 == num2 ? null : (uint*)num1;
+        uint* SubscriptionList = first == last ? null : (uint*)first;
         // The byte distance is shifted right by 2 because each uint takes 4 bytes. For example,
         // begin 0x1000 and end 0x100C give 12 bytes, so 3 action codes.
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeActionsByCode(e, SubscriptionCount, Subscriptions1))
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeActionsByCode(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -248,13 +248,13 @@ internal partial class Module1
 
     internal static unsafe void TGngPLC_SubscribeEventsByID(TGngPLC* e, std.vector___int64_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
-        long* Subscriptions1 = num1 == num2 ? null : (long*)num1;
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
+        long* SubscriptionList = first == last ? null : (long*)first;
         // The shift is 3 because each long ID takes 8 bytes, so 24 bytes between begin and end
         // give 3 event IDs.
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 3);
-        if (!GngPLC_SubscribeEventsByID(e, SubscriptionCount, Subscriptions1))
+        uint SubscriptionCount = (uint)((int)(last - first) >> 3);
+        if (!GngPLC_SubscribeEventsByID(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -358,24 +358,24 @@ internal partial class Module1
 
     internal static unsafe void TGngPLC_SubscribeBlockingFiltersByID(TGngPLC* e, std.vector__GUID_* Subcriptions)
     {
-        uint num1 = *(uint*)Subcriptions;
-        uint num2 = *(uint*)((byte*)Subcriptions + 4);
-        _GUID* Subcriptions1 = num1 == num2 ? null : (_GUID*)num1;
+        uint first = *(uint*)Subcriptions;
+        uint last = *(uint*)((byte*)Subcriptions + 4);
+        _GUID* SubcriptionList = first == last ? null : (_GUID*)first;
         // Each GUID takes 16 bytes, so the distance is shifted by 4; 48 bytes give 3 filters. An
         // empty vector becomes null with count 0.
-        uint SubcriptionCount = (uint)((int)(num2 - num1) >> 4);
-        if (!GngPLC_SubscribeBlockingFiltersByID(e, SubcriptionCount, Subcriptions1))
+        uint SubcriptionCount = (uint)((int)(last - first) >> 4);
+        if (!GngPLC_SubscribeBlockingFiltersByID(e, SubcriptionCount, SubcriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
     internal static unsafe void TGngPLC_SubscribeBlockingFiltersByName(TGngPLC* e, std.vector_wchar_t_ptr_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
-        char** Subcriptions = num1 == num2 ? null : (char**)num1;
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
+        char** Subcriptions = first == last ? null : (char**)first;
         // The elements are 4-byte string pointers in a 32-bit process. The strings themselves stay
         // owned by whoever owns the vector.
-        uint SubcriptionCount = (uint)((int)(num2 - num1) >> 2);
+        uint SubcriptionCount = (uint)((int)(last - first) >> 2);
         if (!GngPLC_SubscribeBlockingFiltersByName(e, SubcriptionCount, Subcriptions))
             Module1.NotifyUninitializedGngException();
     }
@@ -527,25 +527,25 @@ internal partial class Module1
 
     internal static unsafe void TGngPLC_SubscribeToursByID(TGngPLC* e, std.vector_signed_int_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
         // Same 4-byte element layout as the action-code vector. An empty vector becomes a null
         // pointer with count 0.
-        int* Subscriptions1 = num1 == num2 ? null : (int*)num1;
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeToursByID(e, SubscriptionCount, Subscriptions1))
+        int* SubscriptionList = first == last ? null : (int*)first;
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeToursByID(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
     internal static unsafe void TGngPLC_SubscribeToursByName(TGngPLC* e, std.vector_wchar_t_ptr_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
         // The names are 4-byte wide-string pointers, so 8 bytes between begin and end mean 2
         // names.
-        char** Subscriptions1 = num1 == num2 ? null : (char**)num1;
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeToursByName(e, SubscriptionCount, Subscriptions1))
+        char** SubscriptionList = first == last ? null : (char**)first;
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeToursByName(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -557,22 +557,22 @@ internal partial class Module1
 
     internal static unsafe void TGngPLC_SubscribeCyclesByID(TGngPLC* e, std.vector_signed_int_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
         // Reads the vector the same way as SubscribeToursByID; only the native target differs.
-        int* Subscriptions1 = num1 == num2 ? null : (int*)num1;
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeCyclesByID(e, SubscriptionCount, Subscriptions1))
+        int* SubscriptionList = first == last ? null : (int*)first;
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeCyclesByID(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
     internal static unsafe void TGngPLC_SubscribeCyclesByName(TGngPLC* e, std.vector_wchar_t_ptr_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
-        char** Subscriptions1 = num1 == num2 ? null : (char**)num1;
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeCyclesByName(e, SubscriptionCount, Subscriptions1))
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
+        char** SubscriptionList = first == last ? null : (char**)first;
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeCyclesByName(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -584,23 +584,23 @@ internal partial class Module1
 
     internal static unsafe void TGngPLC_SubscribeTimersByID(TGngPLC* e, std.vector_signed_int_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
         // Same 4-byte int layout. For example, 16 bytes between begin and end give 4 timer IDs.
-        int* Subscriptions1 = num1 == num2 ? null : (int*)num1;
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeTimersByID(e, SubscriptionCount, Subscriptions1))
+        int* SubscriptionList = first == last ? null : (int*)first;
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeTimersByID(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
     internal static unsafe void TGngPLC_SubscribeTimersByName(TGngPLC* e, std.vector_wchar_t_ptr_* Subscriptions)
     {
-        uint num1 = *(uint*)Subscriptions;
-        uint num2 = *(uint*)((byte*)Subscriptions + 4);
+        uint first = *(uint*)Subscriptions;
+        uint last = *(uint*)((byte*)Subscriptions + 4);
         // Same pointer-vector layout as the tour and cycle name subscriptions.
-        char** Subscriptions1 = num1 == num2 ? null : (char**)num1;
-        uint SubscriptionCount = (uint)((int)(num2 - num1) >> 2);
-        if (!GngPLC_SubscribeTimersByName(e, SubscriptionCount, Subscriptions1))
+        char** SubscriptionList = first == last ? null : (char**)first;
+        uint SubscriptionCount = (uint)((int)(last - first) >> 2);
+        if (!GngPLC_SubscribeTimersByName(e, SubscriptionCount, SubscriptionList))
             Module1.NotifyUninitializedGngException();
     }
 
@@ -687,7 +687,7 @@ internal partial class Module1
     }
 
     internal static unsafe TGLibDateTime* TGLibDateTime_AsDateTimeOffset(
-      TGLibDateTime* obj,
+      TGLibDateTime* dateTime,
       DateTimeOffset dateVal)
     {
         // ToFileTime gives the instant in UTC as a count of 100-nanosecond units.
@@ -698,21 +698,21 @@ internal partial class Module1
         short bias = (short)(-Convert.ToInt16(offset.TotalMinutes));
         // Adding 5000 before dividing by 10000 rounds to the nearest millisecond, so 12,345,678
         // units become 1,235 ms rather than 1,234.
-        TGLibDateTime_SetDateTime(obj, (fileTime + 5000L) / 10000L, bias);
-        return obj;
+        TGLibDateTime_SetDateTime(dateTime, (fileTime + 5000L) / 10000L, bias);
+        return dateTime;
     }
 
     internal static unsafe DateTimeOffset TGLibDateTime_AsDateTimeOffset(
-      TGLibDateTime* obj)
+      TGLibDateTime* dateTime)
     {
         // The offset is rebuilt from the 16-bit bias at byte 6, with its sign flipped back: a
         // stored -120 gives +02:00.
-        TimeSpan offset = TimeSpan.FromMinutes(-*(short*)((byte*)obj + 6));
+        TimeSpan offset = TimeSpan.FromMinutes(-*(short*)((byte*)dateTime + 6));
         // The low 48 bits of the first 8 bytes hold the millisecond count, because bytes 6 and 7
         // are the bias. Subtracting bias*60000 moves the UTC count to local clock time, which is
         // what DateTimeOffset takes with an offset; a bias of -120 adds 7,200,000 ms. Multiplying
         // by 10000 then turns milliseconds into 100-nanosecond ticks.
-        return new DateTimeOffset(((*(long*)obj & 281474976710655L) - *(short*)((byte*)obj + 6) * 60000 + 50491123200000L) * 10000L, offset);
+        return new DateTimeOffset(((*(long*)dateTime & 281474976710655L) - *(short*)((byte*)dateTime + 6) * 60000 + 50491123200000L) * 10000L, offset);
     }
 
     /// <summary>

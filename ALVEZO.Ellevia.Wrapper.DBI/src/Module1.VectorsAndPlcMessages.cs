@@ -45,9 +45,9 @@ internal partial class Module1
 
 	internal static unsafe _GUID* CopyGuids(_GUID* _First, _GUID* _Last, _GUID* _Dest)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (_GUID*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (_GUID*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe int WCharDistance(ushort* _First, ushort* _Last)
@@ -67,16 +67,16 @@ internal partial class Module1
 
 	internal static unsafe ushort* CopyWChars(ushort* _First, ushort* _Last, ushort* _Dest)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (ushort*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (ushort*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe ushort* MoveWChars(ushort* _First, ushort* _Last, ushort* _Dest)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (ushort*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (ushort*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe Gng.TGngArchiveLevelClassic* UnfancyArchiveLevelClassic(Gng.TGngArchiveLevelClassic* _Ptr)
@@ -166,9 +166,9 @@ internal partial class Module1
 
 	internal static unsafe _GUID* UninitializedCopyGuids(_GUID* _First, _GUID* _Last, _GUID* _Dest, std.ru* _Al)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (_GUID*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (_GUID*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe int WrappedGuidDistance(_GUID** _First, _GUID** _Last)
@@ -188,9 +188,9 @@ internal partial class Module1
 
 	internal static unsafe _GUID* CopyGuidsTrivial(_GUID* _First, _GUID* _Last, _GUID* _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (_GUID*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (_GUID*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe int WCharDistanceRandomAccess(ushort* _First, ushort* _Last, std.random_access_iterator_tag tag)
@@ -200,9 +200,9 @@ internal partial class Module1
 
 	internal static unsafe ushort* UninitializedCopyWChars(ushort* _First, ushort* _Last, ushort* _Dest, std.tg* _Al)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (ushort*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (ushort*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe int WrappedWCharDistance(ushort** _First, ushort** _Last)
@@ -222,9 +222,9 @@ internal partial class Module1
 
 	internal static unsafe ushort* CopyWCharsTrivial(ushort* _First, ushort* _Last, ushort* _Dest, std._Trivially_copyable_ptr_iterator_tag tag)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (ushort*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (ushort*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe void EmplaceStringBackout(std.ym* backout, std.eg* value)
@@ -240,9 +240,9 @@ internal partial class Module1
 
 	internal static unsafe _GUID* UninitializedCopyGuidsTrivial(_GUID* _First, _GUID* _Last, _GUID* _Dest, std.ru* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (_GUID*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (_GUID*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe void AdvanceWrappedGuidRandomAccess(_GUID** _Where, int _Off, std.random_access_iterator_tag tag)
@@ -252,9 +252,9 @@ internal partial class Module1
 
 	internal static unsafe _GUID* CopyGuidsUnchecked(_GUID* _First, _GUID* _Last, _GUID* _Dest)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (_GUID*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (_GUID*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe int WrappedWCharDistanceRandomAccess(ushort** _First, ushort** _Last, std.random_access_iterator_tag tag)
@@ -264,9 +264,9 @@ internal partial class Module1
 
 	internal static unsafe ushort* UninitializedCopyWCharsTrivial(ushort* _First, ushort* _Last, ushort* _Dest, std.tg* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (ushort*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (ushort*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe void AdvanceWrappedWCharRandomAccess(ushort** _Where, int _Off, std.random_access_iterator_tag tag)
@@ -276,9 +276,9 @@ internal partial class Module1
 
 	internal static unsafe ushort* CopyWCharsUnchecked(ushort* _First, ushort* _Last, ushort* _Dest)
 	{
-		uint num = (uint)((nint)_Last - (nint)_First);
-		Module1.memmove(_Dest, _First, num);
-		return (ushort*)((int)num + (nint)_Dest);
+		uint count = (uint)((nint)_Last - (nint)_First);
+		Module1.memmove(_Dest, _First, count);
+		return (ushort*)((int)count + (nint)_Dest);
 	}
 
 	internal static unsafe Gng.TGngArchiveLevelClassic* MoveArchiveLevelClassic(Gng.TGngArchiveLevelClassic* _Arg)

@@ -98,14 +98,14 @@ internal unsafe partial class Module1
     { }
 
     /// <summary>
-    /// Clears _Myproxy instead of taking A_0's value, so the assigned container never shares the
+    /// Clears _Myproxy instead of taking _Right's value, so the assigned container never shares the
     /// other container's proxy.
     /// </summary>
     internal static
         std._Container_base12*
         ContainerBase12Assign(
             std._Container_base12* e,
-            std._Container_base12* A_0
+            std._Container_base12* _Right
         )
     {
         e->_Myproxy = null;
@@ -152,21 +152,21 @@ internal unsafe partial class Module1
         std.ep*
         EpAssign(
             std.ep* e,
-            std.ep* A_0
+            std.ep* _Right
         )
     { return e; }
 
     /// <summary>
-    /// Copies only the first four bytes of obj into e.
+    /// Copies only the first four bytes of Other into e.
     /// </summary>
     internal static
         GLib.ThreadEvent*
         ThreadEventAssign(
             GLib.ThreadEvent* e,
-            GLib.ThreadEvent* obj
+            GLib.ThreadEvent* Other
         )
     {
-        *(int*)e = *(int*)obj;
+        *(int*)e = *(int*)Other;
         return e;
     }
 
@@ -729,7 +729,7 @@ internal unsafe partial class Module1
     internal static
         uint
         NarrowAllocatorMaxSize(
-            std.hk* A_0
+            std.hk* e
         )
     { return uint.MaxValue; }
 
@@ -770,7 +770,7 @@ internal unsafe partial class Module1
     internal static
         uint
         WideAllocatorMaxSize(
-            std.hf* A_0
+            std.hf* e
         )
     { return 2147483647u; }
 
@@ -1018,7 +1018,7 @@ internal unsafe partial class Module1
         void
         ContainerBase0Swap(
             std._Container_base0* _,
-            std._Container_base0* A_0
+            std._Container_base0* _Right
         )
     { }
 
@@ -1026,7 +1026,7 @@ internal unsafe partial class Module1
         void
         IteratorBase0Adopt(
             std._Iterator_base0* _,
-            void* A_0
+            void* _Parent
         )
     { }
 
@@ -1363,7 +1363,7 @@ internal unsafe partial class Module1
         std._Unused_parameter*
         UnusedParameterCtor(
             std._Unused_parameter* e,
-            std.ci* A_0
+            std.ci* _
         )
     { return e; }
 

@@ -13,19 +13,19 @@ internal partial class Module1
 
     internal static unsafe GngPLC.CGngMessage** CreateMessageFromBinary(byte* BufferPtr, uint BufferSize, GngPLC.CGngMessage** Message)
     {
-        *Message = (GngPLC.CGngMessage*)GngAct_CreateFromBinBuffer((void*)BufferPtr, BufferSize, GngPLC.GngMessageClass.GngUndefinedMessage, 0);
+        *Message = GngAct_CreateFromBinBuffer(BufferPtr, BufferSize, GngPLC.GngMessageClass.GngUndefinedMessage, 0);
         return Message;
     }
 
     internal static unsafe GngPLC.CGngAction** CreateActionFromBinary(byte* BufferPtr, uint BufferSize, GngPLC.CGngAction** Message)
     {
-        *Message = (GngPLC.CGngAction*)GngAct_CreateFromBinBuffer((void*)BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageAction, 0);
+        *Message = (GngPLC.CGngAction*)GngAct_CreateFromBinBuffer(BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageAction, 0);
         return Message;
     }
 
     internal static unsafe GngPLC.CGngMatchAction** CreateMatchActionFromBinary(byte* BufferPtr, uint BufferSize, GngPLC.CGngMatchAction** Message)
     {
-        *Message = (GngPLC.CGngMatchAction*)GngAct_CreateFromBinBuffer((void*)BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageNormal, 0);
+        *Message = (GngPLC.CGngMatchAction*)GngAct_CreateFromBinBuffer(BufferPtr, BufferSize, GngPLC.GngMessageClass.GngMessageNormal, 0);
         return Message;
     }
 
@@ -103,7 +103,7 @@ internal partial class Module1
         byte* data;
         uint size = (uint)(*(int*)((byte*)Buffer + 4)) - first;
         data = (byte*)first;
-        return GngAct_StoreToBinBuffer(Message, (void*)data, size, Written);
+        return GngAct_StoreToBinBuffer(Message, data, size, Written);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -113,7 +113,7 @@ internal partial class Module1
         byte* data;
         uint size = (uint)(*(int*)((byte*)Buffer + 4)) - first;
         data = (byte*)first;
-        return GCore_Action_StoreToBinBuffer(Message, (void*)data, size, Written);
+        return GCore_Action_StoreToBinBuffer(Message, data, size, Written);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -200,10 +200,10 @@ internal partial class Module1
     {
         if ((uint)(*(int*)((byte*)Buffer + 4)) < Size)
         {
-            uint num = (uint)(*(int*)Buffer);
-            if ((int)num != (int)((byte*)Buffer + 8))
+            uint data = (uint)(*(int*)Buffer);
+            if ((int)data != (int)((byte*)Buffer + 8))
             {
-                emw(num);
+                emw(data);
             }
             *(int*)Buffer = eng(Size);
             *(int*)((byte*)Buffer + 4) = (int)Size;
@@ -216,7 +216,7 @@ internal partial class Module1
         byte* ptr;
         uint size = (uint)(*(int*)((byte*)Buffer + 4));
         ptr = (byte*)(*(int*)Buffer);
-        return GngAct_StoreToBinBuffer(Message, (void*)ptr, size, Written);
+        return GngAct_StoreToBinBuffer(Message, ptr, size, Written);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -225,17 +225,17 @@ internal partial class Module1
         byte* ptr;
         uint size = (uint)(*(int*)((byte*)Buffer + 4));
         ptr = (byte*)(*(int*)Buffer);
-        return GCore_Action_StoreToBinBuffer(Message, (void*)ptr, size, Written);
+        return GCore_Action_StoreToBinBuffer(Message, ptr, size, Written);
     }
 
     internal static unsafe void ReserveCharBuffer(GngPLC.zz* Buffer, uint Size)
     {
         if ((uint)(*(int*)((byte*)Buffer + 4)) < Size)
         {
-            uint num = (uint)(*(int*)Buffer);
-            if ((int)num != (int)((byte*)Buffer + 8))
+            uint data = (uint)(*(int*)Buffer);
+            if ((int)data != (int)((byte*)Buffer + 8))
             {
-                emw(num);
+                emw(data);
             }
             *(int*)Buffer = eng(Size);
             *(int*)((byte*)Buffer + 4) = (int)Size;
@@ -846,16 +846,16 @@ internal partial class Module1
 
     internal static unsafe char* CopyWChars(char* _First, char* _Last, char* _Dest, std.hf* _Al)
     {
-        uint num = (uint)(int)((byte*)_Last - (byte*)_First);
-        memmove((void*)_Dest, (void*)_First, num);
-        return (char*)((byte*)_Dest + (int)num);
+        uint count = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, count);
+        return (char*)((byte*)_Dest + (int)count);
     }
 
     internal static unsafe sbyte* CopyChars(sbyte* _First, sbyte* _Last, sbyte* _Dest, std.hk* _Al)
     {
-        uint num = (uint)(int)((byte*)_Last - (byte*)_First);
-        memmove((void*)_Dest, (void*)_First, num);
-        return (sbyte*)((byte*)_Dest + (int)num);
+        uint count = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, count);
+        return (sbyte*)((byte*)_Dest + (int)count);
     }
 
     internal static unsafe void DestroyWCharRangeTagged(char* first, char* last, std.hf* allocator, std.ci tag)
@@ -878,9 +878,9 @@ internal partial class Module1
 
     internal static unsafe char* CopyWCharsTagged(char* _First, char* _Last, char* _Dest, std.hf* allocator, std._Really_trivial_ptr_iterator_tag category, std.ci tag)
     {
-        uint num = (uint)(int)((byte*)_Last - (byte*)_First);
-        memmove((void*)_Dest, (void*)_First, num);
-        return (char*)((byte*)_Dest + (int)num);
+        uint count = (uint)((byte*)_Last - (byte*)_First);
+        memmove(_Dest, _First, count);
+        return (char*)((byte*)_Dest + (int)count);
     }
 
     internal static unsafe void SeekWCharIterator(char** _It, char* _UIt)
